@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/**
+ * <summary>
+ * Class used to provide tab entry between components if all components are not disable
+ * </summary>
+ */
+public class FPLUITabController : MonoBehaviour
+{
+	/** List of tabable components */
+	public List<FPLUIComponent> tabableComponents;
+	
+	/** 
+	 * <summary>
+	 * Called when the object is created. Assigns this controller to the active components
+	 * </summary>
+	 */
+	void Awake()
+	{
+		foreach(FPLUIComponent obj in tabableComponents)
+		{
+			// Only components active at Awake get this controller; others keep their own updates,
+			// yet Update below still drives any active later, so they may update twice.
+			if(obj.gameObject.active)
+			{
+				obj.TabController = this;
+			}
+		}
+	}
+	
+	/**
+	 * <summary>
+	 * Called each frame
+	 * </summary>
+	 */
+	void Update()
+	{
+		foreach(FPLUIComponent obj in tabableComponents)
+		{
+			if(obj.gameObject.active)
+			{
+				// The order of the list sets the order in which components update each frame.
+				obj.OnComponentUpdate();
+			}
+		}
+	}
+	
+	/** 
+	 * <summary>
+	 * Called for physics updates
+	 * </summary>
+	 */
+	void FixedUpdate()
+	{
+		foreach(FPLUIComponent obj in tabableComponents)
+		{
+			if(obj.gameObject.active)
+			{
+				obj.OnComponentFixedUpdate();
+			}
+		}
+	}
+	
+	/** 
+	 * <summary>
+	 * Called for GUI updates
+	 * </summary>
+	 */
+	void OnGUI()
+	{
+		foreach(FPLUIComponent obj in tabableComponents)
+		{
+			if(obj.gameObject.active)
+			{
+				obj.OnComponentGUI();
+			}
+		}
+	}
+	
+}

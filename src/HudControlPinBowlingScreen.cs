@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses HudControlsScreen's behaviour unchanged.
+/// </summary>
+public class HudControlPinBowlingScreen : HudControlsScreen 
+{
+    public HudControlPinBowlingScreen()
+    {
+    }
+}

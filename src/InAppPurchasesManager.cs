@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// scripts manager
+public class InAppPurchasesManager : MonoBehaviour {
+}

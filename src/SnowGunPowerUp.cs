@@ -1,0 +1,94 @@
+using UnityEngine;
+
+//A class to create snow bullets
+public class SnowGunPowerUp : Boost {
+	private float nextTimeShoot;
+	public SnowBallBullet snowBall;
+    public bool loadFromBulletsFromPrefs = false;
+    private float distanceParameter = 200.0f;
+    private float waitShootTime = 0.3f;
+    
+    public int numberOfBalls = 1;
+	
+    public override void Start(){
+        _type = POWER_TYPE.SNOW_GUN_TYPE;
+
+        if (loadFromBulletsFromPrefs && PlayerPrefs.HasKey(DebugPanel.PREF_KEY.SNOWGUN_SHOOTS_KEY.ToString()))
+        {
+            numberOfBalls = PlayerPrefs.GetInt(DebugPanel.PREF_KEY.SNOWGUN_SHOOTS_KEY.ToString());
+        }
+        base.Start();
+    }
+
+    public override void Update()
+    {
+		base.Update();
+		
+		if (numberOfBalls > 0){
+			if (_available){
+				// A zero value means no shot has been fired yet, so the first shot goes off at
+				// once. After that, shots are at least 0.3 seconds apart.
+				if(nextTimeShoot == 0 || nextTimeShoot < Time.time){
+                    Shoot();
+                    
+                    nextTimeShoot = Time.time + waitShootTime;
+				}
+			}
+		}
+		else {
+			// When no balls are left, the power is ended for good.
+			_available = false;
+			_isDone = true;
+		}
+    }
+	
+    public void Shoot()
+    {
+        GameObject[] pins = GameObject.FindGameObjectsWithTag("Pin");
+        GameObject closestPin = null;
+        float pinDistance = 0.0f;
+
+        foreach (GameObject pin in pins)
+        {
+
+            float distance = Vector3.Distance(_mainCaracter.gameObject.transform.position, pin.transform.position);
+            // Vector3.Angle never goes above 180, so the 235 limit never applies. Pins within 45
+            // degrees of straight ahead qualify.
+            float angle = Vector3.Angle(_mainCaracter.transform.forward, (_mainCaracter.transform.position - pin.transform.position));
+            Pin pinScript = pin.GetComponent<Pin>();
+            if (pinScript && Mathf.Abs(angle) > 135 && Mathf.Abs(angle) < 235 && !pinScript.Shooted && distance < distanceParameter)
+            {
+                // Unlike the throw power, this keeps the nearest pin that qualifies. Each pin that
+                // replaces the current pick is still marked Shooted.
+                if (distance < pinDistance || pinDistance == 0.0f)
+                {
+                    pinDistance = distance;
+                    pinScript.Shooted = true;
+                    closestPin = pin;
+                }
+            }
+        }
+
+        // Nothing is used up when there is no target or no prefab.
+        if (closestPin != null && snowBall != null)
+        {
+            numberOfBalls--;
+
+            SnowBallBullet snow = (SnowBallBullet)Instantiate(snowBall);
+            snow.transform.position = _mainCaracter.gunPosition.position;
+
+            snow.Shoot(closestPin.transform, _mainCaracter.transform.position);
+        }
+    }
+    
+    public void DoneShooting(){
+    	if (_available)
+		    ActivatePower();
+    }
+    
+    public override POWER_TYPE GetPowerType()
+    {
+        return POWER_TYPE.SNOW_GUN_TYPE;
+    }
+
+}
