@@ -1,0 +1,21 @@
+// Stand-in for the Unity engine's Ray (declared by the GUI area for Camera.ScreenPointToRay until the physics area's Ray is on main): an origin and a unit direction.
+namespace UnityEngine
+{
+	public partial struct Ray
+	{
+		private Vector3 _origin;
+		private Vector3 _direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			_origin = origin;
+			_direction = direction.normalized;
+		}
+
+		public Vector3 origin { get { return _origin; } set { _origin = value; } }
+
+		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
+
+		public Vector3 GetPoint(float distance) { return _origin + _direction * distance; }
+	}
+}

@@ -1,0 +1,55 @@
+// Stand-in for the Unity engine's Renderer: draws nothing; keeps enabled, material and shadow flags and tells scripts when it becomes visible.
+namespace UnityEngine
+{
+	public partial class Renderer : Component
+	{
+		[SerializeField]
+		private bool _enabled = true;
+		[SerializeField]
+		private Material _material;
+		public bool castShadows = true;
+		public bool receiveShadows = true;
+
+		private bool _wasVisible;
+
+		public bool enabled
+		{
+			get { return _enabled; }
+			set { _enabled = value; }
+		}
+
+		public Material material
+		{
+			get { return _material; }
+			set { _material = value; }
+		}
+
+		public Material sharedMaterial
+		{
+			get { return _material; }
+			set { _material = value; }
+		}
+
+		/// <summary>World bounds of what it draws; a renderer with no geometry sits at its position with no size.</summary>
+		public virtual Bounds bounds
+		{
+			get { return new Bounds(transform.position, Vector3.zero); }
+		}
+
+		/// <summary>True when enabled on an active object and some camera draws its layer.</summary>
+		public bool isVisible
+		{
+			get { return _enabled && gameObject.activeInHierarchy && Camera.FindCameraForLayer(gameObject.layer) != null; }
+		}
+
+		protected internal override void EngineUpdate()
+		{
+			bool visible = isVisible;
+			if (visible != _wasVisible)
+			{
+				_wasVisible = visible;
+				gameObject.SendMessage(visible ? "OnBecameVisible" : "OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
+}

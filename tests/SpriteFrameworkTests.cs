@@ -1,0 +1,261 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using UnityEngine;
+using Xunit;
+
+// The 2D framework on the engine stand-in's frame loop: sprites hit-tested through the UI camera,
+// widgets driven by Input as a finger would, timelines, fonts, localisation and XML data.
+public class SpriteFrameworkTests
+{
+	const float PX = BELVONIATexture.PIXEL_SIZE;
+
+	public SpriteFrameworkTests()
+	{
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+		Engine.Reset();
+		FPLUIComponent.AreAllComponentsDisabled = false;
+		// An orthographic UI camera on which one screen pixel is one texture pixel, centred on the world origin.
+		GameObject cameraObject = new GameObject("UICamera", typeof(Camera));
+		cameraObject.tag = "MainCamera";
+		cameraObject.transform.position = new Vector3(0f, 0f, -10f);
+		Camera camera = cameraObject.GetComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = Screen.height / 2f * PX;
+	}
+
+	// A screen point given in pixels from the screen centre.
+	static Vector3 At(float x, float y) { return new Vector3(Screen.width / 2f + x, Screen.height / 2f + y, 0f); }
+
+	static void Press(Vector3 point) { Input.mousePosition = point; Input.SetMouseButton(0, true); Engine.RunFrame(); }
+
+	static void Release() { Input.SetMouseButton(0, false); Engine.RunFrame(); }
+
+	static void Tap(Vector3 point) { Press(point); Release(); }
+
+	static BELVONIASprite NewSprite(string name, Transform parent, float x, float y, int width, int height)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = new Vector3(x * PX, y * PX, 0f);
+		Material material = new Material(Shader.Find("tk2d/BlendVertexColor"));
+		material.mainTexture = new Texture2D(width, height);
+		BELVONIASprite sprite = go.AddComponent<BELVONIASprite>();
+		sprite.Texture = BELVONIATexture.GetTextureFromMaterial(material);
+		return sprite;
+	}
+
+	// An inactive object with a timeline of one-frame labels and a hit_area sprite, for a widget to be added to.
+	static GameObject NewWidget(string name, float x, int width, params string[] labels)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.position = new Vector3(x * PX, 0f, 0f);
+		BELVONIAAnimatedSprite timeline = go.AddComponent<BELVONIAAnimatedSprite>();
+		for (int i = 0; i < labels.Length; i++) timeline.AddLabel(labels[i], i + 1, BELVONIAAnimatedSprite.LabelEndAction.Stop);
+		NewSprite("hit_area", go.transform, 0f, 0f, width, 40);
+		return go;
+	}
+
+	[Fact]
+	public void TapOnAButtonsSpriteClicksItButNotBesideItNorWhenDisabled()
+	{
+		GameObject go = NewWidget("button", 0f, 100, "released", "press", "pressed", "disabled");
+		FPLUIAnimatedButton button = go.AddComponent<FPLUIAnimatedButton>();
+		go.SetActive(true);
+		int clicks = 0;
+		button.OnClick = sender => clicks++;
+
+		Tap(At(40f, 15f));
+		Engine.RunSeconds(0.2f);
+		Assert.Equal(1, clicks);
+
+		Tap(At(60f, 0f));
+		Engine.RunSeconds(0.2f);
+		Assert.Equal(1, clicks);
+
+		button.IsDisable = true;
+		Tap(At(0f, 0f));
+		Engine.RunSeconds(0.2f);
+		Assert.Equal(1, clicks);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void OnlyTheComponentPressedFirstIsActiveUntilItIsReleased()
+	{
+		BELVONIASprite a = NewSprite("a", null, 0f, 0f, 100, 100);
+		BELVONIASprite b = NewSprite("b", null, 50f, 0f, 100, 100);
+		int tapsA = 0, tapsB = 0;
+		a.gameObject.AddComponent<FPLUITap>().OnTap = sender => tapsA++;
+		b.gameObject.AddComponent<FPLUITap>().OnTap = sender => tapsB++;
+
+		Tap(At(25f, 0f));
+		Assert.Equal(new[] { 1, 0 }, new[] { tapsA, tapsB });
+
+		Tap(At(80f, 0f));
+		Assert.Equal(new[] { 1, 1 }, new[] { tapsA, tapsB });
+	}
+
+	[Fact]
+	public void SliderDraggedToAPointReportsItsPercentage()
+	{
+		GameObject go = NewWidget("slider", 0f, 200, "idle", "scrolling", "disabled");
+		NewSprite("scroll_sprite", go.transform, 0f, 0f, 20, 40);
+		FPLUISlider slider = go.AddComponent<FPLUISlider>();
+		slider.orientation = FPLUISlider.Orientation.Horizontal;
+		go.SetActive(true);
+		float reported = -1f;
+		slider.OnSliderScroll = sender => reported = sender.ScrollPercentage;
+
+		// The thumb's centre runs from -90 to 90 pixels: 45 is three quarters of the way.
+		Press(At(-50f, 0f));
+		Input.mousePosition = At(45f, 10f);
+		Engine.RunFrame();
+		Release();
+
+		Assert.Equal(0.75f, reported, 3);
+		Assert.Equal(45f * PX, go.transform.Find("scroll_sprite").position.x, 4);
+	}
+
+	[Fact]
+	public void CheckBoxGroupKeepsExactlyOneBoxChecked()
+	{
+		GameObject groupObject = new GameObject("group");
+		groupObject.SetActive(false);
+		FPLUICheckBoxGroup group = groupObject.AddComponent<FPLUICheckBoxGroup>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject box = NewWidget("box" + i, (i - 1) * 150f, 100, "checked", "unchecked", "disabled");
+			box.transform.parent = groupObject.transform;
+			group._checkBoxes.Add(box.AddComponent<FPLUICheckBox>());
+			box.SetActive(true);
+		}
+		groupObject.SetActive(true);
+		Engine.RunFrame();
+		Func<bool[]> states = () => group._checkBoxes.Select(box => box.IsChecked).ToArray();
+		Assert.Equal(new[] { true, false, false }, states());
+
+		Tap(At(150f, 0f));
+		Assert.Equal(new[] { false, false, true }, states());
+
+		Tap(At(150f, 0f));
+		Assert.Equal(new[] { false, false, true }, states());
+		Assert.Same(group._checkBoxes[2], group.SelectedCheckBox);
+	}
+
+	[Fact]
+	public void AnimatedSpriteGoesOnIntoTheNextLabelAndStopsAtItsEnd()
+	{
+		GameObject go = new GameObject("scene");
+		BELVONIAAnimatedSprite timeline = go.AddComponent<BELVONIAAnimatedSprite>();
+		BELVONIASprite dot = NewSprite("dot", go.transform, 0f, 0f, 10, 10);
+		timeline.TotalFrames = 8;
+		timeline.AddLabel("intro", 1, BELVONIAAnimatedSprite.LabelEndAction.Continue);
+		timeline.AddLabel("intro_ended", 5, BELVONIAAnimatedSprite.LabelEndAction.Stop);
+		timeline.AddKeyframe(new BELVONIAAnimatedSprite.Keyframe { target = "dot", frame = 1, tween = true });
+		timeline.AddKeyframe(new BELVONIAAnimatedSprite.Keyframe { target = "dot", frame = 5, position = new Vector3(1f, 0f, 0f) });
+		List<string> ended = new List<string>();
+		timeline.OnLabelEnd = (sender, label) => ended.Add(label);
+
+		timeline.GotoAndPlay("intro");
+		Engine.RunSeconds(0.1f);
+		Assert.True(timeline.IsPlaying);
+		Assert.Equal("intro", timeline.GetCurrentLabel());
+		Assert.Equal(0.5f, dot.transform.localPosition.x, 3);
+
+		Engine.RunSeconds(1f);
+		Assert.False(timeline.IsPlaying);
+		Assert.Equal("intro_ended", timeline.GetCurrentLabel());
+		Assert.Equal(timeline.TotalFrames, timeline.CurrentFrame);
+		Assert.Equal(new[] { "intro", "intro_ended" }, ended);
+		Assert.Equal(1f, dot.transform.localPosition.x, 3);
+	}
+
+	static BELVONIAText NewText(string text)
+	{
+		GameObject go = new GameObject("text");
+		go.SetActive(false);
+		BELVONIAText belvoniaText = go.AddComponent<BELVONIAText>();
+		belvoniaText.fontTextAsset = (TextAsset)Resources.Load("Fonts/plain_font");
+		belvoniaText.Anchor = TextAnchor.UpperLeft;
+		belvoniaText.Text = text;
+		go.SetActive(true);
+		return belvoniaText;
+	}
+
+	[Fact]
+	public void TextIsLaidOutFromTheFontsCharactersAndKerning()
+	{
+		BELVONIAText text = NewText("AV");
+		Func<float> secondGlyphLeft = () => text.GetComponent<MeshFilter>().mesh.vertices[4].x;
+
+		// 'A' advances 20 pixels and each glyph starts 1 pixel in; the pair "AV" kerns by -3. Glyphs hang
+		// 4 pixels below the top of the line.
+		Assert.Equal(21f * PX, secondGlyphLeft(), 4);
+		text.Kerning = true;
+		Assert.Equal(18f * PX, secondGlyphLeft(), 4);
+		Assert.Equal(-4f * PX, text.GetComponent<MeshFilter>().mesh.vertices[0].y, 4);
+	}
+
+	[Fact]
+	public void TextsAreLocalisedFromTheXmlAndAMissingKeyComesBackAsTheKey()
+	{
+		BELVONIALocalizer.InitializeLocalization("English");
+
+		Assert.Equal("Loading...", BELVONIALocalizer.LocalizeText("LoadingText"));
+		Assert.Equal("NoSuchKey", BELVONIALocalizer.LocalizeText("NoSuchKey"));
+		Assert.Equal("It's a tie!", NewText("TieText").Text);
+	}
+
+	[Fact]
+	public void XmlKeptInPlayerPrefsReadsBackAndMalformedXmlThrows()
+	{
+		FPLXML xml = new FPLXML("<Messages><Message name=\"a\"/><Message name=\"b\"/></Messages>");
+		BELVONIATag messages = xml.Children["Messages"];
+		messages.ChildrenList["Message"].RemoveAt(0);
+		BELVONIATag added = new BELVONIATag("Message");
+		added.SetStringAttribute("name", "c & d");
+		messages.AddChild(added);
+		xml.SavePreferences("StoredMessages");
+
+		FPLXML back = new FPLXML();
+		back.LoadFromPreferences("StoredMessages");
+		Assert.Equal(new[] { "b", "c & d" }, back.Children["Messages"].ChildrenList["Message"].Select(tag => tag.GetStringAttribute("name")));
+		Assert.Throws<XmlException>(() => new FPLXML("<Messages><Message></Messages>"));
+	}
+
+	[Fact]
+	public void AnchorPlacesASpriteAtTheScreenEdge()
+	{
+		BELVONIASprite sprite = NewSprite("badge", null, 0f, 0f, 100, 60);
+		sprite.gameObject.SetActive(false);
+		FPLUIAnchor anchor = sprite.gameObject.AddComponent<FPLUIAnchor>();
+		anchor.anchor = FPLUIAnchor.UIAnchor.RightTop;
+		sprite.gameObject.SetActive(true);
+		Engine.RunFrame();
+
+		Assert.Equal((Screen.width / 2f - 50f) * PX, sprite.transform.position.x, 4);
+		Assert.Equal((Screen.height / 2f - 30f) * PX, sprite.transform.position.y, 4);
+		Assert.True(sprite.HitTest(new Vector3(Screen.width - 1f, Screen.height - 1f, 0f)));
+	}
+
+	[Fact]
+	public void PerspectiveRayThroughAProjectedPointPassesThroughIt()
+	{
+		GameObject go = new GameObject("GameCamera", typeof(Camera));
+		go.transform.position = new Vector3(0f, 2f, -10f);
+		go.transform.rotation = Quaternion.Euler(10f, 0f, 0f);
+		Camera camera = go.GetComponent<Camera>();
+		Vector3 point = new Vector3(1.5f, 0.5f, 4f);
+
+		Vector3 screen = camera.WorldToScreenPoint(point);
+		Ray ray = camera.ScreenPointToRay(screen);
+		Vector3 closest = ray.origin + ray.direction * Vector3.Dot(point - ray.origin, ray.direction);
+
+		Assert.True((closest - point).magnitude < 1e-3f);
+		Assert.True((camera.ScreenToWorldPoint(screen) - point).magnitude < 1e-3f);
+	}
+}
