@@ -1,7 +1,6 @@
 // Stand-in for the message channel server that MessageListener asks for messages, and for the host of their images.
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -201,63 +200,14 @@ public static class Program
         return double.TryParse(value.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result) ? result : 0;
     }
 
-    // A white PNG image: 8-bit RGB, filter byte 0 on each row.
+    // A white PNG image.
     private static byte[] BlankPng(int width, int height)
     {
-        byte[] rows = new byte[height * (width * 3 + 1)];
-        for (int i = 0; i < rows.Length; i++)
+        byte[] pixels = new byte[width * height * 4];
+        for (int i = 0; i < pixels.Length; i++)
         {
-            rows[i] = (byte)(i % (width * 3 + 1) == 0 ? 0 : 255);
+            pixels[i] = 255;
         }
-        MemoryStream compressed = new MemoryStream();
-        using (ZLibStream zlib = new ZLibStream(compressed, CompressionLevel.Optimal, true))
-        {
-            zlib.Write(rows, 0, rows.Length);
-        }
-
-        byte[] header = new byte[13];
-        WriteBigEndian(header, 0, (uint)width);
-        WriteBigEndian(header, 4, (uint)height);
-        header[8] = 8;
-        header[9] = 2;
-
-        MemoryStream png = new MemoryStream();
-        png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-        WriteChunk(png, "IHDR", header);
-        WriteChunk(png, "IDAT", compressed.ToArray());
-        WriteChunk(png, "IEND", new byte[0]);
-        return png.ToArray();
-    }
-
-    private static void WriteChunk(Stream png, string type, byte[] data)
-    {
-        byte[] chunk = new byte[data.Length + 12];
-        WriteBigEndian(chunk, 0, (uint)data.Length);
-        Encoding.ASCII.GetBytes(type, 0, 4, chunk, 4);
-        Array.Copy(data, 0, chunk, 8, data.Length);
-        WriteBigEndian(chunk, data.Length + 8, Crc32(chunk, 4, data.Length + 4));
-        png.Write(chunk, 0, chunk.Length);
-    }
-
-    private static void WriteBigEndian(byte[] buffer, int offset, uint value)
-    {
-        buffer[offset] = (byte)(value >> 24);
-        buffer[offset + 1] = (byte)(value >> 16);
-        buffer[offset + 2] = (byte)(value >> 8);
-        buffer[offset + 3] = (byte)value;
-    }
-
-    private static uint Crc32(byte[] data, int offset, int count)
-    {
-        uint crc = 0xFFFFFFFF;
-        for (int i = offset; i < offset + count; i++)
-        {
-            crc ^= data[i];
-            for (int bit = 0; bit < 8; bit++)
-            {
-                crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-            }
-        }
-        return ~crc;
+        return UnityEngine.PngFile.Encode(width, height, pixels);
     }
 }
