@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml;
 using UnityEngine;
@@ -8,14 +7,16 @@ using Xunit;
 
 // The 2D framework on the engine stand-in's frame loop: sprites hit-tested through the UI camera,
 // widgets driven by Input as a finger would, timelines, fonts, localisation and XML data.
-public class SpriteFrameworkTests
+public class SpriteFrameworkTests : IDisposable
 {
 	const float PX = BELVONIATexture.PIXEL_SIZE;
 
+	readonly EngineTestScope _scope = new EngineTestScope();
+
+	public void Dispose() { _scope.Dispose(); }
+
 	public SpriteFrameworkTests()
 	{
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
-		Engine.Reset();
 		FPLUIComponent.AreAllComponentsDisabled = false;
 		// An orthographic UI camera on which one screen pixel is one texture pixel, centred on the world origin.
 		GameObject cameraObject = new GameObject("UICamera", typeof(Camera));
