@@ -12,10 +12,11 @@ using UnityEngine;
 public class SinglePath : MonoBehaviour
 {
 	/// <summary>
-	/// Set once the main camera has gone back to the menu view by its path, so the next game
-	/// flies it to the game the same way.
+	/// When set, a game started from the main menu adds the main camera's place to its path and
+	/// flies it along the path to the game, where the in-game screen is shown (ShowHud). On unless
+	/// turned off.
 	/// </summary>
-	public static bool updatePath;
+	public static bool updatePath = true;
 
 	public Transform[] points;
 	public float time = 3f;
@@ -107,7 +108,6 @@ public class SinglePath : MonoBehaviour
 	public void AddNewPoint()
 	{
 		SetPath(transform.position, false);
-		updatePath = false;
 		moveToEnd();
 	}
 
@@ -117,7 +117,6 @@ public class SinglePath : MonoBehaviour
 	public void ReturnToMainPath()
 	{
 		SetPath(transform.position, true);
-		updatePath = true;
 		_elapsed = 0f;
 		paused = false;
 	}
