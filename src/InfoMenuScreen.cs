@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// Information page opened from the options (INFO_SCREEN from the menu, INFO_INGAME_SCREEN during a
+/// game); back, or the escape key, returns to the options.
+/// </summary>
+public class InfoMenuScreen : PolarBowlerMenuScreen
+{
+	public FPLUIButton backButton;
+
+	public override void Start()
+	{
+		base.Start();
+		backButton.OnClick += GoBack;
+	}
+
+	public override void Update()
+	{
+		base.Update();
+		if(Input.GetKeyUp(KeyCode.Escape))
+		{
+			GoBack(backButton);
+		}
+	}
+
+	private void GoBack(FPLUIButton sender)
+	{
+		BELVONIASoundManager.Instance.PlaySFX(Definitions.BUTTON_CLICK);
+		_menuController.Goto(MenuManager.Screens.OPTIONS);
+	}
+}

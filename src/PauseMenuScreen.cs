@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// Pause screen, opened from the in-game screen with the game frozen: back to the game, to the
+/// options, or home to the main menu.
+/// </summary>
+public class PauseMenuScreen : PolarBowlerMenuScreen
+{
+	public FPLUIButton resumeButton;
+	public FPLUIButton optionsButton;
+	public FPLUIButton homeButton;
+
+	public override void Start()
+	{
+		base.Start();
+		resumeButton.OnClick += ResumeGame;
+		optionsButton.OnClick += OpenOptions;
+		homeButton.OnClick += GoHome;
+	}
+
+	private void ResumeGame(FPLUIButton sender)
+	{
+		BELVONIASoundManager.Instance.PlaySFX(Definitions.BUTTON_CLICK);
+		Unpause();
+		_menuController.Goto(MenuManager.Screens.INGAME_REGULAR);
+	}
+
+	/// <summary>
+	/// The game stays frozen while the options are open; their back button returns here.
+	/// </summary>
+	private void OpenOptions(FPLUIButton sender)
+	{
+		BELVONIASoundManager.Instance.PlaySFX(Definitions.BUTTON_CLICK);
+		_menuController.Goto(MenuManager.Screens.OPTIONS);
+	}
+
+	private void GoHome(FPLUIButton sender)
+	{
+		BELVONIASoundManager.Instance.PlaySFX(Definitions.BUTTON_CLICK);
+		Unpause();
+		ReturnToMainMenu();
+	}
+
+	private void Unpause()
+	{
+		Time.timeScale = 1f;
+		_menuController.GamePaused = false;
+	}
+}
