@@ -85,7 +85,6 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 			bumperButton.SetActiveRecursively(false);
 			DisableBoostButton();
 			ActivateControls();
-			_character.UnpauseGame();
 		}
 		else
 		{
@@ -93,7 +92,6 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 			{
 				slider.LogicButtonResetPosition = slider.logicButton.transform.position;
 				slider.VisualButtonResetPosition = slider.visualButton.transform.position;
-				slider.EnableSlider();
 			}
 			SearchPlayerPowerUps();
 			_character.SetReadyToPlay(true);
@@ -123,8 +121,6 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 	{
 		BELVONIASoundManager.Instance.PlaySFX(Definitions.BUTTON_CLICK);
 		_character.PauseGame();
-		_menuController.GamePaused = true;
-		Time.timeScale = 0f;
 		_menuController.Goto(MenuManager.Screens.PAUSE);
 	}
 

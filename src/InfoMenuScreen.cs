@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Information page opened from the options (INFO_SCREEN from the menu, INFO_INGAME_SCREEN during a
-/// game); back, or the escape key, returns to the options.
+/// game); its back button returns to the options.
 /// </summary>
 public class InfoMenuScreen : PolarBowlerMenuScreen
 {
@@ -12,15 +12,6 @@ public class InfoMenuScreen : PolarBowlerMenuScreen
 	{
 		base.Start();
 		backButton.OnClick += GoBack;
-	}
-
-	public override void Update()
-	{
-		base.Update();
-		if(Input.GetKeyUp(KeyCode.Escape))
-		{
-			GoBack(backButton);
-		}
 	}
 
 	private void GoBack(FPLUIButton sender)

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Pause screen, opened from the in-game screen with the game frozen: back to the game, to the
-/// options, or home to the main menu.
+/// Pause screen, opened from the in-game screen; the game stays frozen while it shows. It leads
+/// back to the game, to the options, or home to the main menu.
 /// </summary>
 public class PauseMenuScreen : PolarBowlerMenuScreen
 {
@@ -10,9 +10,14 @@ public class PauseMenuScreen : PolarBowlerMenuScreen
 	public FPLUIButton optionsButton;
 	public FPLUIButton homeButton;
 
+	/// <summary>
+	/// The game freezes once this screen is up, so the in-game screen's outro has played out.
+	/// </summary>
 	public override void Start()
 	{
 		base.Start();
+		_menuController.GamePaused = true;
+		Time.timeScale = 0f;
 		resumeButton.OnClick += ResumeGame;
 		optionsButton.OnClick += OpenOptions;
 		homeButton.OnClick += GoHome;
@@ -45,5 +50,6 @@ public class PauseMenuScreen : PolarBowlerMenuScreen
 	{
 		Time.timeScale = 1f;
 		_menuController.GamePaused = false;
+		GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>().UnpauseGame();
 	}
 }
