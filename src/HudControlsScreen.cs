@@ -56,6 +56,11 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 		}
 	}
 
+	private ControlScheme[] Schemes
+	{
+		get { return new ControlScheme[] { slider, tapControl, tiltControl }; }
+	}
+
 	public override void Start()
 	{
 		base.Start();
@@ -64,7 +69,7 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 		boostButton.OnClick += OnBoostButtonPressed;
 
 		// Only the chosen scheme is shown; the tap buttons show themselves while a shot runs.
-		foreach(ControlScheme scheme in new ControlScheme[] { slider, tapControl, tiltControl })
+		foreach(ControlScheme scheme in Schemes)
 		{
 			if(scheme)
 			{
@@ -108,7 +113,7 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 		{
 			_character.SetReadyToPlay(false);
 		}
-		foreach(ControlScheme scheme in new ControlScheme[] { slider, tapControl, tiltControl })
+		foreach(ControlScheme scheme in Schemes)
 		{
 			if(scheme)
 			{
@@ -212,7 +217,7 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 	public void ChangeBoost()
 	{
 		Boost boost = BoostManager.Singleton.SelectedBoost;
-		foreach(ControlScheme scheme in new ControlScheme[] { slider, tapControl, tiltControl })
+		foreach(ControlScheme scheme in Schemes)
 		{
 			if(scheme)
 			{
