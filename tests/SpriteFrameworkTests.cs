@@ -85,6 +85,27 @@ public class SpriteFrameworkTests : IDisposable
 	}
 
 	[Fact]
+	public void ButtonWithAClickSoundShowsItsPressedColourAndClicksWhenTheSoundEnds()
+	{
+		BELVONIASprite sprite = NewSprite("play", null, 0f, 0f, 100, 40);
+		sprite.gameObject.SetActive(false);
+		FPLUIButton button = sprite.gameObject.AddComponent<FPLUIButton>();
+		button.onClickSound = Definitions.BUTTON_CLICK;
+		sprite.gameObject.SetActive(true);
+		int clicks = 0;
+		button.OnClick = sender => clicks++;
+
+		Press(At(0f, 0f));
+		Assert.Equal(button.pressedColor, sprite.Color);
+		Release();
+		Assert.Equal(0, clicks);
+		Assert.True(EngineTestScope.RunUntil(() => clicks == 1));
+		Assert.Equal(BELVONIASprite.DEFAULT_SPRITE_COLOR, sprite.Color);
+		Engine.RunSeconds(1f);
+		Assert.Equal(1, clicks);
+	}
+
+	[Fact]
 	public void OnlyTheComponentPressedFirstIsActiveUntilItIsReleased()
 	{
 		BELVONIASprite a = NewSprite("a", null, 0f, 0f, 100, 100);
