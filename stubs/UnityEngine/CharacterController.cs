@@ -152,7 +152,7 @@ namespace UnityEngine
             // Forget the colliders it no longer meets, so that meeting them again sends Enter again.
             foreach (Collider c in Physics.LiveColliders())
             {
-                if (c != this && !Overlaps(c))
+                if (c != this && !Physics.StillTouching(this, c))
                     Physics.Touch(this, c, false, Vector3.zero, Vector3.zero);
             }
         }

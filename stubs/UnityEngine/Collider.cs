@@ -88,13 +88,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Whether the two colliders' bounds meet.</summary>
-        internal bool Overlaps(Collider other)
+        /// <summary>Whether the two colliders' bounds meet, or come within the margin.</summary>
+        internal bool Overlaps(Collider other, float margin = 0f)
         {
             Vector3 aMin, aMax, bMin, bMax;
             GetWorldBox(out aMin, out aMax);
             other.GetWorldBox(out bMin, out bMax);
-            return Physics.BoxesMeet(aMin, aMax, bMin, bMax);
+            Vector3 m = new Vector3(margin, margin, margin);
+            return Physics.BoxesMeet(aMin - m, aMax + m, bMin, bMax);
         }
 
         /// <summary>Where a ray enters the bounds: the slab test on the world box.</summary>

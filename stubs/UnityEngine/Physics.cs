@@ -9,6 +9,9 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = ~0;
 
+        // Colliders in contact stay so until they part by more than this.
+        private const float CONTACT_MARGIN = 0.01f;
+
         private static Vector3 _gravity = new Vector3(0f, -9.81f, 0f);
 
         // Pairs of colliders touching since an earlier step: a pair gets its Enter message once.
@@ -278,10 +281,22 @@ namespace UnityEngine
                     // Two kinematic or resting bodies and still colliders do not report meeting each other.
                     if (!own.isTrigger && !other.isTrigger && body.isKinematic && IsStatic(other))
                         continue;
-                    Touch(own, other, own.Overlaps(other), Vector3.zero, Vector3.zero);
+                    Touch(own, other, StillTouching(own, other), Vector3.zero, Vector3.zero);
                 }
             }
             Prune();
+        }
+
+        /// <summary>
+        /// Whether two colliders meet. A pair already in contact stays so while apart by less than the margin
+        /// and the step's motion: bodies moved one after the other in a step may part for that step.
+        /// </summary>
+        internal static bool StillTouching(Collider a, Collider b)
+        {
+            if (!_contacts.Contains(Key(a, b)))
+                return a.Overlaps(b);
+            float motion = (VelocityOf(a).magnitude + VelocityOf(b).magnitude) * Time.fixedDeltaTime;
+            return a.Overlaps(b, CONTACT_MARGIN + motion);
         }
 
         /// <summary>
