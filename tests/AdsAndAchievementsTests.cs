@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -44,5 +45,48 @@ public class AdsAndAchievementsTests : IDisposable
 		PlayerPrefs.SetInt(Definitions.REMOVE_ADS, 1);
 		PlayFrames(5);
 		Assert.Equal(shown + 2, AdService.AdsShown);
+	}
+
+	[Fact]
+	public void AchievementProgressIsSavedShownAndReportedOnce()
+	{
+		Social.Reset();
+		AchievementManager manager = AchievementManager.Instance;
+		manager.LoadAllAchievements();
+		manager.LoadPlayerData();
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			// Signed out, the progress is kept but not reported; signing in sends what is pending.
+			Assert.True(manager.RegisterAchievementProgress("first_spare", 50));
+			Assert.Equal(0, Social.GetReportedProgress("first_spare"));
+			GameCenterWrapperFactory.GetInstanceForCurrentDevice().AuthenticatePlayer(success => { });
+			manager.SynchronizePlayerData();
+			Assert.Equal(50, Social.GetReportedProgress("first_spare"));
+
+			Assert.True(manager.RegisterAchievementProgress("first_spare", 120));
+			Assert.False(manager.RegisterAchievementProgress("first_spare", 100));
+			manager.SynchronizePlayerData();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Equal(100, Social.GetReportedProgress("first_spare"));
+		Assert.Equal(2, output.ToString().Split("Social: achievement first_spare progress").Length - 1);
+		Assert.Contains("Analytics: ", output.ToString());
+
+		Engine.RunFrame();
+		Assert.Equal("Spare", GameObject.Find("AchievementBanner").GetComponent<BELVONIAText>().Text);
+		Engine.RunSeconds(4f);
+		Assert.Null(GameObject.Find("AchievementBanner"));
+
+		_scope.Restart();
+		manager.LoadPlayerData();
+		Assert.Equal(100, manager.PlayerAchievements["first_spare"].Progress);
+		Assert.True(manager.PlayerAchievements["first_spare"].Reported);
+		Assert.Equal(0, manager.PlayerAchievements["turkey"].Progress);
 	}
 }
