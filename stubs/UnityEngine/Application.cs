@@ -38,6 +38,16 @@ namespace UnityEngine
 			return !string.IsNullOrEmpty(text) && Enum.TryParse(text, true, out value) ? value : fallback;
 		}
 
+		/// <summary>Whether this machine has a network interface up (no mobile network here).</summary>
+		public static NetworkReachability internetReachability
+		{
+			get
+			{
+				return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable()
+					? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+			}
+		}
+
 		/// <summary>Loads a level registered with Engine.RegisterScene: at the end of the frame when called during one.</summary>
 		public static void LoadLevel(string name) { Engine.LoadLevel(name); }
 
@@ -67,6 +77,8 @@ namespace UnityEngine
 			loadedLevelName = null;
 		}
 	}
+
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public enum RuntimePlatform
 	{
