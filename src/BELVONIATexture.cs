@@ -1,10 +1,13 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// A material whose main texture holds one or more sprites (an atlas), with the definition of each
-/// sprite. Textures made from a material are cached until ReleaseAllTextures.
+/// sprite. Textures made from a material are cached until ReleaseAllTextures. Serializable, so that a
+/// sprite copied by Instantiate keeps its texture.
 /// </summary>
+[Serializable]
 public class BELVONIATexture
 {
 	/// <summary>

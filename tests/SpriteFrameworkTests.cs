@@ -38,7 +38,11 @@ public class SpriteFrameworkTests : IDisposable
 
 	static BELVONIASprite NewSprite(string name, Transform parent, float x, float y, int width, int height)
 	{
-		GameObject go = new GameObject(name);
+		return AddSprite(new GameObject(name), parent, x, y, width, height);
+	}
+
+	static BELVONIASprite AddSprite(GameObject go, Transform parent, float x, float y, int width, int height)
+	{
 		go.transform.parent = parent;
 		go.transform.localPosition = new Vector3(x * PX, y * PX, 0f);
 		Material material = new Material(Shader.Find("tk2d/BlendVertexColor"));
@@ -48,14 +52,18 @@ public class SpriteFrameworkTests : IDisposable
 		return sprite;
 	}
 
+	static void AddLabels(BELVONIAAnimatedSprite timeline, params string[] labels)
+	{
+		for (int i = 0; i < labels.Length; i++) timeline.AddLabel(labels[i], i + 1, BELVONIAAnimatedSprite.LabelEndAction.Stop);
+	}
+
 	// An inactive object with a timeline of one-frame labels and a hit_area sprite, for a widget to be added to.
 	static GameObject NewWidget(string name, float x, int width, params string[] labels)
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
 		go.transform.position = new Vector3(x * PX, 0f, 0f);
-		BELVONIAAnimatedSprite timeline = go.AddComponent<BELVONIAAnimatedSprite>();
-		for (int i = 0; i < labels.Length; i++) timeline.AddLabel(labels[i], i + 1, BELVONIAAnimatedSprite.LabelEndAction.Stop);
+		AddLabels(go.AddComponent<BELVONIAAnimatedSprite>(), labels);
 		NewSprite("hit_area", go.transform, 0f, 0f, width, 40);
 		return go;
 	}
@@ -63,9 +71,12 @@ public class SpriteFrameworkTests : IDisposable
 	[Fact]
 	public void TapOnAButtonsSpriteClicksItButNotBesideItNorWhenDisabled()
 	{
-		GameObject go = NewWidget("button", 0f, 100, "released", "press", "pressed", "disabled");
-		FPLUIAnimatedButton button = go.AddComponent<FPLUIAnimatedButton>();
-		go.SetActive(true);
+		// Made as a prefab, as the screens are, so the copy's sprite must keep its texture.
+		GameObject prefab = Engine.NewPrefab("button");
+		AddLabels(prefab.AddComponent<BELVONIAAnimatedSprite>(), "released", "press", "pressed", "disabled");
+		AddSprite(Engine.NewPrefab("hit_area", prefab.transform), prefab.transform, 0f, 0f, 100, 40);
+		prefab.AddComponent<FPLUIAnimatedButton>();
+		FPLUIAnimatedButton button = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<FPLUIAnimatedButton>();
 		int clicks = 0;
 		button.OnClick = sender => clicks++;
 
