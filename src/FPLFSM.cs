@@ -23,7 +23,7 @@ public class FPLFSM {
     /// Transitions are checked before the state executes, so a state reached by a transition runs
     /// in the same step.
     /// </summary>
-    private void Step() {
+    public void Step() {
         if (!_isPaused) {
             CheckTransitions();
             UpdateCurrentState();
