@@ -12,6 +12,27 @@ namespace UnityEngine
 
 		private bool _wasVisible;
 
+		// The layers some camera draws, worked out once a frame for every renderer's visibility check.
+		private static int _drawnLayersFrame = -1;
+		private static int _drawnLayers;
+
+		private static int DrawnLayers
+		{
+			get
+			{
+				if (_drawnLayersFrame != Time.frameCount)
+				{
+					_drawnLayersFrame = Time.frameCount;
+					_drawnLayers = 0;
+					foreach (Camera camera in Camera.allCameras)
+					{
+						_drawnLayers |= camera.cullingMask;
+					}
+				}
+				return _drawnLayers;
+			}
+		}
+
 		public bool enabled
 		{
 			get { return _enabled; }
@@ -44,7 +65,7 @@ namespace UnityEngine
 
 		protected internal override void EngineUpdate()
 		{
-			bool visible = isVisible;
+			bool visible = _enabled && (DrawnLayers & (1 << gameObject.layer)) != 0;
 			if (visible != _wasVisible)
 			{
 				_wasVisible = visible;
