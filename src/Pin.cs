@@ -127,7 +127,7 @@ public class Pin : MonoBehaviour
     public void OnCollisionWithCharacter(bool hitByBoost)
     {
         Knock();
-        if (!hitByBoost && BELVONIASoundManager.Instance)
+        if (!hitByBoost)
         {
             BELVONIASoundManager.Instance.PlaySFX(Definitions.PINS_SINGLE_HIT);
         }
@@ -151,10 +151,7 @@ public class Pin : MonoBehaviour
             Boost boost = BoostManager.Singleton.SelectedBoost;
             Boost.POWER_TYPE type = boost != null ? boost.GetPowerType() : Boost.POWER_TYPE.SNOW_BALL_THROW_TYPE;
             RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddPinHitByBoostBonus(type, gameObject);
-            if (BELVONIASoundManager.Instance)
-            {
-                BELVONIASoundManager.Instance.PlaySFX(Definitions.SNOWBALL_HIT);
-            }
+            BELVONIASoundManager.Instance.PlaySFX(Definitions.SNOWBALL_HIT);
             Push(pCol);
         }
         else

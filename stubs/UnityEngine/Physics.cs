@@ -212,7 +212,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A falling body that comes down onto a collider with no body of its own stops on top of it, and the
+        /// A falling body that comes down onto a collider with no body of its own is put on top of it, and the
         /// contact slows it: the only support there is, so that knocked objects come to rest.
         /// </summary>
         internal static void RestOnStatic(Rigidbody body, Vector3 before)
@@ -232,7 +232,8 @@ namespace UnityEngine
                         continue;
                     Vector3 oMin, oMax;
                     other.GetWorldBox(out oMin, out oMax);
-                    if (!BoxesMeet(min, max, oMin, oMax) || min.y + drop < oMax.y - 0.0001f)
+                    // Only what came down from above: the body's centre was over the top before the step.
+                    if (!BoxesMeet(min, max, oMin, oMax) || (min.y + max.y) * 0.5f + drop < oMax.y)
                         continue;
                     body.transform.position = body.transform.position + new Vector3(0f, oMax.y - min.y, 0f);
                     body.velocity = new Vector3(body.velocity.x * 0.9f, 0f, body.velocity.z * 0.9f);
