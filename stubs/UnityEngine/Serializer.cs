@@ -40,7 +40,7 @@ namespace UnityEngine
 
 		static bool IsSerializableClass(Type t)
 		{
-			if (!t.IsClass || t.IsAbstract || !t.IsDefined(typeof(SerializableAttribute), false)) return false;
+			if (!t.IsClass || t.IsAbstract || typeof(Delegate).IsAssignableFrom(t) || !t.IsDefined(typeof(SerializableAttribute), false)) return false;
 			return t.Namespace == null || !t.Namespace.StartsWith("System");
 		}
 

@@ -77,6 +77,9 @@ namespace UnityEngine
 			if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
 		}
 
+		/// <summary>Decodes the downloaded image (PNG) into the texture.</summary>
+		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
+
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 
 		public void Dispose()
