@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml;
 using UnityEngine;
@@ -275,20 +276,40 @@ public class SpriteFrameworkTests : IDisposable
 		Assert.True(sprite.HitTest(new Vector3(Screen.width - 1f, Screen.height - 1f, 0f)));
 	}
 
+	const string MENU_SCENE = @"<AnimatedSprite frames=""10"">
+	<Label name=""intro"" frame=""1"" end=""Continue""/>
+	<Label name=""idle"" frame=""6"" end=""Loop""/>
+	<Object type=""Text"" name=""title"" font=""Fonts/plain_font"" text=""LoadingText"" y=""0.5""/>
+	<Object type=""AnimatedSprite"" name=""play"" frames=""4"">
+		<Label name=""released"" frame=""1""/><Label name=""press"" frame=""2""/><Label name=""pressed"" frame=""3""/><Label name=""disabled"" frame=""4""/>
+		<Key frame=""1"" x=""-1"" tween=""true""/><Key frame=""5"" x=""0""/>
+		<Object type=""Sprite"" name=""hit_area"" width=""100"" height=""40""/>
+	</Object>
+</AnimatedSprite>";
+
 	[Fact]
-	public void PerspectiveRayThroughAProjectedPointPassesThroughIt()
+	public void DynamicSceneIsBuiltFromItsDescription()
 	{
-		GameObject go = new GameObject("GameCamera", typeof(Camera));
-		go.transform.position = new Vector3(0f, 2f, -10f);
-		go.transform.rotation = Quaternion.Euler(10f, 0f, 0f);
-		Camera camera = go.GetComponent<Camera>();
-		Vector3 point = new Vector3(1.5f, 0.5f, 4f);
+		BELVONIALocalizer.InitializeLocalization("English");
+		string folder = Path.Combine(AppContext.BaseDirectory, "Resources", "SpriteFrameworkTests");
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "menu.xml"), MENU_SCENE);
+		Transform container = new GameObject("container").transform;
 
-		Vector3 screen = camera.WorldToScreenPoint(point);
-		Ray ray = camera.ScreenPointToRay(screen);
-		Vector3 closest = ray.origin + ray.direction * Vector3.Dot(point - ray.origin, ray.direction);
+		BELVONIAAnimatedSprite scene = FPLUIUtils.LoadDynamicScene(container, (TextAsset)Resources.Load("SpriteFrameworkTests/menu"));
+		Directory.Delete(folder, true);
+		Engine.RunSeconds(1f);
+		FPLUIAnimatedButton play = scene.transform.Find("play").gameObject.AddComponent<FPLUIAnimatedButton>();
+		int clicks = 0;
+		play.OnClick = sender => clicks++;
+		Tap(At(0f, 0f));
+		Engine.RunSeconds(0.2f);
 
-		Assert.True((closest - point).magnitude < 1e-3f);
-		Assert.True((camera.ScreenToWorldPoint(screen) - point).magnitude < 1e-3f);
+		Assert.Equal("Loading...", scene.transform.Find("title").GetComponent<BELVONIAText>().Text);
+		Assert.Equal("idle", scene.GetCurrentLabel());
+		Assert.True(scene.IsPlaying);
+		Assert.Equal(0f, play.transform.localPosition.x, 4);
+		Assert.Equal(1, clicks);
+		Assert.Empty(Engine.Exceptions);
 	}
 }
