@@ -18,7 +18,7 @@ namespace UnityEngine
 				if (_states == null)
 				{
 					_states = new List<AnimationState>();
-					for (int i = 0; i < m_Clips.Count; i++) _states.Add(new AnimationState(this, m_Clips[i], m_ClipNames[i]));
+					for (int i = 0; i < m_Clips.Count; i++) _states.Add(new AnimationState(m_Clips[i], m_ClipNames[i]));
 				}
 				return _states;
 			}
@@ -31,12 +31,12 @@ namespace UnityEngine
 			if (index >= 0)
 			{
 				m_Clips[index] = clip;
-				States[index] = new AnimationState(this, clip, newName);
+				States[index] = new AnimationState(clip, newName);
 				return;
 			}
 			m_Clips.Add(clip);
 			m_ClipNames.Add(newName);
-			States.Add(new AnimationState(this, clip, newName));
+			States.Add(new AnimationState(clip, newName));
 		}
 
 		public AnimationClip GetClip(string name)
@@ -48,11 +48,6 @@ namespace UnityEngine
 		public AnimationState this[string name]
 		{
 			get { return States.Find(s => s.name == name); }
-		}
-
-		public bool isPlaying
-		{
-			get { return States.Exists(s => s.enabled); }
 		}
 
 		public bool IsPlaying(string name)
@@ -82,11 +77,6 @@ namespace UnityEngine
 			Play(animation);
 		}
 
-		public void Stop()
-		{
-			foreach (AnimationState state in States) state.Rewind();
-		}
-
 		protected internal override void EngineUpdate()
 		{
 			foreach (AnimationState state in States)
@@ -96,15 +86,11 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		readonly Animation _owner;
-
-		internal AnimationState(Animation owner, AnimationClip clip, string name)
+		internal AnimationState(AnimationClip clip, string name)
 		{
-			_owner = owner;
 			this.clip = clip;
 			this.name = name;
 			speed = 1f;
-			wrapMode = WrapMode.Default;
 		}
 
 		public string name { get; private set; }
@@ -113,7 +99,6 @@ namespace UnityEngine
 		public float time { get; set; }
 		public float speed { get; set; }
 		public bool enabled { get; set; }
-		public WrapMode wrapMode { get; set; }
 
 		internal void Rewind()
 		{
@@ -125,8 +110,7 @@ namespace UnityEngine
 		internal void Advance(float deltaTime)
 		{
 			time += deltaTime * speed;
-			WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : clip.wrapMode;
-			if (mode != WrapMode.Default && mode != WrapMode.Once) return;
+			if (clip.wrapMode != WrapMode.Default && clip.wrapMode != WrapMode.Once) return;
 			if (speed >= 0f ? time >= length : time <= 0f) Rewind();
 		}
 	}
