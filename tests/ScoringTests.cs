@@ -234,7 +234,9 @@ public class ScoringTests
 			ScoreboardManager board = boardObject.AddComponent<ScoreboardManager>();
 			board.NormalBowlingFrameScorePrefab = cell;
 			board.LastBowlingFrameScorePrefab = cell;
+			ScrollManager scroll = boardObject.AddComponent<ScrollManager>();
 			board.CreateScore();
+			scroll.SetItemsScroll(board.ScoreManager);
 
 			List<RoundScore> rounds = new List<RoundScore>();
 			for (int i = 0; i < 9; i++)
@@ -260,6 +262,12 @@ public class ScoringTests
 			Assert.Equal("X", board.ScoreManager[9].GetScore(0));
 			Assert.Equal("/", board.ScoreManager[9].GetScore(2));
 			Assert.Equal(2, board.CurrentFrame);
+
+			// Past the five cells in view, the strip scrolls so that the current frame is the last shown.
+			board.FillAllScores(rounds, 7);
+			Assert.Equal(-3f, boardObject.transform.position.x, 3);
+			scroll.MoveToCurrentFrame(0);
+			Assert.Equal(0f, boardObject.transform.position.x, 3);
 		}
 	}
 }
