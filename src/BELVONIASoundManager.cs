@@ -196,8 +196,8 @@ public class BELVONIASoundManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A sound script is a list of sound paths separated by commas; the sounds play in order on one
-	/// channel.
+	/// A sound script is a list of sound keys separated by commas; each key is localized to the
+	/// path of its sound and the sounds play in order on one channel.
 	/// </summary>
 	public BELVONIASoundChannel PlaySoundScript(string soundScript, string soundGroupName, BELVONIASoundChannel.Priorities priority, BELVONIASoundChannel.OnPlaybackCompleteDelegate onComplete)
 	{
@@ -211,7 +211,7 @@ public class BELVONIASoundManager : MonoBehaviour {
 		{
 			if(soundKey.Trim().Length > 0)
 			{
-				soundPaths.Add(soundKey.Trim());
+				soundPaths.Add(BELVONIALocalizer.LocalizeSound(soundKey.Trim()));
 			}
 		}
 		return soundGroup.PlaySoundList(soundPaths, priority, onComplete);

@@ -87,6 +87,11 @@ public class BELVONIATag
 		return value != null ? int.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
 	}
 	
+	public float GetFloatAttribute(string name)
+	{
+		return GetFloatAttribute(name, 0f);
+	}
+	
 	public float GetFloatAttribute(string name, float defaultValue)
 	{
 		string value = GetStringAttribute(name);

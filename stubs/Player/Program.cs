@@ -197,6 +197,11 @@ namespace PlayerHost
 				{
 					line += string.Format(CultureInfo.InvariantCulture, " at ({0:0}, {1:0})", onScreen.Value.x, onScreen.Value.y);
 				}
+				BELVONIAText text = go.GetComponent<BELVONIAText>();
+				if (text != null)
+				{
+					line += " \"" + text.Text + "\"";
+				}
 				Console.WriteLine(line);
 			}
 		}
