@@ -1,0 +1,445 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+/// <summary>
+/// Builds the menu manager prefab with one screen prefab for each value of MenuManager.Screens, and
+/// the 2D prefabs that Resources.Load asks for. Screens lie on the UI layer in front of the UI
+/// camera, one screen pixel to one texture pixel. Every widget a screen's fields name (buttons,
+/// check boxes, sliders, sprites, texts, steering schemes) is a child named after its field, with
+/// a blank sprite of plain size laid out on a grid from the top left, so no two overlap.
+/// </summary>
+public class MenuScreensBuilder
+{
+	private const float PX = BELVONIATexture.PIXEL_SIZE;
+	private const int WIDGET_WIDTH = 180;
+	private const int WIDGET_HEIGHT = 60;
+	private const int COLUMNS = 5;
+
+	private static readonly string[] BUTTON_LABELS = { "released", "press", "pressed", "disabled", "checked", "unchecked", "bumpers_on", "bumpers_off", "idle", "close" };
+
+	// The class and prefab name of the screen of each value of MenuManager.Screens, in enum order.
+	private static readonly Type[] SCREEN_TYPES = {
+		typeof(PolarBowlerMenuScreen), typeof(PolarBowlerMenuScreen), typeof(PolarBowlerMenuScreen), typeof(BoostSelectionScreen),
+		typeof(HudControlsScreen), typeof(PauseMenuScreen), typeof(PolarBowlerMenuScreen), typeof(ControlsSelectionScreen),
+		typeof(HudControlPinBowlingScreen), typeof(SingleScoreCardMenuScreen), typeof(MainMenuScreen), typeof(PolarBowlerMenuScreen),
+		typeof(EpisodesMenuScreen), typeof(OptionsMenuScreen), typeof(AchievementsScreen), typeof(MultiplayerScorecardMenuScreen),
+		typeof(CrateSelector), typeof(BearReturnScreen), typeof(PolarBowlerMenuScreen), typeof(PolarBowlerMenuScreen),
+		typeof(PolarBowlerMenuScreen), typeof(SpareStrikeScreen), typeof(SpareStrikeScreen), typeof(ArcadeScoreCardMenuScreen),
+		typeof(CutSceneScreen), typeof(MultiplayerWinnerScreen), typeof(OptionsMenuScreen), typeof(InfoMenuScreen),
+		typeof(CrateSelector), typeof(InfoMenuScreen), typeof(PolarBowlerMenuScreen) };
+	private static readonly string[] SCREEN_NAMES = {
+		"pb_title_animation", "pb_env_select_animation", "pb_level_select_animation", "pb_boost_select_animation",
+		"pb_ingame_animation", "pb_menu_pausemenu_animation", "pb_score_animation", "pb_control_selection_animation",
+		"pb_ingame_regular_animation", "pb_single_scorecard_animation", "pb_main_menu_animation", "pb_polar_cave_animation",
+		"pb_episodes_animation", "pb_options_animation", "pb_achievements_animation", "pb_multiplayer_scorecard_animation",
+		"pb_crates_animation", "pb_return_animation", "pb_level_editor_animation", "pb_ingame_editor_animation",
+		"pb_editor_pause_animation", "pb_strike_animation", "pb_spare_animation", "pb_arcade_scorecard_animation",
+		"pb_cut_scene_animation", "pb_multiplayer_winner_animation", "pb_options_ingame_animation", "pb_info_animation",
+		"pb_bonus_crate_animation", "pb_info_ingame_animation", "pb_game_center_animation" };
+
+	// Lengths of the array fields of the screens (the boost buttons follow the regular boosts).
+	private static readonly Dictionary<string, int> ARRAY_LENGTHS = new Dictionary<string, int> {
+		{ "BoostButtons", 4 }, { "BoostAmount", 4 }, { "mainMenuLabels", 2 } };
+
+	// Fixed places (pixels from the screen centre) of the in-game controls: along the bottom edge,
+	// away from the middle of the screen where the sling is pulled.
+	private static readonly Dictionary<string, Vector2> PLACES = new Dictionary<string, Vector2> {
+		{ "HudControlPinBowlingScreen.slider", new Vector2(0f, -330f) }, { "HudControlPinBowlingScreen.tapControl", new Vector2(0f, -330f) },
+		{ "HudControlPinBowlingScreen.tiltControl", new Vector2(0f, -330f) }, { "HudControlsScreen.slider", new Vector2(0f, -330f) },
+		{ "HudControlsScreen.tapControl", new Vector2(0f, -330f) }, { "HudControlsScreen.tiltControl", new Vector2(0f, -330f) },
+		{ "TapControl._steerLeftButton", new Vector2(-400f, 0f) }, { "TapControl.visualSteerLeft", new Vector2(-400f, 0f) },
+		{ "TapControl.LeftSteerBtn", new Vector2(-400f, 0f) }, { "TapControl._steerRightButton", new Vector2(400f, 0f) },
+		{ "TapControl.visualSteerRight", new Vector2(400f, 0f) }, { "TapControl.RightSteerBtn", new Vector2(400f, 0f) },
+		{ "TapControl.powerUpButton", new Vector2(200f, 0f) }, { "Slider.powerUpButton", new Vector2(200f, 0f) },
+		{ "Slider.boostButton", new Vector2(200f, 0f) }, { "TiltControl.powerUpButton", new Vector2(200f, 0f) },
+		{ "Slider.logicBackground", Vector2.zero }, { "Slider.visualButton", Vector2.zero }, { "Slider.logicButton", Vector2.zero },
+		{ "Slider.deadZone", Vector2.zero } };
+
+	// Tuning panels of the controls screen: the keys, and each key's least, greatest and default value.
+	private static readonly DebugPanel.PREF_KEY[][] PANEL_KEYS = {
+		new DebugPanel.PREF_KEY[] { DebugPanel.PREF_KEY.GRAVITY, DebugPanel.PREF_KEY.JET_MAX_SPEED },
+		new DebugPanel.PREF_KEY[] { DebugPanel.PREF_KEY.SLINGSHOT_CAMERA_DISTANCE, DebugPanel.PREF_KEY.SLINGSHOT_CAMERA_HEIGHT, DebugPanel.PREF_KEY.SLINGSHOT_CAMERA_FIELD_OF_VIEW },
+		new DebugPanel.PREF_KEY[] { DebugPanel.PREF_KEY.REGULAR_CAMERA_DISTANCE, DebugPanel.PREF_KEY.REGULAR_CAMERA_HEIGHT, DebugPanel.PREF_KEY.REGULAR_CAMERA_FIELD_OF_VIEW } };
+	private static readonly float[][] PANEL_VALUES = {
+		new float[] { 5f, 20f, 10f, 60f, 120f, 80f },
+		new float[] { 4f, 12f, 8f, 1f, 5f, 2.5f, 30f, 70f, 48f },
+		new float[] { 10f, 30f, 20f, 1f, 5f, 2f, 30f, 70f, 48f } };
+
+	private static int _slot;
+
+	public static GameObject BuildMenuManager()
+	{
+		GameObject manager = Engine.NewPrefab("pb_menu_manager_pf");
+		manager.tag = Definitions.MENU_CONTROLLER_TAG;
+		MenuManager menu = manager.AddComponent<MenuManager>();
+		menu._ingameMusic = Resources.Load(Definitions.MUSIC_INGAME) as AudioClip;
+		menu.screens = new PolarBowlerMenuScreen[SCREEN_TYPES.Length];
+		for (int i = 0; i < SCREEN_TYPES.Length; i++)
+		{
+			menu.screens[i] = BuildScreen(SCREEN_TYPES[i], SCREEN_NAMES[i]);
+		}
+		return manager;
+	}
+
+	/// <summary>
+	/// The prefabs the code loads by path: the popup and the new-version notification.
+	/// </summary>
+	public static void RegisterPrefabs()
+	{
+		GameObject popup = UIPrefab("pb_popup");
+		Timeline(popup, "show", "idle", "hide");
+		popup.AddComponent<FPLUIPopup>();
+		Text("title", popup.transform, 0f, 100f);
+		Text("message", popup.transform, 0f, 0f);
+		Widget(typeof(FPLUIButton), "close_button", popup.transform, 0f, -100f);
+		Engine.RegisterPrefab("prefabs/popups/pb_popup", popup);
+
+		GameObject notification = UIPrefab("pb_update_notification");
+		Text("message", notification.transform, 0f, 0f);
+		Widget(typeof(FPLUIButton), "update_button", notification.transform, 0f, -100f);
+		Engine.RegisterPrefab("prefabs/message_system/pb_update_notification", notification);
+	}
+
+	private static PolarBowlerMenuScreen BuildScreen(Type type, string name)
+	{
+		GameObject root = UIPrefab(name);
+		PolarBowlerMenuScreen screen = (PolarBowlerMenuScreen)root.AddComponent(type);
+		_slot = 0;
+		Fill(screen, root.transform);
+
+		MainMenuScreen mainMenu = screen as MainMenuScreen;
+		if (mainMenu)
+		{
+			GameObject indicator = FirstSceneBuilder.Node("activity_indicator", root.transform, Vector3.zero);
+			indicator.layer = root.layer;
+			Text("loading_text", indicator.transform, 0f, 0f);
+			mainMenu.menuMusic = Resources.Load(Definitions.MUSIC_MENU) as AudioClip;
+			mainMenu.removeAdsPrefab = UIPrefab("remove_ads_banner");
+			Widget(typeof(FPLUIButton), "remove_ads_button", mainMenu.removeAdsPrefab.transform, 400f, -330f);
+		}
+		HudControlsScreen hud = screen as HudControlsScreen;
+		if (hud)
+		{
+			// The bumper button raises and lowers the bumpers during a game.
+			FPLUIButton bumperButton = (FPLUIButton)Widget(typeof(FPLUIButton), "bumperButton", root.transform, NextPlace());
+			hud.bumperButton = bumperButton.gameObject;
+			BumperManager bumpers = bumperButton.gameObject.AddComponent<BumperManager>();
+			bumpers.bumperButton = bumperButton;
+			_slot = COLUMNS;
+			Fill(bumpers, root.transform);
+		}
+		CutSceneScreen cutScene = screen as CutSceneScreen;
+		if (cutScene)
+		{
+			cutScene.animationsName = FirstSceneBuilder.CutSceneClips;
+			cutScene.waitTimes = new float[] { 2f, 2f, 2f, 2f, 2f };
+			GameObject bear = Model("cut_scene_bear", root.transform);
+			cutScene.animations = new Animation[] { FirstSceneBuilder.AddClips(bear, 2f, FirstSceneBuilder.CutSceneClips) };
+			cutScene.bearRenderer = bear.renderer;
+			cutScene.player1Texture = new Texture2D(64, 64);
+			cutScene.player2Texture = new Texture2D(64, 64);
+			cutScene.bearBottle = Model("bear_bottle", root.transform);
+			cutScene.penguinBottle = Model("penguin_bottle", root.transform);
+		}
+		BearReturnScreen bearReturn = screen as BearReturnScreen;
+		if (bearReturn)
+		{
+			GameObject scores = FirstSceneBuilder.Node("Scores", root.transform, ScreenPoint(-400f, -200f));
+			scores.layer = root.layer;
+			bearReturn.scoreboard = scores;
+			bearReturn.NormalBowlingFrameScorePrefab = FrameCellPrefab("return_frame_cell", 2);
+			bearReturn.LastBowlingFrameScorePrefab = FrameCellPrefab("return_last_frame_cell", 3);
+		}
+		CrateSelector crates = screen as CrateSelector;
+		if (crates)
+		{
+			crates.cratePrefab = CratePrefab();
+			crates.endAnimationPoint = FirstSceneBuilder.Node("end_animation_point", root.transform, ScreenPoint(0f, 200f));
+			crates.textPanelContainer = Model("text_panel", root.transform).renderer;
+			GameObject camera = FirstSceneBuilder.Node("crate_camera", root.transform, new Vector3(0f, -50f, -10f));
+			camera.tag = "CraterCamera";
+			camera.AddComponent<Camera>().cullingMask = 0;
+		}
+		MultiplayerScorecardMenuScreen multiplayerScores = screen as MultiplayerScorecardMenuScreen;
+		if (multiplayerScores)
+		{
+			multiplayerScores.ScoreCamera = ScoreCamera(root.transform);
+			multiplayerScores.playerWin = Model("player_win", root.transform);
+		}
+		MultiplayerWinnerScreen winner = screen as MultiplayerWinnerScreen;
+		if (winner)
+		{
+			winner.ScoreCamera = ScoreCamera(root.transform);
+		}
+		ControlsSelectionScreen controls = screen as ControlsSelectionScreen;
+		if (controls)
+		{
+			controls.panels = new DebugPanel[PANEL_KEYS.Length];
+			for (int i = 0; i < PANEL_KEYS.Length; i++)
+			{
+				controls.panels[i] = TuningPanel("panel_" + i, root.transform, PANEL_KEYS[i], PANEL_VALUES[i]);
+			}
+		}
+		return screen;
+	}
+
+	/// <summary>
+	/// Gives each empty public field of the component that holds a widget, a steering scheme or the
+	/// bumpers' switch a new child named after the field (arrays get ARRAY_LENGTHS entries).
+	/// </summary>
+	private static void Fill(Component owner, Transform parent)
+	{
+		BumperManager bumpers = owner as BumperManager;
+		if (bumpers)
+		{
+			// The bumpers' on and off check boxes make one group.
+			bumpers.checkBoxController = owner.gameObject.AddComponent<FPLUICheckBoxGroup>();
+			bumpers.checkBoxController._checkBoxes = new List<FPLUICheckBox> { 
+				(FPLUICheckBox)NewPart(typeof(FPLUICheckBox), "bumpersOn", parent, ""), (FPLUICheckBox)NewPart(typeof(FPLUICheckBox), "bumpersOff", parent, "") };
+			bumpers.bumpersOn = bumpers.checkBoxController._checkBoxes[0];
+			bumpers.bumpersOff = bumpers.checkBoxController._checkBoxes[1];
+		}
+		foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			Type type = field.FieldType;
+			if (field.GetValue(owner) != null && !(field.GetValue(owner) is System.Collections.IList && ((System.Collections.IList)field.GetValue(owner)).Count == 0))
+			{
+				continue;
+			}
+			string key = owner.GetType().Name + "." + field.Name;
+			if (type.IsArray && IsWidget(type.GetElementType()))
+			{
+				Array items = Array.CreateInstance(type.GetElementType(), ArrayLength(field.Name));
+				for (int i = 0; i < items.Length; i++)
+				{
+					items.SetValue(NewPart(type.GetElementType(), field.Name + "_" + i, parent, key), i);
+				}
+				field.SetValue(owner, items);
+			}
+			else if (type == typeof(List<BELVONIAText>))
+			{
+				List<BELVONIAText> items = new List<BELVONIAText>();
+				for (int i = 0; i < ArrayLength(field.Name); i++)
+				{
+					items.Add((BELVONIAText)NewPart(typeof(BELVONIAText), field.Name + "_" + i, parent, key));
+				}
+				field.SetValue(owner, items);
+			}
+			else if (IsWidget(type))
+			{
+				field.SetValue(owner, NewPart(type, field.Name, parent, key));
+			}
+		}
+	}
+
+	private static bool IsWidget(Type type)
+	{
+		return typeof(FPLUIComponent).IsAssignableFrom(type) || typeof(BELVONIAAnimatedObject).IsAssignableFrom(type) ||
+			typeof(ControlScheme).IsAssignableFrom(type) || type == typeof(BumperManager);
+	}
+
+	private static int ArrayLength(string fieldName)
+	{
+		int length;
+		return ARRAY_LENGTHS.TryGetValue(fieldName, out length) ? length : 1;
+	}
+
+	private static Component NewPart(Type type, string name, Transform parent, string key)
+	{
+		Vector2 place;
+		if (!PLACES.TryGetValue(key, out place))
+		{
+			place = NextPlace();
+		}
+		if (type == typeof(BELVONIAText))
+		{
+			return Text(name, parent, place.x, place.y);
+		}
+		if (type == typeof(BELVONIASprite))
+		{
+			return Sprite(UIChild(name, parent, place.x, place.y), WIDGET_WIDTH, WIDGET_HEIGHT);
+		}
+		if (type == typeof(BELVONIAAnimatedSprite))
+		{
+			return Timeline(UIChild(name, parent, place.x, place.y), BUTTON_LABELS);
+		}
+		if (type == typeof(FPLUISlider))
+		{
+			GameObject slider = UIChild(name, parent, place.x, place.y);
+			Timeline(slider, BUTTON_LABELS);
+			Sprite(UIChild("hit_area", slider.transform, 0f, 0f), WIDGET_WIDTH, WIDGET_HEIGHT);
+			Sprite(UIChild("scroll_sprite", slider.transform, 0f, 0f), 20, WIDGET_HEIGHT);
+			return slider.AddComponent<FPLUISlider>();
+		}
+		if (typeof(FPLUIComponent).IsAssignableFrom(type))
+		{
+			return Widget(type, name, parent, place);
+		}
+		// A scheme or a switch: a holder whose own widgets are laid out around it.
+		GameObject holder = UIChild(name, parent, place.x, place.y);
+		Component part = holder.AddComponent(type);
+		Fill(part, holder.transform);
+		return part;
+	}
+
+	private static Vector2 NextPlace()
+	{
+		Vector2 place = new Vector2(-400f + (_slot % COLUMNS) * 200f, 300f - (_slot / COLUMNS) * 80f);
+		_slot++;
+		return place;
+	}
+
+	// ---- widgets ----
+
+	/// <summary>
+	/// A tappable widget: a blank sprite with a timeline of the widget labels and a "hit_area" child.
+	/// </summary>
+	public static FPLUIComponent Widget(Type type, string name, Transform parent, Vector2 place)
+	{
+		return Widget(type, name, parent, place.x, place.y);
+	}
+
+	public static FPLUIComponent Widget(Type type, string name, Transform parent, float x, float y)
+	{
+		GameObject widget = UIChild(name, parent, x, y);
+		Sprite(widget, WIDGET_WIDTH, WIDGET_HEIGHT);
+		Timeline(widget, BUTTON_LABELS);
+		Sprite(UIChild("hit_area", widget.transform, 0f, 0f), WIDGET_WIDTH, WIDGET_HEIGHT);
+		// The boost buttons show their boost on a timeline named "sprite".
+		Timeline(UIChild("sprite", widget.transform, 0f, 0f));
+		Text(name + "_label", widget.transform, 0f, 0f).Text = name;
+		return (FPLUIComponent)widget.AddComponent(type);
+	}
+
+	public static BELVONIAText Text(string name, Transform parent, float x, float y)
+	{
+		GameObject go = UIChild(name, parent, x, y);
+		BELVONIAText text = go.AddComponent<BELVONIAText>();
+		text.fontTextAsset = Resources.Load("Fonts/plain_font") as TextAsset;
+		go.AddComponent<TextScroller>();
+		return text;
+	}
+
+	public static BELVONIASprite Sprite(GameObject go, int width, int height)
+	{
+		go.layer = LayerMask.NameToLayer("UI");
+		Material material = new Material(Shader.Find("tk2d/BlendVertexColor"));
+		material.name = go.name;
+		material.mainTexture = new Texture2D(width, height);
+		BELVONIASprite sprite = go.AddComponent<BELVONIASprite>();
+		sprite.Texture = BELVONIATexture.GetTextureFromMaterial(material);
+		return sprite;
+	}
+
+	private static BELVONIAAnimatedSprite Timeline(GameObject go, params string[] labels)
+	{
+		BELVONIAAnimatedSprite timeline = go.AddComponent<BELVONIAAnimatedSprite>();
+		for (int i = 0; i < labels.Length; i++)
+		{
+			timeline.AddLabel(labels[i], i + 1, BELVONIAAnimatedSprite.LabelEndAction.Stop);
+		}
+		return timeline;
+	}
+
+	/// <summary>
+	/// A frame cell of a score strip: the frame's number, a text for each shot and one for the total.
+	/// </summary>
+	public static GameObject FrameCellPrefab(string name, int shots)
+	{
+		GameObject cell = UIPrefab(name);
+		FrameScoreManager frame = cell.AddComponent<FrameScoreManager>();
+		frame.frameNumber = Text("frame_number", cell.transform, 0f, 30f);
+		frame._shotScoreManager = new SingleShotScoreManager[shots];
+		for (int i = 0; i <= shots; i++)
+		{
+			BELVONIAText text = Text(i < shots ? "shot_" + i : "total", cell.transform, i < shots ? -40f + i * 40f : 0f, i < shots ? 0f : -30f);
+			SingleShotScoreManager score = text.gameObject.AddComponent<SingleShotScoreManager>();
+			score.scoreText = text;
+			if (i < shots)
+			{
+				frame._shotScoreManager[i] = score;
+			}
+			else
+			{
+				frame._totalShotScoreManager = score;
+			}
+		}
+		return cell;
+	}
+
+	private static DebugPanel TuningPanel(string name, Transform parent, DebugPanel.PREF_KEY[] keys, float[] values)
+	{
+		GameObject holder = UIChild(name, parent, 0f, 0f);
+		DebugPanel panel = holder.AddComponent<DebugPanel>();
+		panel.keys = keys;
+		panel.sliders = new FPLUISlider[keys.Length];
+		panel.valueLabels = new BELVONIAText[keys.Length];
+		panel.minValues = new float[keys.Length];
+		panel.maxValues = new float[keys.Length];
+		panel.defaultValues = new float[keys.Length];
+		for (int i = 0; i < keys.Length; i++)
+		{
+			panel.sliders[i] = (FPLUISlider)NewPart(typeof(FPLUISlider), keys[i] + "_slider", holder.transform, "");
+			panel.valueLabels[i] = Text(keys[i] + "_value", holder.transform, 0f, 140f - i * 80f);
+			panel.minValues[i] = values[i * 3];
+			panel.maxValues[i] = values[i * 3 + 1];
+			panel.defaultValues[i] = values[i * 3 + 2];
+		}
+		return panel;
+	}
+
+	/// <summary>
+	/// The crate the crate screen breaks open: three tap clips, the break effect and the prize.
+	/// </summary>
+	private static GameObject CratePrefab()
+	{
+		GameObject prefab = Engine.NewPrefab("crate");
+		Crate crate = prefab.AddComponent<Crate>();
+		crate.craterAnimation = FirstSceneBuilder.AddClips(prefab, 0.5f, "1Tap_anim", "2Tap_anim", "3Tap_anim");
+		crate.destroyEffect = Model("destroy_effect", prefab.transform);
+		crate.prizeContainer = FirstSceneBuilder.Node("prize_container", prefab.transform, Vector3.zero).transform;
+		crate.prizeAnimation = Model("prize", crate.prizeContainer).renderer;
+		return prefab;
+	}
+
+	private static Camera ScoreCamera(Transform parent)
+	{
+		GameObject camera = FirstSceneBuilder.Node("score_camera", parent, new Vector3(0f, 0f, -10f));
+		Camera scoreCamera = camera.AddComponent<Camera>();
+		scoreCamera.cullingMask = 0;
+		scoreCamera.enabled = false;
+		return scoreCamera;
+	}
+
+	private static GameObject Model(string name, Transform parent)
+	{
+		GameObject model = FirstSceneBuilder.Node(name, parent, Vector3.zero);
+		model.AddComponent<MeshFilter>();
+		model.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+		return model;
+	}
+
+	/// <summary>
+	/// A screen point, in pixels from the centre, on the plane the UI camera looks at.
+	/// </summary>
+	public static Vector3 ScreenPoint(float x, float y)
+	{
+		return new Vector3(x * PX, y * PX, 0f);
+	}
+
+	private static GameObject UIPrefab(string name)
+	{
+		GameObject prefab = Engine.NewPrefab(name);
+		prefab.layer = LayerMask.NameToLayer("UI");
+		return prefab;
+	}
+
+	private static GameObject UIChild(string name, Transform parent, float x, float y)
+	{
+		GameObject child = FirstSceneBuilder.Node(name, parent, ScreenPoint(x, y));
+		child.layer = LayerMask.NameToLayer("UI");
+		return child;
+	}
+}
