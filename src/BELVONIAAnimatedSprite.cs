@@ -3,12 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A timeline of frames, numbered from 1 to TotalFrames and played at frameRate in game time, over the
+/// A timeline of frames, numbered from 1 to TotalFrames and played at frameRate, over the
 /// objects below this one. Keyframes place, scale, turn, tint and show those objects; between two
 /// keyframes of an object its state is held, or blended when the first one tweens. Labels name the frame
 /// where a part of the timeline starts; a part runs up to the next label. When playback comes to the end
 /// of a labelled part, OnLabelEnd is called and the label's end action decides: stop there, loop the part,
-/// or go on into the next part.
+/// or go on into the next part. Frames follow the real time of the frames, not the scaled game time, so
+/// that menus shown while the game is paused (timeScale 0) still animate.
 /// </summary>
 [ExecuteInEditMode]
 public class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
@@ -66,6 +67,7 @@ public class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
 	private int _currentFrame = 1;
 	private bool _isPlaying;
 	private float _elapsedFrames;
+	private float _lastUpdateTime;
 	private OnLabelEndDelegate _onLabelEnd;
 	
 	private Dictionary<string, int> _labelFrames;
@@ -222,6 +224,7 @@ public class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
 	{
 		_currentFrame = Mathf.Clamp( frame, 1, _totalFrames );
 		_elapsedFrames = 0f;
+		_lastUpdateTime = Time.realtimeSinceStartup;
 		ApplyFrame();
 	}
 	
@@ -238,7 +241,8 @@ public class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
 	{
 		if( _isPlaying )
 		{
-			_elapsedFrames += Time.deltaTime * frameRate;
+			_elapsedFrames += ( Time.realtimeSinceStartup - _lastUpdateTime ) * frameRate;
+			_lastUpdateTime = Time.realtimeSinceStartup;
 			while( _isPlaying && _elapsedFrames >= 1f )
 			{
 				_elapsedFrames -= 1f;

@@ -194,6 +194,8 @@ public class SpriteFrameworkTests : IDisposable
 		List<string> ended = new List<string>();
 		timeline.OnLabelEnd = (sender, label) => ended.Add(label);
 
+		// A paused game still animates its menus.
+		Time.timeScale = 0f;
 		timeline.GotoAndPlay("intro");
 		Engine.RunSeconds(0.1f);
 		Assert.True(timeline.IsPlaying);
