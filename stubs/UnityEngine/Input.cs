@@ -64,6 +64,7 @@ namespace UnityEngine
 			touchList = new Touch[0];
 			mousePosition = Vector3.zero;
 			acceleration = Vector3.zero;
+			inputString = string.Empty;
 		}
 	}
 
