@@ -19,6 +19,8 @@ public class FirstSceneBuilder
 	private const float CAMERA_LIMIT_Z = 98f;   // the game camera stops following here and looks at the pins
 	private const int NUMBER_OF_CRATE_SPOTS = 24;
 
+	// The regular boosts' labels, in the order of the boost buttons, and the no-boost button's.
+	public static readonly string[] BOOST_LABELS = { "jet_pack", "balloon_pop", "inflate", "snowball_throw", "no_boost" };
 	private static readonly string[] CUT_SCENE_CLIPS = { "cut_scene_pump_fist_anim", "cut_scene_gunfingers_anim", "cut_scene_sportdrink_anim", "cut_scene_towel_anim", "cut_scene_eatingsandwich_anim" };
 
 	/// <summary>
@@ -92,10 +94,10 @@ public class FirstSceneBuilder
 		BoostManager boosts = manager.AddComponent<BoostManager>();
 		SnowBallBullet snowBall = SnowBallPrefab();
 		boosts.RegularGameBoosts = new Boost[] {
-			NewBoost<SpeedPoweUp>(manager, Boost.POWER_TYPE.JET_PACK_TYPE, "Jet Pack", "jet_pack", 3f, 0.3f),
-			NewBoost<BalloonPop>(manager, Boost.POWER_TYPE.BALLON_POP_TYPE, "Ballon Pop", "balloon_pop", 3f, 0.3f),
-			NewBoost<InflatePowerUp>(manager, Boost.POWER_TYPE.INFLATE_TYPE, "Inflate", "inflate", 3f, 0.2f),
-			NewBoost<SnowBallThrowPowerUp>(manager, Boost.POWER_TYPE.SNOW_BALL_THROW_TYPE, "Snowball Throw", "snowball_throw", 3f, 0.2f) };
+			NewBoost<SpeedPoweUp>(manager, Boost.POWER_TYPE.JET_PACK_TYPE, "Jet Pack", BOOST_LABELS[0], 3f, 0.3f),
+			NewBoost<BalloonPop>(manager, Boost.POWER_TYPE.BALLON_POP_TYPE, "Ballon Pop", BOOST_LABELS[1], 3f, 0.3f),
+			NewBoost<InflatePowerUp>(manager, Boost.POWER_TYPE.INFLATE_TYPE, "Inflate", BOOST_LABELS[2], 3f, 0.2f),
+			NewBoost<SnowBallThrowPowerUp>(manager, Boost.POWER_TYPE.SNOW_BALL_THROW_TYPE, "Snowball Throw", BOOST_LABELS[3], 3f, 0.2f) };
 		((SnowBallThrowPowerUp)boosts.RegularGameBoosts[3]).snowBall = snowBall;
 		boosts.ArcadeGameBoosts = boosts.RegularGameBoosts;
 	}
@@ -436,8 +438,8 @@ public class FirstSceneBuilder
 		board.layer = LayerMask.NameToLayer("UI");
 		board.transform.position = MenuScreensBuilder.ScreenPoint(-400f, 160f);
 		ScoreboardManager scores = board.AddComponent<ScoreboardManager>();
-		scores.NormalBowlingFrameScorePrefab = MenuScreensBuilder.FrameCellPrefab("normal_frame_cell", 2);
-		scores.LastBowlingFrameScorePrefab = MenuScreensBuilder.FrameCellPrefab("last_frame_cell", 3);
+		scores.NormalBowlingFrameScorePrefab = MenuScreensBuilder.FrameCell("normal_frame_cell", null, 2).gameObject;
+		scores.LastBowlingFrameScorePrefab = MenuScreensBuilder.FrameCell("last_frame_cell", null, 3).gameObject;
 		scores.frameSpacing = 160f * BELVONIATexture.PIXEL_SIZE;
 		scores.playerName = playerName;
 		board.AddComponent<ScrollManager>();

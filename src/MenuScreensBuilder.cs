@@ -55,7 +55,7 @@ public class MenuScreensBuilder
 		{ "TapControl.powerUpButton", new Vector2(200f, 0f) }, { "Slider.powerUpButton", new Vector2(200f, 0f) },
 		{ "Slider.boostButton", new Vector2(200f, 0f) }, { "TiltControl.powerUpButton", new Vector2(200f, 0f) },
 		{ "Slider.logicBackground", Vector2.zero }, { "Slider.visualButton", Vector2.zero }, { "Slider.logicButton", Vector2.zero },
-		{ "Slider.deadZone", Vector2.zero } };
+		{ "Slider.deadZone", Vector2.zero }, { "CrateSelector.CrateTap", Vector2.zero } };
 
 	// Tuning panels of the controls screen: the keys, and each key's least, greatest and default value.
 	private static readonly DebugPanel.PREF_KEY[][] PANEL_KEYS = {
@@ -146,15 +146,22 @@ public class MenuScreensBuilder
 		BearReturnScreen bearReturn = screen as BearReturnScreen;
 		if (bearReturn)
 		{
-			GameObject scores = FirstSceneBuilder.Node("Scores", root.transform, ScreenPoint(-400f, -200f));
-			scores.layer = root.layer;
+			// The screen's own score strip: ten cells under "Scores".
+			GameObject scores = UIChild("Scores", root.transform, -400f, -200f);
 			bearReturn.scoreboard = scores;
-			bearReturn.NormalBowlingFrameScorePrefab = FrameCellPrefab("return_frame_cell", 2);
-			bearReturn.LastBowlingFrameScorePrefab = FrameCellPrefab("return_last_frame_cell", 3);
+			for (int i = 0; i < 10; i++)
+			{
+				FrameScoreManager cell = FrameCell("frame_" + (i + 1), scores.transform, i < 9 ? 2 : 3);
+				cell.transform.localPosition = ScreenPoint(i * 90f, 0f);
+				bearReturn._scoreManager.Add(cell);
+			}
+			bearReturn.NormalBowlingFrameScorePrefab = FrameCell("return_frame_cell", null, 2).gameObject;
+			bearReturn.LastBowlingFrameScorePrefab = FrameCell("return_last_frame_cell", null, 3).gameObject;
 		}
 		CrateSelector crates = screen as CrateSelector;
 		if (crates)
 		{
+			Timeline(root, "idle", "close");
 			crates.cratePrefab = CratePrefab();
 			crates.endAnimationPoint = FirstSceneBuilder.Node("end_animation_point", root.transform, ScreenPoint(0f, 200f));
 			crates.textPanelContainer = Model("text_panel", root.transform).renderer;
@@ -236,7 +243,7 @@ public class MenuScreensBuilder
 
 	private static bool IsWidget(Type type)
 	{
-		return typeof(FPLUIComponent).IsAssignableFrom(type) || typeof(BELVONIAAnimatedObject).IsAssignableFrom(type) ||
+		return typeof(FPLUIComponent).IsAssignableFrom(type) || typeof(BELVONIAAnimatedObject).IsAssignableFrom(type) || type == typeof(BELVONIAText) ||
 			typeof(ControlScheme).IsAssignableFrom(type) || type == typeof(BumperManager);
 	}
 
@@ -308,7 +315,7 @@ public class MenuScreensBuilder
 		Timeline(widget, BUTTON_LABELS);
 		Sprite(UIChild("hit_area", widget.transform, 0f, 0f), WIDGET_WIDTH, WIDGET_HEIGHT);
 		// The boost buttons show their boost on a timeline named "sprite".
-		Timeline(UIChild("sprite", widget.transform, 0f, 0f));
+		Timeline(UIChild("sprite", widget.transform, 0f, 0f), FirstSceneBuilder.BOOST_LABELS);
 		Text(name + "_label", widget.transform, 0f, 0f).Text = name;
 		return (FPLUIComponent)widget.AddComponent(type);
 	}
@@ -346,9 +353,9 @@ public class MenuScreensBuilder
 	/// <summary>
 	/// A frame cell of a score strip: the frame's number, a text for each shot and one for the total.
 	/// </summary>
-	public static GameObject FrameCellPrefab(string name, int shots)
+	public static FrameScoreManager FrameCell(string name, Transform parent, int shots)
 	{
-		GameObject cell = UIPrefab(name);
+		GameObject cell = parent ? UIChild(name, parent, 0f, 0f) : UIPrefab(name);
 		FrameScoreManager frame = cell.AddComponent<FrameScoreManager>();
 		frame.frameNumber = Text("frame_number", cell.transform, 0f, 30f);
 		frame._shotScoreManager = new SingleShotScoreManager[shots];
@@ -366,7 +373,7 @@ public class MenuScreensBuilder
 				frame._totalShotScoreManager = score;
 			}
 		}
-		return cell;
+		return frame;
 	}
 
 	private static DebugPanel TuningPanel(string name, Transform parent, DebugPanel.PREF_KEY[] keys, float[] values)
