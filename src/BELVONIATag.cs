@@ -87,7 +87,7 @@ public class BELVONIATag
 		return value != null ? int.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
 	}
 	
-	public float GetFloatAttribute(string name, float defaultValue)
+	public float GetFloatAttribute(string name, float defaultValue = 0f)
 	{
 		string value = GetStringAttribute(name);
 		return value != null ? ParseFloat(value) : defaultValue;
