@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml;
 using UnityEngine;
@@ -278,28 +277,13 @@ public class SpriteFrameworkTests : IDisposable
 		Assert.True(sprite.HitTest(new Vector3(Screen.width - 1f, Screen.height - 1f, 0f)));
 	}
 
-	const string MENU_SCENE = @"<AnimatedSprite frames=""10"">
-	<Label name=""intro"" frame=""1"" end=""Continue""/>
-	<Label name=""idle"" frame=""6"" end=""Loop""/>
-	<Object type=""Text"" name=""title"" font=""Fonts/plain_font"" text=""LoadingText"" y=""0.5""/>
-	<Object type=""AnimatedSprite"" name=""play"" frames=""4"">
-		<Label name=""released"" frame=""1""/><Label name=""press"" frame=""2""/><Label name=""pressed"" frame=""3""/><Label name=""disabled"" frame=""4""/>
-		<Key frame=""1"" x=""-1"" tween=""true""/><Key frame=""5"" x=""0""/>
-		<Object type=""Sprite"" name=""hit_area"" width=""100"" height=""40""/>
-	</Object>
-</AnimatedSprite>";
-
 	[Fact]
 	public void DynamicSceneIsBuiltFromItsDescription()
 	{
 		BELVONIALocalizer.InitializeLocalization("English");
-		string folder = Path.Combine(AppContext.BaseDirectory, "Resources", "SpriteFrameworkTests");
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "menu.xml"), MENU_SCENE);
 		Transform container = new GameObject("container").transform;
 
-		BELVONIAAnimatedSprite scene = FPLUIUtils.LoadDynamicScene(container, (TextAsset)Resources.Load("SpriteFrameworkTests/menu"));
-		Directory.Delete(folder, true);
+		BELVONIAAnimatedSprite scene = FPLUIUtils.LoadDynamicScene(container, (TextAsset)Resources.Load("Tests/menu_scene"));
 		Engine.RunSeconds(1f);
 		FPLUIAnimatedButton play = scene.transform.Find("play").gameObject.AddComponent<FPLUIAnimatedButton>();
 		int clicks = 0;
