@@ -89,4 +89,96 @@ public class AdsAndAchievementsTests : IDisposable
 		Assert.True(manager.PlayerAchievements["first_spare"].Reported);
 		Assert.Equal(0, manager.PlayerAchievements["turkey"].Progress);
 	}
+	[Fact]
+	public void AchievementCheckerTurnsFramesEventsAndCountersIntoProgress()
+	{
+		AchievementManager manager = AchievementManager.Instance;
+		manager.LoadAllAchievements();
+		manager.LoadPlayerData();
+		RegularGameplayManager.Singleton.CreatePlayer(1);
+		Game game = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame;
+		RegularCharacter bear = new GameObject("bear").AddComponent<RegularCharacter>();
+		AchievementChecker checker = new AchievementChecker();
+		checker.MainCharacter = bear;
+		Func<string, int> progress = id => manager.PlayerAchievements[id].Progress;
+
+		// Two strikes: two thirds of a turkey, two of the twelve strikes of a perfect game.
+		game.PlayerScores[0].SetShotScore(0, 10);
+		game.PlayerScores[1].SetShotScore(0, 10);
+		checker.Check(1, 1);
+		Assert.Equal(100, progress("first_strike"));
+		Assert.Equal(66, progress("turkey"));
+		Assert.Equal(16, progress("perfect_game"));
+
+		// Eight leaving the 7-10 split is no spare; the two others are, and the split is picked up.
+		game.PlayerScores[2].SetShotScore(0, 8);
+		bear.AddEvent(Character.GameEvent.SPLIT_7_10);
+		checker.Check(2, 1);
+		Assert.Equal(0, progress("first_spare"));
+		game.PlayerScores[2].SetShotScore(1, 2);
+		bear.AddEvent(Character.GameEvent.FALL_IN_GUTTER);
+		PlayerPrefs.SetInt(Definitions.POPPED_BALLONS_KEY, 4);
+		checker.Check(2, 2);
+		Assert.Equal(100, progress("first_spare"));
+		Assert.Equal(100, progress("split_7_10"));
+		Assert.Equal(100, progress("gutter"));
+		Assert.Equal(1, PlayerPrefs.GetInt(Definitions.HAS_FALLEN_IN_GUTTER_KEY));
+		Assert.Equal(40, progress("balloons_10"));
+		Assert.Equal(0, progress("first_game"));
+	}
+
+	[Fact]
+	public void AFinishedGameShowsTheScorecardReportsTheScoresAndSendsItsEndEvents()
+	{
+		Social.Reset();
+		GameCenterWrapperFactory.GetInstanceForCurrentDevice().AuthenticatePlayer(success => { });
+		GameObject board = new GameObject("board");
+		board.tag = Definitions.SCORE_BOARD_MANAGER_TAG;
+		board.AddComponent<ScoreboardManager>();
+		MenuManager menu = new GameObject("pb_menu_manager_pf").AddComponent<MenuManager>();
+		menu.screens = new PolarBowlerMenuScreen[(int)MenuManager.Screens.GAME_CENTER_SCREEN + 1];
+		menu.screens[(int)MenuManager.Screens.RETURN_SCREEN] = Engine.NewPrefab("pb_return_animation").AddComponent<PolarBowlerMenuScreen>();
+		menu.screens[(int)MenuManager.Screens.SINGLE_SCORECARD] = Engine.NewPrefab("pb_single_scorecard_animation").AddComponent<PolarBowlerMenuScreen>();
+
+		RegularGameplayManager gameplay = RegularGameplayManager.Singleton;
+		gameplay.CreatePlayer(1);
+		gameplay.GameType = "sp";
+		gameplay.NumberOfGutters = 2;
+		gameplay.CrateDropped = 3;
+		Game game = gameplay.CurrentPlayer.PlayerGame;
+		for (int round = 0; round < 10; round++)
+		{
+			game.PlayerScores[round].SetShotScore(0, 3);
+			game.PlayerScores[round].SetShotScore(1, 4);
+		}
+		RoundScore.UpdateTotals(game.PlayerScores);
+		game.CurrentRound = 9;
+		game.CalculateAllBonus(7);
+		game.AddBumperBonus(0, 7);
+		gameplay.CurrentPlayer.IsPlayerGameFinished = true;
+		gameplay.MenuController.Goto(MenuManager.Screens.RETURN_SCREEN);
+
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			gameplay.BearReturnSceneEnded();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		string log = output.ToString();
+		Assert.Contains(" " + Definitions.GAME_SESSION + " " + Definitions.END + " gameType=sp endType=fin", log);
+		Assert.Contains(" " + Definitions.GAME_STATS + " sp round=9 polarBonus=700 gutters=2", log);
+		Assert.Contains(" " + Definitions.ITEM_DROP + " " + Definitions.CRATE + " gameType=sp count=3", log);
+		Assert.Contains(" " + Definitions.ITEM_USED + " " + Definitions.BOOST + " gameType=sp count=0", log);
+		Assert.Equal(70, Social.GetReportedScore(Definitions.ANDROID_BOWLING_SCORE_LEADERBOARD_ID));
+		Assert.Equal(700, Social.GetReportedScore(Definitions.ANDROID_POLAR_SCORE_LEADERBOARD_ID));
+		Engine.RunFrame();
+		Assert.Equal("pb_single_scorecard_animation", ((PolarBowlerMenuScreen)UnityEngine.Object.FindObjectOfType(typeof(PolarBowlerMenuScreen))).name);
+		Assert.Equal(1, PlayerPrefs.GetInt(Definitions.COMPLETED_GAMES_KEY));
+		Assert.Empty(Engine.Exceptions);
+	}
 }

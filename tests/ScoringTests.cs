@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -268,6 +269,103 @@ public class ScoringTests
 			Assert.Equal(-3f, boardObject.transform.position.x, 3);
 			scroll.MoveToCurrentFrame(0);
 			Assert.Equal(0f, boardObject.transform.position.x, 3);
+		}
+	}
+	/// <summary>What the gameplay manager does once a shot's scenes are over: the pins are racked again and the next turn set up.</summary>
+	static void NextTurn()
+	{
+		PinManager pins = RegularGameplayManager.Singleton.MyPinManager;
+		if (ScoreboardManager.Singleton.IsRoundFinished || RegularGameplayManager.Singleton.CurrentPlayerLastShotResult != Definitions.REGULAR_SHOT_RESULT)
+			pins.RestartAllPins();
+		pins.RestartCurrentPins();
+		RegularGameplayManager.Singleton.PlayerTurnWillStart(null);
+		Engine.RunFrame();
+	}
+
+	[Fact]
+	public void TwoPlayersTakeTurnsFrameByFrameAndTheGameEndsWithTheLast()
+	{
+		using (new EngineTestScope())
+		{
+			Lane();
+			RegularGameplayManager manager = RegularGameplayManager.Singleton;
+			manager.CreatePlayer(2);
+			manager.IsSinglePlayer = false;
+
+			Shoot(All);
+			NextTurn();
+			Assert.Equal(1, manager.CurrentPlayerIndex);
+			Assert.Equal(1, manager.GetPlayer(0).PlayerGame.CurrentRound);
+			Shoot(1, 2, 3);
+			NextTurn();
+			Assert.Equal(1, manager.CurrentPlayerIndex);
+			Shoot(4);
+			NextTurn();
+			Assert.Equal(0, manager.CurrentPlayerIndex);
+			Assert.Equal(1, manager.GetPlayer(1).PlayerGame.CurrentRound);
+			Assert.Equal(4, manager.GetPlayer(1).PlayerGame.PlayerScores[0].TotalScore);
+
+			// Tenth frames: the first player's end is not the game's end, the last player's is.
+			manager.GetPlayer(0).PlayerGame.CurrentRound = 9;
+			manager.GetPlayer(1).PlayerGame.CurrentRound = 9;
+			Shoot(1);
+			NextTurn();
+			Shoot(2);
+			Assert.True(manager.GetPlayer(0).IsPlayerGameFinished);
+			Assert.False(manager.IsGameFinished());
+			NextTurn();
+			Assert.Equal(1, manager.CurrentPlayerIndex);
+			Shoot(1);
+			NextTurn();
+			Shoot(2);
+			Assert.True(manager.IsGameFinished());
+		}
+	}
+
+	[Fact]
+	public void EachKindOfBonusOfTheShotsReachesTheTotalPolarScore()
+	{
+		using (new EngineTestScope())
+		{
+			PinManager pins = Lane();
+			Player player = RegularGameplayManager.Singleton.CurrentPlayer;
+			Game game = player.PlayerGame;
+
+			// As RegularCharacter scores a shot: the pull sets the velocity bonus, the pins are counted, then the bumpers.
+			Action<float, int, int[]> shot = (pull, bumperHits, knocked) =>
+			{
+				game.AddVelovityBonus(pull);
+				Shoot(knocked);
+				game.AddBumperBonus(bumperHits, pins.GetNumberOfPinsDropped());
+				game.ResetBonus();
+			};
+
+			// A long pull (x5) with a x2 multiplier crate: a strike, then another.
+			new GameObject("prize").AddComponent<Multiplier>().AddToPlayerInventory(player);
+			shot(6f, 0, All);
+			NextShot();
+			shot(1f, 0, All);
+			NextShot();
+
+			// A 7-10 split on a wide rack, then the spare off the bumpers, pin 7 wobbling over a second before it falls.
+			pins.pinSpacing = 2f;
+			pins.RestartAllPins();
+			Engine.RunFrame();
+			shot(1f, 0, new int[] { 1, 2, 3, 4, 5, 6, 8, 9 });
+			NextShot();
+			GameObject.Find("pin_7").GetComponent<Pin>().OnCollisionWithCharacter(false);
+			Engine.RunSeconds(1.5f);
+			shot(1f, 2, new int[] { 7, 10 });
+
+			Dictionary<string, int> details = game.GetTotalPolarScore();
+			Assert.Equal(5000 + 1000 + 800 + 200, details["velocityMultiplier"]);
+			Assert.Equal(1000, details["multiplier"]);
+			Assert.Equal(5000 + 10000, details["strikeBonus"]);
+			Assert.Equal(2000, details["spareBonus"]);
+			Assert.Equal(Game.BONUS_PER_TIP_TI_PIN, details["tipItBonus"]);
+			Assert.Equal(2 * Game.BONUS_PER_BUMPER_HIT, details["bumperBonus"]);
+			Assert.Equal(27000, details["totalScore"]);
+			Assert.Equal(27000, game.GetTotalPolarScoreBonus());
 		}
 	}
 }
