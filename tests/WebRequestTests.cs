@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,7 @@ public class WebRequestTests
 	{
 		readonly HttpListener listener = new HttpListener();
 		public readonly string Url;
+		public int Requests;
 
 		public LoopbackServer()
 		{
@@ -31,6 +33,7 @@ public class WebRequestTests
 			{
 				HttpListenerContext context;
 				try { context = listener.GetContext(); } catch (Exception) { return; }
+				Interlocked.Increment(ref Requests);
 				string body = new StreamReader(context.Request.InputStream).ReadToEnd();
 				string answer = context.Request.HttpMethod == "POST" ? body : "got " + context.Request.Url.PathAndQuery;
 				context.Response.StatusCode = context.Request.Url.AbsolutePath == "/fail" ? 500 : 200;
@@ -89,6 +92,22 @@ public class WebRequestTests
 			Assert.False(done.IsSuccessful);
 			Assert.Equal("", done.Respose);
 			Assert.StartsWith("500", done.WWWRequest.error);
+		}
+	}
+
+	[Fact]
+	public void RetriesRepeatTheRequestBeforeTheSingleCallback()
+	{
+		using (new EngineTestScope())
+		using (LoopbackServer server = new LoopbackServer())
+		{
+			int calls = 0;
+			BELVONIAWebRequest request = new GameObject("request").AddComponent<BELVONIAWebRequest>();
+			request.StartWebResquest(server.Url + "fail", sender => calls++, 2);
+			Engine.RunFrames(20);
+			Assert.Equal(1, calls);
+			Assert.Equal(3, server.Requests);
+			Assert.False(request.IsSuccessful);
 		}
 	}
 }
