@@ -227,4 +227,61 @@ public class MessageTests : IDisposable
 		PlayerPrefs.SetString("LastTimeMessagesWereRetrievedFromServer", DateTime.Now.AddHours(-25).ToString());
 		Assert.True(MessageListener.TimeIntervalForCheckingServerForMessagesExpired());
 	}
+
+	// A button of the rate prompt prefab: a sprite 100 pixels wide at x pixels from the screen centre.
+	static void AddPromptButton(Transform prompt, string name, float x)
+	{
+		GameObject go = Engine.NewPrefab(name, prompt);
+		go.transform.localPosition = new Vector3(x * BELVONIATexture.PIXEL_SIZE, 0f, 0f);
+		Material material = new Material(Shader.Find("tk2d/BlendVertexColor"));
+		material.mainTexture = new Texture2D(100, 40);
+		go.AddComponent<BELVONIASprite>().Texture = BELVONIATexture.GetTextureFromMaterial(material);
+		go.AddComponent<FPLUIButton>();
+	}
+
+	static void Tap(float x)
+	{
+		Input.mousePosition = new Vector3(Screen.width / 2f + x, Screen.height / 2f, 0f);
+		Input.SetMouseButton(0, true);
+		Engine.RunFrame();
+		Input.SetMouseButton(0, false);
+		Engine.RunFrames(2);
+	}
+
+	[Fact]
+	public void OffAndroidTheRatePromptShowsWeeklyAtAppStartUntilTheAppIsRated()
+	{
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "IPhonePlayer");
+		try
+		{
+			GameObject prompt = Engine.NewPrefab("rate_prompt");
+			AddPromptButton(prompt.transform, "rate", -100f);
+			AddPromptButton(prompt.transform, "later", 100f);
+			RateMessageManager manager = new GameObject("RateMessageManager").AddComponent<RateMessageManager>();
+			manager._rateMessageAnimatedSpritePrefab = prompt.AddComponent<BELVONIAAnimatedSprite>();
+			Serve("[]");
+			Assert.True(LoadMessages());
+
+			Fire(PBMessage.PBMessageEvent.APP_START);
+			Assert.NotNull(GameObject.Find("message_RateMessage"));
+			Tap(100f);
+			Assert.Null(GameObject.Find("message_RateMessage"));
+			Fire(PBMessage.PBMessageEvent.APP_START);
+			Assert.Null(GameObject.Find("message_RateMessage"));
+
+			PlayerPrefs.SetString(Definitions.LAST_RATE_MESSAGE_DATE, DateTime.Now.AddDays(-8).Ticks.ToString());
+			Fire(PBMessage.PBMessageEvent.APP_START);
+			Assert.NotNull(GameObject.Find("message_RateMessage"));
+			Tap(-100f);
+			Assert.Equal("true", PlayerPrefs.GetString(Definitions.APPLICATION_RATED));
+			PlayerPrefs.SetString(Definitions.LAST_RATE_MESSAGE_DATE, DateTime.Now.AddDays(-8).Ticks.ToString());
+			Fire(PBMessage.PBMessageEvent.APP_START);
+			Assert.Null(GameObject.Find("message_RateMessage"));
+			Assert.Empty(Engine.Exceptions);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+		}
+	}
 }
