@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's WWW and WWWForm: real HTTP through HttpClient (which honours http_proxy).
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -9,7 +10,23 @@ namespace UnityEngine
 {
 	public sealed partial class WWW : IDisposable
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		static HttpClient client;
+		static string clientProxy;
+
+		/// <summary>One client per value of http_proxy, read at each request (loopback addresses go direct).</summary>
+		static HttpClient Client()
+		{
+			string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
+			if (client == null || proxy != clientProxy)
+			{
+				HttpClientHandler handler = new HttpClientHandler();
+				handler.UseProxy = !string.IsNullOrEmpty(proxy);
+				if (handler.UseProxy) handler.Proxy = new WebProxy(proxy, true);
+				client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(30) };
+				clientProxy = proxy;
+			}
+			return client;
+		}
 
 		readonly string address;
 		readonly Task<HttpResponseMessage> request;
@@ -24,7 +41,7 @@ namespace UnityEngine
 			address = url;
 			try
 			{
-				request = form == null ? client.GetAsync(url) : client.PostAsync(url, form.ToContent());
+				request = form == null ? Client().GetAsync(url) : Client().PostAsync(url, form.ToContent());
 			}
 			catch (Exception e)
 			{
