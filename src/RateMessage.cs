@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Asks the player to rate the application, at most once a week at application start, until it is
 /// answered. The prompt is the animated sprite prefab of the scene's RateMessageManager: its first
-/// button rates (Definitions.APPLICATION_RATED becomes "true"), any other button closes it.
+/// button rates (Definitions.APPLICATION_RATED is set to 1), any other button closes it.
 /// </summary>
 public class RateMessage : PBMessage
 {
@@ -67,7 +67,7 @@ public class RateMessage : PBMessage
 
     private void OnRateClick(FPLUIButton sender)
     {
-        PlayerPrefs.SetString(Definitions.APPLICATION_RATED, "true");
+        PlayerPrefs.SetInt(Definitions.APPLICATION_RATED, 1);
         Cleanup();
     }
 

@@ -273,7 +273,7 @@ public class MessageTests : IDisposable
 			Fire(PBMessage.PBMessageEvent.APP_START);
 			Assert.NotNull(GameObject.Find("message_RateMessage"));
 			Tap(-100f);
-			Assert.Equal("true", PlayerPrefs.GetString(Definitions.APPLICATION_RATED));
+			Assert.Equal(1, PlayerPrefs.GetInt(Definitions.APPLICATION_RATED));
 			PlayerPrefs.SetString(Definitions.LAST_RATE_MESSAGE_DATE, DateTime.Now.AddDays(-8).Ticks.ToString());
 			Fire(PBMessage.PBMessageEvent.APP_START);
 			Assert.Null(GameObject.Find("message_RateMessage"));
