@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -21,6 +23,8 @@ public class MessageTests : IDisposable
 		Console.SetOut(_output);
 		MessageListener.DisplayingMessage = false;
 		FPLUIComponent.AreAllComponentsDisabled = false;
+		// Events fired while no listener was ready wait in a static queue, which outlives the engine's reset.
+		((Queue<PBMessage.PBMessageEvent>)typeof(MessageListener).GetField("_eventQueue", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		LoopbackChannel.Instance.Answers.Clear();
 		StartScene();
 	}
