@@ -110,6 +110,12 @@ public class BELVONIASoundManager : MonoBehaviour {
 
 	void Awake()
 	{
+		// A scene loaded again brings another manager: the one kept across levels stays.
+		if(_instance != null && _instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
 		// The instance is set first: each channel adds its AudioSource through Instance.
 		_instance = this;
 		DontDestroyOnLoad(gameObject);

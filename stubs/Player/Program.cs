@@ -25,7 +25,7 @@ namespace PlayerHost
 		{
 			TextReader commands = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 
-			// FirstSceneBuilder.Register();   // ENABLE this line once src/FirstSceneBuilder.cs is in the build
+			FirstSceneBuilder.Register();
 			Application.LoadLevel(Definitions.FIRST_FRAME_SCENE);
 
 			string line;
@@ -184,6 +184,18 @@ namespace PlayerHost
 		/// <summary>Prints the menu screen and every active object with an enabled renderer, with where it shows and its text.</summary>
 		static void Show()
 		{
+			if (GameObject.FindGameObjectWithTag(Definitions.MENU_CONTROLLER_TAG) != null)
+			{
+				Console.WriteLine("screen: " + MenuManager.saveScreen);
+			}
+			foreach (GameObject go in Engine.SceneObjects())
+			{
+				PolarBowlerMenuScreen screen = go.GetComponent<PolarBowlerMenuScreen>();
+				if (screen != null && go.activeInHierarchy)
+				{
+					Console.WriteLine("  screen object " + go.name + " (" + screen.GetType().Name + ")");
+				}
+			}
 			foreach (GameObject go in Engine.SceneObjects())
 			{
 				Renderer renderer = go.renderer;
