@@ -180,5 +180,6 @@ public class AdsAndAchievementsTests : IDisposable
 		Assert.Equal("pb_single_scorecard_animation", ((PolarBowlerMenuScreen)UnityEngine.Object.FindObjectOfType(typeof(PolarBowlerMenuScreen))).name);
 		Assert.Equal(1, PlayerPrefs.GetInt(Definitions.COMPLETED_GAMES_KEY));
 		Assert.Empty(Engine.Exceptions);
+		MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;   // the menu starts there in the next game
 	}
 }

@@ -45,6 +45,7 @@ public class MenuScreensTests
 			Assert.Equal("pb_options_animation", Current().name);
 			Assert.Equal("intro", Current().AnimatedSprite.GetCurrentLabel());
 			Assert.Empty(Engine.Exceptions);
+			MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;   // the menu starts there in the next game
 		}
 	}
 

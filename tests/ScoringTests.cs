@@ -80,12 +80,11 @@ public class ScoringTests
 			controller.radius = 0.4f;
 			controller.height = 1.2f;
 
+			// Launched down the lane as RegularCharacter does, by its motor's velocity.
+			bear.AddComponent<CharacterMotor>().movement.velocity = new Vector3(0, 0, 30f);
+
 			pins.StartPinsPhysics();
-			for (int i = 0; i < 50; i++)
-			{
-				controller.Move(new Vector3(0, 0, 0.4f));
-				Engine.RunFrame();
-			}
+			Engine.RunSeconds(2f);
 			Assert.True(EngineTestScope.RunUntil(() => pins.ArePinsReadyToRestore(), 200));
 
 			int dropped = pins.GetNumberOfPinsDropped();
@@ -366,6 +365,33 @@ public class ScoringTests
 			Assert.Equal(2 * Game.BONUS_PER_BUMPER_HIT, details["bumperBonus"]);
 			Assert.Equal(27000, details["totalScore"]);
 			Assert.Equal(27000, game.GetTotalPolarScoreBonus());
+		}
+	}
+	[Fact]
+	public void AStrikeShowsItsScreenThenAFullRackAndTheCutScene()
+	{
+		using (new EngineTestScope())
+		{
+			Lane();
+			MenuManager.saveScreen = MenuManager.Screens.INGAME_REGULAR;
+			MenuManager menu = new GameObject("pb_menu_manager_pf").AddComponent<MenuManager>();
+			menu.screens = new PolarBowlerMenuScreen[(int)MenuManager.Screens.GAME_CENTER_SCREEN + 1];
+			menu.screens[(int)MenuManager.Screens.INGAME_REGULAR] = Engine.NewPrefab("pb_ingame_regular_animation").AddComponent<PolarBowlerMenuScreen>();
+			menu.screens[(int)MenuManager.Screens.STRIKE_SCREEN] = Engine.NewPrefab("pb_strike_animation").AddComponent<SpareStrikeScreen>();
+			menu.screens[(int)MenuManager.Screens.CUT_SCENE_SCREEN] = Engine.NewPrefab("pb_cut_scene_animation").AddComponent<PolarBowlerMenuScreen>();
+			Engine.RunFrame();
+
+			Shoot(All);
+			RegularGameplayManager.Singleton.PlayerTurnDidEnd(false, null);
+			Engine.RunSeconds(1.6f);
+			Assert.NotNull(GameObject.Find("pb_strike_animation"));
+			Engine.RunSeconds(2.5f);
+			Assert.Null(GameObject.Find("pb_strike_animation"));
+			Assert.NotNull(GameObject.Find("pb_cut_scene_animation"));
+			Assert.Equal(10, GameObject.FindGameObjectsWithTag(Definitions.PIN_TAG).Length);
+			Assert.Equal(0, RegularGameplayManager.Singleton.MyPinManager.GetNumberOfPinsDropped());
+			Assert.Empty(Engine.Exceptions);
+			MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;   // the menu starts there in the next game
 		}
 	}
 }
