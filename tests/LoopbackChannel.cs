@@ -3,20 +3,18 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 
 /// <summary>
 /// Test helper: a loopback HTTP listener that stands where the message channel server and the image host are. The
-/// code asks fixed hosts, so http_proxy points every request of the test process at this listener (loopback
-/// addresses excepted, see no_proxy). HttpClient reads http_proxy once per process, so this is set as the test
-/// assembly loads. Each request gets the next queued answer (null: a 500 status); the listener takes proxy-form
-/// requests, which name a foreign host, and so is a plain socket on 127.0.0.1 rather than an HttpListener.
+/// code asks fixed hosts, so a test points http_proxy at this listener (Proxy). Each request gets the next queued
+/// answer (null: a 500 status). The listener takes proxy-form requests, which name a foreign host, and so is a plain
+/// socket on 127.0.0.1 rather than an HttpListener (which would have to listen on every address to take them).
 /// </summary>
 public sealed class LoopbackChannel
 {
-	public static LoopbackChannel Instance { get; private set; }
+	public static readonly LoopbackChannel Instance = new LoopbackChannel();
 
 	public readonly ConcurrentQueue<byte[]> Answers = new ConcurrentQueue<byte[]>();
 	readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
@@ -25,13 +23,8 @@ public sealed class LoopbackChannel
 	/// <summary>The target of the last request, e.g. "http://messages.example/rest/...".</summary>
 	public string LastRequest { get { return _lastRequest; } }
 
-	[ModuleInitializer]
-	internal static void PointHttpProxyAtLoopback()
-	{
-		Instance = new LoopbackChannel();
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)Instance._listener.LocalEndpoint).Port);
-		Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
-	}
+	/// <summary>The value of http_proxy that sends requests here.</summary>
+	public string Proxy { get { return "http://127.0.0.1:" + ((IPEndPoint)_listener.LocalEndpoint).Port; } }
 
 	LoopbackChannel()
 	{

@@ -21,6 +21,7 @@ public class MessageTests : IDisposable
 	public MessageTests()
 	{
 		Console.SetOut(_output);
+		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
 		MessageListener.DisplayingMessage = false;
 		FPLUIComponent.AreAllComponentsDisabled = false;
 		// Events fired while no listener was ready wait in a static queue, which outlives the engine's reset.
@@ -32,6 +33,7 @@ public class MessageTests : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(_console);
+		Environment.SetEnvironmentVariable("http_proxy", null);
 		_scope.Dispose();
 	}
 
