@@ -186,7 +186,7 @@ public class MenuScreensBuilder
 			controls.panels = new DebugPanel[PANEL_KEYS.Length];
 			for (int i = 0; i < PANEL_KEYS.Length; i++)
 			{
-				controls.panels[i] = TuningPanel("panel_" + i, root.transform, PANEL_KEYS[i], PANEL_VALUES[i]);
+				controls.panels[i] = TuningPanel("panel_" + i, PANEL_KEYS[i], PANEL_VALUES[i]);
 			}
 		}
 		return screen;
@@ -247,6 +247,11 @@ public class MenuScreensBuilder
 			typeof(ControlScheme).IsAssignableFrom(type) || type == typeof(BumperManager);
 	}
 
+	private static bool IsHolder(Type type)
+	{
+		return typeof(ControlScheme).IsAssignableFrom(type) || type == typeof(BumperManager);
+	}
+
 	private static int ArrayLength(string fieldName)
 	{
 		int length;
@@ -255,10 +260,12 @@ public class MenuScreensBuilder
 
 	private static Component NewPart(Type type, string name, Transform parent, string key)
 	{
+		// Widgets take the next place on the grid; holders stay on their parent's place, so that
+		// their widgets take the grid's places too.
 		Vector2 place;
 		if (!PLACES.TryGetValue(key, out place))
 		{
-			place = NextPlace();
+			place = IsHolder(type) ? Vector2.zero : NextPlace();
 		}
 		if (type == typeof(BELVONIAText))
 		{
@@ -277,7 +284,7 @@ public class MenuScreensBuilder
 			GameObject slider = UIChild(name, parent, place.x, place.y);
 			Timeline(slider, BUTTON_LABELS);
 			Sprite(UIChild("hit_area", slider.transform, 0f, 0f), WIDGET_WIDTH, WIDGET_HEIGHT);
-			Sprite(UIChild("scroll_sprite", slider.transform, 0f, 0f), 20, WIDGET_HEIGHT);
+			Sprite(UIChild("scroll_sprite", slider.transform, 0f, 0f), 20, 20);
 			return slider.AddComponent<FPLUISlider>();
 		}
 		if (typeof(FPLUIComponent).IsAssignableFrom(type))
@@ -376,9 +383,13 @@ public class MenuScreensBuilder
 		return frame;
 	}
 
-	private static DebugPanel TuningPanel(string name, Transform parent, DebugPanel.PREF_KEY[] keys, float[] values)
+	/// <summary>
+	/// A tuning panel prefab, which the controls screen shows one at a time: a slider and a value
+	/// label for each key.
+	/// </summary>
+	private static DebugPanel TuningPanel(string name, DebugPanel.PREF_KEY[] keys, float[] values)
 	{
-		GameObject holder = UIChild(name, parent, 0f, 0f);
+		GameObject holder = UIPrefab(name);
 		DebugPanel panel = holder.AddComponent<DebugPanel>();
 		panel.keys = keys;
 		panel.sliders = new FPLUISlider[keys.Length];
@@ -388,8 +399,9 @@ public class MenuScreensBuilder
 		panel.defaultValues = new float[keys.Length];
 		for (int i = 0; i < keys.Length; i++)
 		{
-			panel.sliders[i] = (FPLUISlider)NewPart(typeof(FPLUISlider), keys[i] + "_slider", holder.transform, "");
-			panel.valueLabels[i] = Text(keys[i] + "_value", holder.transform, 0f, 140f - i * 80f);
+			PLACES[name + "." + keys[i]] = new Vector2(0f, 140f - i * 80f);
+			panel.sliders[i] = (FPLUISlider)NewPart(typeof(FPLUISlider), keys[i] + "_slider", holder.transform, name + "." + keys[i]);
+			panel.valueLabels[i] = Text(keys[i] + "_value", holder.transform, 250f, 140f - i * 80f);
 			panel.minValues[i] = values[i * 3];
 			panel.maxValues[i] = values[i * 3 + 1];
 			panel.defaultValues[i] = values[i * 3 + 2];
