@@ -299,8 +299,13 @@ public class FirstSceneBuilder
 		character.leftLookPoints = new Transform[] { Node("left_look_point", bowler, new Vector3(-3f, 0f, 30f)).transform };
 		character.rightLookPoints = new Transform[] { Node("right_look_point", bowler, new Vector3(3f, 0f, 30f)).transform };
 		character.cratesController = Object.FindObjectOfType(typeof(CratesController)) as CratesController;
-		character.playerName = BuildPlayerNameLabel();
-		character.scoreManager = BuildScoreboard(character.playerName.gameObject);
+		// The player's name: on the menus, and in the corner of the game where the scoreboard shows
+		// whose turn it is.
+		MenuScreensBuilder.Text(Definitions.PLAYER_NAME_TEXT_OBJECT_NAME, null, 300f, 330f);
+		GameObject nameCorner = MenuScreensBuilder.UIChild("current_player_corner", null, -400f, 240f);
+		nameCorner.tag = Definitions.PLAYER_NAME_LABEL;
+		character.playerName = MenuScreensBuilder.Text("current_player_name", nameCorner.transform, 0f, 0f);
+		character.scoreManager = BuildScoreboard(nameCorner);
 		character.player1Texture = new Texture2D(64, 64);
 		character.player2Texture = new Texture2D(64, 64);
 
@@ -444,13 +449,6 @@ public class FirstSceneBuilder
 		scores.playerName = playerName;
 		board.AddComponent<ScrollManager>();
 		return scores;
-	}
-
-	private static BELVONIAText BuildPlayerNameLabel()
-	{
-		BELVONIAText label = MenuScreensBuilder.Text(Definitions.PLAYER_NAME_TEXT_OBJECT_NAME, null, -400f, 300f);
-		label.gameObject.tag = Definitions.PLAYER_NAME_LABEL;
-		return label;
 	}
 
 	// ---- helpers ----

@@ -17,7 +17,7 @@ public class MenuScreensBuilder
 	private const int WIDGET_HEIGHT = 60;
 	private const int COLUMNS = 5;
 
-	private static readonly string[] BUTTON_LABELS = { "released", "press", "pressed", "disabled", "checked", "unchecked", "bumpers_on", "bumpers_off", "idle", "close" };
+	private static readonly string[] BUTTON_LABELS = { "released", "press", "pressed", "disabled", "checked", "unchecked", "bumpers_on", "bumpers_off", "idle", "close", "init" };
 
 	// The class and prefab name of the screen of each value of MenuManager.Screens, in enum order.
 	private static readonly Type[] SCREEN_TYPES = {
@@ -172,6 +172,8 @@ public class MenuScreensBuilder
 		MultiplayerScorecardMenuScreen multiplayerScores = screen as MultiplayerScorecardMenuScreen;
 		if (multiplayerScores)
 		{
+			// The scores count up once the screen's timeline is past its intro.
+			Timeline(root, "intro_ended", "close");
 			multiplayerScores.ScoreCamera = ScoreCamera(root.transform);
 			multiplayerScores.playerWin = Model("player_win", root.transform);
 		}
@@ -455,7 +457,7 @@ public class MenuScreensBuilder
 		return prefab;
 	}
 
-	private static GameObject UIChild(string name, Transform parent, float x, float y)
+	public static GameObject UIChild(string name, Transform parent, float x, float y)
 	{
 		GameObject child = FirstSceneBuilder.Node(name, parent, ScreenPoint(x, y));
 		child.layer = LayerMask.NameToLayer("UI");
