@@ -45,12 +45,6 @@ public static class PolarBowlerUtils
 
 	public static void SetVisible(GameObject target, bool visible)
 	{
-		if(target)
-		{
-			foreach(Renderer renderer in target.GetComponentsInChildren<Renderer>())
-			{
-				renderer.enabled = visible;
-			}
-		}
+		MenuManager.SetVisible(target, visible);
 	}
 }
