@@ -156,14 +156,15 @@ public class FirstSceneBuilder
 		Transform lane = Node(Definitions.STATIC_ENVIROMENT_NAME, null, Vector3.zero).transform;
 		float laneLength = LANE_END_Z + 12f;
 		Box("lane_floor", lane, new Vector3(0f, -0.5f, LANE_END_Z - laneLength / 2f), new Vector3(LANE_HALF_WIDTH * 2f, 1f, laneLength), null);
-		GameObject deck = Box("pin_deck", lane, new Vector3(0f, -0.5f, (LANE_END_Z + BACK_WALL_Z) / 2f), new Vector3(LANE_HALF_WIDTH * 2f + 2f, 1f, BACK_WALL_Z - LANE_END_Z), Definitions.LIMIT_COLLIDERS_TAG);
+		GameObject deck = Box("pin_deck", lane, new Vector3(0f, -0.5f, (LANE_END_Z + BACK_WALL_Z) / 2f), new Vector3(LANE_HALF_WIDTH * 2f, 1f, BACK_WALL_Z - LANE_END_Z), Definitions.LIMIT_COLLIDERS_TAG);
 
-		// The gutters sit a little lower than the lane, so a tube that leaves the lane drops in.
+		// The gutters sit a little lower than the lane, so a tube that leaves the lane drops in and
+		// runs beside the pins to the back wall.
 		GameObject gutters = Tagged("Gutters", null);
 		gutters.transform.parent = lane;
 		for (int side = -1; side <= 1; side += 2)
 		{
-			Box(side < 0 ? "left_gutter" : "right_gutter", gutters.transform, new Vector3(side * (LANE_HALF_WIDTH + 0.5f), -0.8f, LANE_END_Z / 2f - 6f), new Vector3(1f, 1f, LANE_END_Z + 12f), Definitions.GUTTERS_TAG);
+			Box(side < 0 ? "left_gutter" : "right_gutter", gutters.transform, new Vector3(side * (LANE_HALF_WIDTH + 0.5f), -0.8f, BACK_WALL_Z / 2f - 6f), new Vector3(1f, 1f, BACK_WALL_Z + 12f), Definitions.GUTTERS_TAG);
 			Box(side < 0 ? "left_wall" : "right_wall", lane, new Vector3(side * (LANE_HALF_WIDTH + 1.5f), 1f, 60f), new Vector3(1f, 4f, 150f), null);
 		}
 		Box("back_wall", lane, new Vector3(0f, 1f, BACK_WALL_Z + 0.5f), new Vector3(LANE_HALF_WIDTH * 2f + 4f, 4f, 1f), null);

@@ -41,8 +41,13 @@ namespace UnityEngine
 
         internal override void GetWorldBox(out Vector3 min, out Vector3 max)
         {
+            // Upright whatever the object's rotation, as the engine's capsule is.
             float d = radius * 2f;
-            LocalBoxToWorld(center, new Vector3(d, Mathf.Max(height, d), d), out min, out max);
+            Vector3 scale = transform.lossyScale;
+            Vector3 c = transform.position + Vector3.Scale(center, scale);
+            Vector3 h = Vector3.Scale(new Vector3(d, Mathf.Max(height, d), d), new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z))) * 0.5f;
+            min = c - h;
+            max = c + h;
         }
 
         /// <summary>
