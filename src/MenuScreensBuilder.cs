@@ -57,6 +57,12 @@ public class MenuScreensBuilder
 		{ "Slider.logicBackground", Vector2.zero }, { "Slider.visualButton", Vector2.zero }, { "Slider.logicButton", Vector2.zero },
 		{ "Slider.deadZone", Vector2.zero }, { "CrateSelector.CrateTap", Vector2.zero } };
 
+	// Sizes in pixels of the sprites that are not of the widgets' size: the slide control's track
+	// reaches as far as the knob may go, with a narrow dead zone in its middle.
+	private static readonly Dictionary<string, Vector2> SIZES = new Dictionary<string, Vector2> {
+		{ "Slider.logicBackground", new Vector2(360f, 60f) }, { "Slider.deadZone", new Vector2(30f, 60f) },
+		{ "Slider.logicButton", new Vector2(60f, 60f) }, { "Slider.visualButton", new Vector2(60f, 60f) } };
+
 	// Tuning panels of the controls screen: the keys, and each key's least, greatest and default value.
 	private static readonly DebugPanel.PREF_KEY[][] PANEL_KEYS = {
 		new DebugPanel.PREF_KEY[] { DebugPanel.PREF_KEY.GRAVITY, DebugPanel.PREF_KEY.JET_MAX_SPEED },
@@ -130,6 +136,11 @@ public class MenuScreensBuilder
 			_slot = COLUMNS;
 			Fill(bumpers, root.transform);
 		}
+		if (screen is OptionsMenuScreen)
+		{
+			// The choice between tap and slide steering.
+			NewPart(typeof(ControlsManager), "controls_manager", root.transform, "");
+		}
 		CutSceneScreen cutScene = screen as CutSceneScreen;
 		if (cutScene)
 		{
@@ -200,16 +211,6 @@ public class MenuScreensBuilder
 	/// </summary>
 	private static void Fill(Component owner, Transform parent)
 	{
-		BumperManager bumpers = owner as BumperManager;
-		if (bumpers)
-		{
-			// The bumpers' on and off check boxes make one group.
-			bumpers.checkBoxController = owner.gameObject.AddComponent<FPLUICheckBoxGroup>();
-			bumpers.checkBoxController._checkBoxes = new List<FPLUICheckBox> { 
-				(FPLUICheckBox)NewPart(typeof(FPLUICheckBox), "bumpersOn", parent, ""), (FPLUICheckBox)NewPart(typeof(FPLUICheckBox), "bumpersOff", parent, "") };
-			bumpers.bumpersOn = bumpers.checkBoxController._checkBoxes[0];
-			bumpers.bumpersOff = bumpers.checkBoxController._checkBoxes[1];
-		}
 		foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			Type type = field.FieldType;
@@ -241,6 +242,20 @@ public class MenuScreensBuilder
 				field.SetValue(owner, NewPart(type, field.Name, parent, key));
 			}
 		}
+		// A switch's check boxes make one group.
+		FieldInfo group = owner.GetType().GetField("checkBoxController");
+		if (group != null)
+		{
+			FPLUICheckBoxGroup boxes = owner.gameObject.AddComponent<FPLUICheckBoxGroup>();
+			foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (field.FieldType == typeof(FPLUICheckBox))
+				{
+					boxes._checkBoxes.Add((FPLUICheckBox)field.GetValue(owner));
+				}
+			}
+			group.SetValue(owner, boxes);
+		}
 	}
 
 	private static bool IsWidget(Type type)
@@ -251,7 +266,7 @@ public class MenuScreensBuilder
 
 	private static bool IsHolder(Type type)
 	{
-		return typeof(ControlScheme).IsAssignableFrom(type) || type == typeof(BumperManager);
+		return typeof(ControlScheme).IsAssignableFrom(type) || type == typeof(BumperManager) || type == typeof(ControlsManager);
 	}
 
 	private static int ArrayLength(string fieldName)
@@ -275,7 +290,12 @@ public class MenuScreensBuilder
 		}
 		if (type == typeof(BELVONIASprite))
 		{
-			return Sprite(UIChild(name, parent, place.x, place.y), WIDGET_WIDTH, WIDGET_HEIGHT);
+			Vector2 size;
+			if (!SIZES.TryGetValue(key, out size))
+			{
+				size = new Vector2(WIDGET_WIDTH, WIDGET_HEIGHT);
+			}
+			return Sprite(UIChild(name, parent, place.x, place.y), (int)size.x, (int)size.y);
 		}
 		if (type == typeof(BELVONIAAnimatedSprite))
 		{
