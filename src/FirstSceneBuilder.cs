@@ -66,6 +66,8 @@ public class FirstSceneBuilder
 		camera.depth = 1f;
 		uiCamera.AddComponent<AudioListener>();
 
+		Node("RateMessageManager", null, Vector3.zero).AddComponent<RateMessageManager>()._rateMessageAnimatedSpritePrefab = MenuScreensBuilder.RatePromptPrefab();
+
 		BuildTutorial();
 		BuildBoosts();
 		BuildMultipliers();
@@ -193,6 +195,9 @@ public class FirstSceneBuilder
 		EndLaneReferences ends = references.AddComponent<EndLaneReferences>();
 		ends.startReference = Node("start_reference", references.transform, new Vector3(0f, 0f, 95f)).transform;
 		ends.endReference = Node("end_reference", references.transform, new Vector3(0f, 0f, END_LANE_Z)).transform;
+
+		// The penguin by the pit, hidden while the bear brings the tube back.
+		Shape("penguin", lane, new Vector3(LANE_HALF_WIDTH + 4f, 0.5f, BACK_WALL_Z - 2f)).gameObject.tag = Definitions.PENGUIN_TAG;
 
 		BuildCrates(lane);
 		return deck.transform;
@@ -392,6 +397,7 @@ public class FirstSceneBuilder
 		tube.bearAnimation = AddClips(bear, 0.5f, System.Enum.GetNames(typeof(BearTube.BEAR_ANIMATION)));
 		tube.regularTube = Node("tube", bear.transform, Vector3.zero).transform;
 		tube.bearRenderer = Shape("bear_model", bear.transform, Vector3.zero);
+		tube.bearRenderer.gameObject.AddComponent<OpaqueScript>();
 		tube.traceEffect = Effect("trace_effect", bear.transform);
 		tube.trailEffect = Effect("trail_effect", bear.transform);
 		tube.shadowEffect = Effect("shadow_effect", bear.transform);
@@ -449,6 +455,15 @@ public class FirstSceneBuilder
 		scores.frameSpacing = 160f * BELVONIATexture.PIXEL_SIZE;
 		scores.playerName = playerName;
 		board.AddComponent<ScrollManager>();
+
+		// The strip's divider shows which frame is being bowled.
+		GameObject divider = MenuScreensBuilder.Sprite(MenuScreensBuilder.UIChild("frame_divider", null, 0f, 200f), 800, 4).gameObject;
+		FrameJumper jumper = divider.AddComponent<FrameJumper>();
+		jumper._texturesArray = new Texture[10];
+		for (int i = 0; i < jumper._texturesArray.Length; i++)
+		{
+			jumper._texturesArray[i] = new Texture2D(800, 4);
+		}
 		return scores;
 	}
 

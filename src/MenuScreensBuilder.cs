@@ -90,6 +90,18 @@ public class MenuScreensBuilder
 	}
 
 	/// <summary>
+	/// The rate prompt a rate message shows: the rate button first, then the later button.
+	/// </summary>
+	public static BELVONIAAnimatedSprite RatePromptPrefab()
+	{
+		GameObject prompt = UIPrefab("pb_rate_message");
+		Text("message", prompt.transform, 0f, 100f);
+		Widget(typeof(FPLUIButton), "rate_button", prompt.transform, -100f, -100f);
+		Widget(typeof(FPLUIButton), "later_button", prompt.transform, 100f, -100f);
+		return Timeline(prompt, "show", "idle", "hide");
+	}
+
+	/// <summary>
 	/// The prefabs the code loads by path: the popup and the new-version notification.
 	/// </summary>
 	public static void RegisterPrefabs()
@@ -135,6 +147,8 @@ public class MenuScreensBuilder
 			bumpers.bumperButton = bumperButton;
 			_slot = COLUMNS;
 			Fill(bumpers, root.transform);
+			// The sponsored crate's banner, which hides itself while no campaign runs.
+			NewPart(typeof(FreeCrateBanner), "free_crate_banner", root.transform, "");
 		}
 		if (screen is OptionsMenuScreen)
 		{
@@ -266,7 +280,8 @@ public class MenuScreensBuilder
 
 	private static bool IsHolder(Type type)
 	{
-		return typeof(ControlScheme).IsAssignableFrom(type) || type == typeof(BumperManager) || type == typeof(ControlsManager);
+		return typeof(ControlScheme).IsAssignableFrom(type) || type == typeof(BumperManager) || type == typeof(ControlsManager) ||
+			type == typeof(FreeCrateBanner);
 	}
 
 	private static int ArrayLength(string fieldName)
