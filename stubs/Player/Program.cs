@@ -25,24 +25,36 @@ namespace PlayerHost
 		{
 			TextReader commands = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 
-			FirstSceneBuilder.Register();
-			Application.LoadLevel(Definitions.FIRST_FRAME_SCENE);
+			Launch();
 
 			string line;
 			while ((line = commands.ReadLine()) != null)
 			{
-				line = line.Trim();
-				if (line.Length == 0 || line.StartsWith("#"))
-				{
-					continue;
-				}
-				Console.WriteLine("> " + line);
-				if (!Run(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)))
+				if (!Command(line))
 				{
 					break;
 				}
 			}
 			return 0;
+		}
+
+		/// <summary>Loads the first scene, as the player does when the game starts.</summary>
+		public static void Launch()
+		{
+			FirstSceneBuilder.Register();
+			Application.LoadLevel(Definitions.FIRST_FRAME_SCENE);
+		}
+
+		/// <summary>Carries out one command line (blank lines and # comments do nothing); false on quit.</summary>
+		public static bool Command(string line)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+			{
+				return true;
+			}
+			Console.WriteLine("> " + line);
+			return Run(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 		}
 
 		/// <summary>Carries out one command; false on quit.</summary>
