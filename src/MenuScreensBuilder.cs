@@ -135,6 +135,11 @@ public class MenuScreensBuilder
 			bumpers.bumperButton = bumperButton;
 			_slot = COLUMNS;
 			Fill(bumpers, root.transform);
+			// The schemes' power buttons fire the chosen boost in the regular game too.
+			foreach (ControlScheme scheme in new ControlScheme[] { hud.slider, hud.tapControl, hud.tiltControl })
+			{
+				scheme.tapTriggerMechanic = true;
+			}
 		}
 		if (screen is OptionsMenuScreen)
 		{
