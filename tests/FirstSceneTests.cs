@@ -12,6 +12,30 @@ public class FirstSceneTests
 		Engine.RunFrame();
 	}
 
+	/// <summary>Loads the first scene and taps Play on its main menu; returns the HUD once it shows.</summary>
+	static HudControlsScreen StartGame()
+	{
+		MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;
+		FirstSceneBuilder.Register();
+		Application.LoadLevel(Definitions.FIRST_FRAME_SCENE);
+		Engine.RunSeconds(6f);
+
+		Vector3 play = Camera.main.WorldToScreenPoint(GameObject.Find("playButton").transform.position);
+		Press(play, true);
+		Press(play, false);
+		Assert.True(EngineTestScope.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen)) != null, 500));
+		return (HudControlsScreen)UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen));
+	}
+
+	/// <summary>The sling is pulled from the middle of the screen towards its bottom edge and let go.</summary>
+	static void PullAndRelease()
+	{
+		Press(new Vector3(512f, 384f, 0f), true);
+		Press(new Vector3(512f, 250f, 0f), true);
+		Press(new Vector3(512f, 150f, 0f), true);
+		Press(new Vector3(512f, 150f, 0f), false);
+	}
+
 	[Fact]
 	public void AGameStartedFromTheMainMenuScoresAThrowPulledAndReleased()
 	{
@@ -19,24 +43,36 @@ public class FirstSceneTests
 		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
 		using (new EngineTestScope())
 		{
-			MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;
-			FirstSceneBuilder.Register();
-			Application.LoadLevel(Definitions.FIRST_FRAME_SCENE);
-			Engine.RunSeconds(6f);
-
-			Vector3 play = Camera.main.WorldToScreenPoint(GameObject.Find("playButton").transform.position);
-			Press(play, true);
-			Press(play, false);
-			Assert.True(EngineTestScope.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen)) != null, 500));
-
-			// The sling is pulled from the middle of the screen towards its bottom edge and let go.
-			Press(new Vector3(512f, 384f, 0f), true);
-			Press(new Vector3(512f, 250f, 0f), true);
-			Press(new Vector3(512f, 150f, 0f), true);
-			Press(new Vector3(512f, 150f, 0f), false);
+			StartGame();
+			PullAndRelease();
 			RoundScore firstFrame = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores[0];
 			Assert.True(EngineTestScope.RunUntil(() => firstFrame.GetShotScore(0) != -1, 1000));
 			Assert.Equal(10, firstFrame.GetShotScore(0));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ThePowerButtonFiresTheChosenBoostDuringAThrow()
+	{
+		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
+		using (new EngineTestScope())
+		{
+			HudControlsScreen hud = StartGame();
+			// The jet pack chosen on the boost screen, handed to the steering as the HUD does when it opens.
+			BoostManager.Singleton.SelectedBoost = BoostManager.Singleton.GetBoost(Boost.POWER_TYPE.JET_PACK_TYPE);
+			hud.ChangeBoost();
+			PullAndRelease();
+			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
+			Assert.True(EngineTestScope.RunUntil(() => bear.IsShoting(), 50));
+
+			GameObject button = hud.tapControl.powerUpButton.gameObject;
+			Vector3 point = Camera.FindCameraForLayer(button.layer).WorldToScreenPoint(button.transform.position);
+			Press(point, true);
+			Engine.RunSeconds(0.3f);
+			// Past the top speed of a throw without the jet pack.
+			Assert.True(bear.GetComponent<CharacterMotor>().movement.velocity.magnitude > 70f);
+			Press(point, false);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
