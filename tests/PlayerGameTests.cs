@@ -16,13 +16,14 @@ public class PlayerGameTests
 			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1");   // no message server
 			try
 			{
+				MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;   // as in a fresh player
 				Program.Launch();
 				Play("seconds 10", "tap playButton", "seconds 8");
 				int shots = 0;
 				for (int step = 0; MenuManager.saveScreen != MenuManager.Screens.SINGLE_SCORECARD; step++)
 				{
-					Assert.True(step < 1500, "stuck on " + MenuManager.saveScreen);
 					RegularCharacter bear = (RegularCharacter)UnityEngine.Object.FindObjectOfType(typeof(RegularCharacter));
+					Assert.True(step < 600, "stuck on " + MenuManager.saveScreen + " after " + shots + " shots, tutorial " + TutorialManager.Singleton.CurrentPhase + ", ready " + bear.IsReadyToPlay() + ", shooting " + bear.IsShoting());
 					if (Time.timeScale == 0f)
 					{
 						Play("tap 512 400");   // the tutorial's steer step holds the game until a tap
