@@ -21,7 +21,7 @@ public class FirstSceneBuilder
 
 	// The regular boosts' labels, in the order of the boost buttons, and the no-boost button's.
 	public static readonly string[] BOOST_LABELS = { "jet_pack", "balloon_pop", "inflate", "snowball_throw", "no_boost" };
-	private static readonly string[] CUT_SCENE_CLIPS = { "cut_scene_pump_fist_anim", "cut_scene_gunfingers_anim", "cut_scene_sportdrink_anim", "cut_scene_towel_anim", "cut_scene_eatingsandwich_anim" };
+	public static readonly string[] CUT_SCENE_CLIPS = { "cut_scene_pump_fist_anim", "cut_scene_gunfingers_anim", "cut_scene_sportdrink_anim", "cut_scene_towel_anim", "cut_scene_eatingsandwich_anim" };
 
 	/// <summary>
 	/// Registers the builder of the first scene with the engine.
@@ -540,10 +540,5 @@ public class FirstSceneBuilder
 			animation.AddClip(new AnimationClip(clip, length), clip);
 		}
 		return animation;
-	}
-
-	public static string[] CutSceneClips
-	{
-		get { return CUT_SCENE_CLIPS; }
 	}
 }

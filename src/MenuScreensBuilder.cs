@@ -158,10 +158,10 @@ public class MenuScreensBuilder
 		CutSceneScreen cutScene = screen as CutSceneScreen;
 		if (cutScene)
 		{
-			cutScene.animationsName = FirstSceneBuilder.CutSceneClips;
+			cutScene.animationsName = FirstSceneBuilder.CUT_SCENE_CLIPS;
 			cutScene.waitTimes = new float[] { 2f, 2f, 2f, 2f, 2f };
 			GameObject bear = Model("cut_scene_bear", root.transform);
-			cutScene.animations = new Animation[] { FirstSceneBuilder.AddClips(bear, 2f, FirstSceneBuilder.CutSceneClips) };
+			cutScene.animations = new Animation[] { FirstSceneBuilder.AddClips(bear, 2f, FirstSceneBuilder.CUT_SCENE_CLIPS) };
 			cutScene.bearRenderer = bear.renderer;
 			cutScene.player1Texture = new Texture2D(64, 64);
 			cutScene.player2Texture = new Texture2D(64, 64);
@@ -228,7 +228,7 @@ public class MenuScreensBuilder
 		foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			Type type = field.FieldType;
-			if (field.GetValue(owner) != null && !(field.GetValue(owner) is System.Collections.IList && ((System.Collections.IList)field.GetValue(owner)).Count == 0))
+			if (field.GetValue(owner) != null)
 			{
 				continue;
 			}
