@@ -3,8 +3,21 @@ using UnityEngine;
 using Xunit;
 
 // The first scene as FirstSceneBuilder makes it, played through the game's own code as a player would.
-public class FirstSceneTests
+public class FirstSceneTests : IDisposable
 {
+	// The message channel's requests go to the loopback listener, which has no answers queued.
+	public FirstSceneTests()
+	{
+		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
+	}
+
+	// The screen to show is static, as in the game: the next launch starts on the main menu again.
+	public void Dispose()
+	{
+		MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;
+		Environment.SetEnvironmentVariable("http_proxy", null);
+	}
+
 	static void Press(Vector3 point, bool down)
 	{
 		Input.mousePosition = point;
@@ -39,8 +52,6 @@ public class FirstSceneTests
 	[Fact]
 	public void AGameStartedFromTheMainMenuScoresAThrowPulledAndReleased()
 	{
-		// The message channel's requests go to the loopback listener, which has no answers queued.
-		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
 		using (new EngineTestScope())
 		{
 			StartGame();
@@ -55,7 +66,6 @@ public class FirstSceneTests
 	[Fact]
 	public void ThePowerButtonFiresTheChosenBoostDuringAThrow()
 	{
-		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
 		using (new EngineTestScope())
 		{
 			HudControlsScreen hud = StartGame();
