@@ -122,6 +122,8 @@ public class PolarBowlerMenuScreen : MonoBehaviour
 	protected void ResetGame()
 	{
 		RegularGameplayManager.Singleton.ResetGameState();
+		// The bowler, left where the last throw ended, starts again with a fresh rig.
+		GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>().Restart();
 	}
 
 	/// <summary>

@@ -76,4 +76,31 @@ public class FirstSceneTests
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
+
+	static void Tap(GameObject button)
+	{
+		Vector3 point = Camera.FindCameraForLayer(button.layer).WorldToScreenPoint(button.transform.position);
+		Press(point, true);
+		Press(point, false);
+	}
+
+	[Fact]
+	public void AGameLeftForTheMainMenuPutsTheBowlerBackAtTheStart()
+	{
+		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
+		using (new EngineTestScope())
+		{
+			StartGame();
+			PullAndRelease();
+			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
+			Engine.RunSeconds(1f);
+			Tap(GameObject.Find("pauseButton"));
+			Assert.True(EngineTestScope.RunUntil(() => GameObject.Find("homeButton") != null, 200));
+			Tap(GameObject.Find("homeButton"));
+			Assert.True(EngineTestScope.RunUntil(() => MenuManager.saveScreen == MenuManager.Screens.MAIN_MENU, 200));
+			Assert.False(bear.IsShoting());
+			Assert.Equal(0f, bear.transform.position.z);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
 }
