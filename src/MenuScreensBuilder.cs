@@ -206,6 +206,8 @@ public class MenuScreensBuilder
 			Timeline(root, "intro_ended", "close");
 			multiplayerScores.ScoreCamera = ScoreCamera(root.transform);
 			multiplayerScores.playerWin = Model("player_win", root.transform);
+			// The second player's name is the localizer's key, translated when the screen wakes.
+			multiplayerScores.player2Name.Text = "Player2Text";
 		}
 		MultiplayerWinnerScreen winner = screen as MultiplayerWinnerScreen;
 		if (winner)
@@ -374,6 +376,7 @@ public class MenuScreensBuilder
 		GameObject go = UIChild(name, parent, x, y);
 		BELVONIAText text = go.AddComponent<BELVONIAText>();
 		text.fontTextAsset = Resources.Load("Fonts/plain_font") as TextAsset;
+		text.Text = "";
 		go.AddComponent<TextScroller>();
 		return text;
 	}
