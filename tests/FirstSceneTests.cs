@@ -3,8 +3,21 @@ using UnityEngine;
 using Xunit;
 
 // The first scene as FirstSceneBuilder makes it, played through the game's own code as a player would.
-public class FirstSceneTests
+public class FirstSceneTests : IDisposable
 {
+	// The message channel's requests go to the loopback listener, which has no answers queued.
+	public FirstSceneTests()
+	{
+		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
+	}
+
+	// The screen to show is static, as in the game: the next launch starts on the main menu again.
+	public void Dispose()
+	{
+		MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;
+		Environment.SetEnvironmentVariable("http_proxy", null);
+	}
+
 	static void Press(Vector3 point, bool down)
 	{
 		Input.mousePosition = point;
@@ -39,8 +52,6 @@ public class FirstSceneTests
 	[Fact]
 	public void AGameStartedFromTheMainMenuScoresAThrowPulledAndReleased()
 	{
-		// The message channel's requests go to the loopback listener, which has no answers queued.
-		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
 		using (new EngineTestScope())
 		{
 			StartGame();
@@ -55,7 +66,6 @@ public class FirstSceneTests
 	[Fact]
 	public void ThePowerButtonFiresTheChosenBoostDuringAThrow()
 	{
-		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
 		using (new EngineTestScope())
 		{
 			HudControlsScreen hud = StartGame();
@@ -73,6 +83,33 @@ public class FirstSceneTests
 			// Past the top speed of a throw without the jet pack.
 			Assert.True(bear.GetComponent<CharacterMotor>().movement.velocity.magnitude > 70f);
 			Press(point, false);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	static void Tap(GameObject button)
+	{
+		Vector3 point = Camera.FindCameraForLayer(button.layer).WorldToScreenPoint(button.transform.position);
+		Press(point, true);
+		Press(point, false);
+	}
+
+	[Fact]
+	public void AGameLeftForTheMainMenuPutsTheBowlerBackAtTheStart()
+	{
+		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
+		using (new EngineTestScope())
+		{
+			StartGame();
+			PullAndRelease();
+			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
+			Engine.RunSeconds(1f);
+			Tap(GameObject.Find("pauseButton"));
+			Assert.True(EngineTestScope.RunUntil(() => GameObject.Find("homeButton") != null, 200));
+			Tap(GameObject.Find("homeButton"));
+			Assert.True(EngineTestScope.RunUntil(() => MenuManager.saveScreen == MenuManager.Screens.MAIN_MENU, 200));
+			Assert.False(bear.IsShoting());
+			Assert.Equal(0f, bear.transform.position.z);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
