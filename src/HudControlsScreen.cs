@@ -213,10 +213,16 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 
 	/// <summary>
 	/// Hands the boost chosen on the boost screen to the steering schemes, whose power button fires it.
+	/// A boost is spent by its use, so the throw gets its own copy of the boost manager's one.
 	/// </summary>
 	public void ChangeBoost()
 	{
 		Boost boost = BoostManager.Singleton.SelectedBoost;
+		if(boost && boost == BoostManager.Singleton.GetBoost(boost.boostID))
+		{
+			boost = (Boost)Instantiate(boost);
+			BoostManager.Singleton.SelectedBoost = boost;
+		}
 		foreach(ControlScheme scheme in Schemes)
 		{
 			if(scheme)

@@ -72,7 +72,20 @@ public class FirstSceneTests
 			Engine.RunSeconds(0.3f);
 			// Past the top speed of a throw without the jet pack.
 			Assert.True(bear.GetComponent<CharacterMotor>().movement.velocity.magnitude > 70f);
+			Engine.RunSeconds(3f);   // the jet pack's time runs out
 			Press(point, false);
+
+			// Chosen again for the next throw, the jet pack has its full time again.
+			Assert.True(EngineTestScope.RunUntil(() => hud == null, 1000));
+			Assert.True(EngineTestScope.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen)) != null && bear.IsReadyToPlay(), 3000));
+			hud = (HudControlsScreen)UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen));
+			BoostManager.Singleton.SelectedBoost = BoostManager.Singleton.GetBoost(Boost.POWER_TYPE.JET_PACK_TYPE);
+			hud.ChangeBoost();
+			PullAndRelease();
+			Assert.True(EngineTestScope.RunUntil(() => bear.IsShoting(), 50));
+			Press(point, true);
+			Engine.RunSeconds(0.3f);
+			Assert.True(bear.GetComponent<CharacterMotor>().movement.velocity.magnitude > 70f);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
