@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 
 public class AndroidSingleLocalNotification : GameLocalNotification
 {
@@ -85,7 +86,7 @@ public class AndroidSingleLocalNotification : GameLocalNotification
             long seconds = DateHelper.GetSecondsBetweenDates(triggerTime, DateTime.Now);
             
             newNotification = new AndroidSingleLocalNotification(
-                idString.GetHashCode(), "Polar Bowler", message, triggerTime, interval, seconds);
+                idString.Aggregate(0, (hash, c) => hash * 31 + c), "Polar Bowler", message, triggerTime, interval, seconds);
         }
         catch (Exception e)
         {

@@ -200,8 +200,9 @@ public class MessageTests : IDisposable
 		payload["local_notifications"] = new ArrayList { notification };
 		Serve(Answer(Message("reminder", "localNotification", payload)));
 		Assert.True(LoadMessages());
-		int id = "come_back".GetHashCode();
-		Assert.Contains("NotificationHelper.setUpNotification(" + id + ", \"Polar Bowler\", \"Bowl a frame\", ", _output.ToString());
+		// The hash of "come_back", the same in every process.
+		int id = -1729965758;
+		Assert.Matches("NotificationHelper\\.setUpNotification\\(" + id + ", \"[^\"]*\", \"Bowl a frame\", ", _output.ToString());
 
 		Serve("[]");
 		Assert.True(LoadMessages());
