@@ -190,12 +190,11 @@ public class BELVONIAWebRequestManager : MonoBehaviour {
 			if(_onAllRequestsCompleted != null)
 				_onAllRequestsCompleted(this);
 		}
-		else if(_startedRequests.Count < _maximunRequestPerTime)
+		else if(_startedRequests.Count < _requestsQueue.Count && _startedRequests.Count < _maximunRequestPerTime)
 		{
-			// The front of the queue may be a request still running; it is removed and started
-			// again here.
-			BELVONIAWebRequest nextRequest = _requestsQueue[0];
-			_requestsQueue.Remove(nextRequest);
+			// Starts the first queued request not started yet; it stays in the queue until it
+			// completes.
+			BELVONIAWebRequest nextRequest = _requestsQueue.Find(request => !_startedRequests.Contains(request));
 			StartWebRequest(nextRequest);
 		}
 	}

@@ -110,4 +110,23 @@ public class WebRequestTests
 			Assert.False(request.IsSuccessful);
 		}
 	}
+
+	[Fact]
+	public void TheManagerStartsEachQueuedRequestOnceAndReportsAllCompleteAfterTheLast()
+	{
+		using (new EngineTestScope())
+		using (LoopbackServer server = new LoopbackServer())
+		{
+			List<string> done = new List<string>();
+			BELVONIAWebRequestManager manager = BELVONIAWebRequestManager.Instance;
+			manager.MaximunRequestPerTime = 2;
+			manager.OnAllRequestsCompleted = sender => done.Add("all");
+			foreach (string path in new[] { "a", "b", "c" })
+				manager.StartWebResquest(server.Url + path, sender => done.Add(sender.Respose));
+			Assert.True(EngineTestScope.RunUntil(() => done.Contains("all"), 100));
+			Engine.RunFrames(20);
+			Assert.Equal(3, server.Requests);
+			Assert.Equal(new[] { "got /a", "got /b", "got /c", "all" }, done);
+		}
+	}
 }
