@@ -178,8 +178,8 @@ public class BELVONIABrush : FPLUIDraggable
 			Vector3 lastPos = _lastBrushPosition;
 			_lastBrushPosition = new Vector2(posX,posY);
 			// Stamp spacing is the brush width / 5 in integer pixels, so a 52-pixel brush stamps
-			// every 10 pixels.
-			DrawingUtils.DrawTextureLine(_brushTexture, drawingBuffer.Texture , lastPos , _lastBrushPosition ,_brushTexture.width/5);
+			// every 10 pixels, and at least 1 pixel for a brush narrower than 5 pixels.
+			DrawingUtils.DrawTextureLine(_brushTexture, drawingBuffer.Texture , lastPos , _lastBrushPosition ,Mathf.Max(1, _brushTexture.width/5));
 			drawingBuffer.Texture.Apply(false);
 		}
 
