@@ -281,6 +281,10 @@ public class FirstSceneBuilder
 		SlingShoot slingShootPrefab = SlingshotPrefab();
 		CameraParent cameraPrefab = CameraRigPrefab(activeDragArea);
 		CameraParent cameraParent = Copy(cameraPrefab);
+		// The scene's copy waits at the menu view, its path's first point, to fly to the game.
+		Transform menuView = cameraParent.followBallCamera.GetComponent<SinglePath>().points[0];
+		cameraParent.followBallCamera.transform.position = menuView.position;
+		cameraParent.followBallCamera.transform.rotation = menuView.rotation;
 		BearTube visualBear = Copy(bearPrefab);
 		SlingShoot slingShoot = Copy(slingShootPrefab);
 		RegularCharacter character = player.AddComponent<RegularCharacter>();
@@ -361,15 +365,16 @@ public class FirstSceneBuilder
 	}
 
 	/// <summary>
-	/// The game camera's rig: the camera, tagged Definitions.MAIN_CAMERA, follows the tube and flies
-	/// along its path between the menu view (first point) and the view behind the bowler (last).
+	/// The game camera's rig: the camera, tagged Definitions.MAIN_CAMERA, starts behind the bowler,
+	/// follows the tube and flies along its path between the menu view (first point) and the view
+	/// behind the bowler (last).
 	/// </summary>
 	private static CameraParent CameraRigPrefab(Transform pullDragArea)
 	{
 		GameObject rig = Engine.NewPrefab("camera_rig");
 		CameraParent parent = rig.AddComponent<CameraParent>();
-		GameObject cameraObject = Node("game_camera", rig.transform, new Vector3(0f, 12f, -30f));
-		cameraObject.transform.rotation = Quaternion.Euler(15f, 0f, 0f);
+		GameObject cameraObject = Node("game_camera", rig.transform, new Vector3(0f, 3f, -8f));
+		cameraObject.transform.LookAt(new Vector3(0f, 0.5f, 30f));
 		cameraObject.tag = Definitions.MAIN_CAMERA;
 		Camera camera = cameraObject.AddComponent<Camera>();
 		camera.fieldOfView = 48f;

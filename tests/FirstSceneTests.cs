@@ -50,7 +50,7 @@ public class FirstSceneTests : IDisposable
 	}
 
 	[Fact]
-	public void AGameStartedFromTheMainMenuScoresAThrowPulledAndReleased()
+	public void AGameStartedFromTheMainMenuScoresAThrowPulledAndReleasedAndTheNextStartsBehindTheBowler()
 	{
 		using (new EngineTestScope())
 		{
@@ -59,6 +59,11 @@ public class FirstSceneTests : IDisposable
 			RoundScore firstFrame = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores[0];
 			Assert.True(EngineTestScope.RunUntil(() => firstFrame.GetShotScore(0) != -1, 1000));
 			Assert.Equal(10, firstFrame.GetShotScore(0));
+
+			// The next throw's camera, made again from the rig's prefab, stands behind the bowler.
+			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
+			Assert.True(EngineTestScope.RunUntil(() => !bear.IsShoting() && bear.IsReadyToPlay(), 3000));
+			Assert.Equal(new Vector3(0f, 3f, -8f), GameObject.FindGameObjectWithTag(Definitions.MAIN_CAMERA).transform.position);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
