@@ -60,10 +60,12 @@ public class FirstSceneTests : IDisposable
 			Assert.True(EngineTestScope.RunUntil(() => firstFrame.GetShotScore(0) != -1, 1000));
 			Assert.Equal(10, firstFrame.GetShotScore(0));
 
-			// The next throw's camera, made again from the rig's prefab, stands behind the bowler.
+			// The next throw's camera, made again from the rig's prefab, stands behind the bowler, and the
+			// next bear is not left dark by the last one's darkening near the lane's end.
 			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
 			Assert.True(EngineTestScope.RunUntil(() => !bear.IsShoting() && bear.IsReadyToPlay(), 3000));
 			Assert.Equal(new Vector3(0f, 3f, -8f), GameObject.FindGameObjectWithTag(Definitions.MAIN_CAMERA).transform.position);
+			Assert.Equal(Color.white, bear.GetBear().bearRenderer.material.color);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

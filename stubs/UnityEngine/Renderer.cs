@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Renderer: draws nothing; keeps enabled, material and shadow flags and tells scripts when it becomes visible.
+// Stand-in for the Unity engine's Renderer: draws nothing; keeps enabled, material (copied for the renderer on its first read) and shadow flags and tells scripts when it becomes visible.
 namespace UnityEngine
 {
 	public partial class Renderer : Component
@@ -11,6 +11,7 @@ namespace UnityEngine
 		public bool receiveShadows = true;
 
 		private bool _wasVisible;
+		private Material _ownMaterial;   // the copy that reading material made for this renderer
 
 		// The layers some camera draws, worked out once a frame for every renderer's visibility check.
 		private static int _drawnLayersFrame = -1;
@@ -39,9 +40,17 @@ namespace UnityEngine
 			set { _enabled = value; }
 		}
 
+		/// <summary>This renderer's own material: the first read makes it a copy of the shared one.</summary>
 		public Material material
 		{
-			get { return _material; }
+			get
+			{
+				if (_material != null && _material != _ownMaterial)
+				{
+					_material = _ownMaterial = new Material(_material);
+				}
+				return _material;
+			}
 			set { _material = value; }
 		}
 
