@@ -122,9 +122,7 @@ public class FirstSceneBuilder
 		prefab.tag = Definitions.SNOW_BALL_TAG;
 		SphereCollider shape = prefab.AddComponent<SphereCollider>();
 		shape.radius = 0.3f;
-		shape.isTrigger = true;
-		Rigidbody body = prefab.AddComponent<Rigidbody>();
-		body.useGravity = false;
+		prefab.AddComponent<Rigidbody>();
 		return prefab.AddComponent<SnowBallBullet>();
 	}
 

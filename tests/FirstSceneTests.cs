@@ -107,6 +107,24 @@ public class FirstSceneTests : IDisposable
 		}
 	}
 
+	[Fact]
+	public void ASnowballFiredAtTheRackKnocksPinsDownBeforeTheBearGetsThere()
+	{
+		using (new EngineTestScope())
+		{
+			HudControlsScreen hud = StartGame();
+			BoostManager.Singleton.SelectedBoost = BoostManager.Singleton.GetBoost(Boost.POWER_TYPE.SNOW_BALL_THROW_TYPE);
+			hud.ChangeBoost();
+			PullAndRelease();
+			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
+			Assert.True(EngineTestScope.RunUntil(() => bear.transform.position.z > 45f, 200));
+			Tap(hud.tapControl.powerUpButton.gameObject);
+			Assert.True(EngineTestScope.RunUntil(() => bear.transform.position.z > 100f, 200));
+			Assert.True(GameObject.FindGameObjectWithTag(Definitions.PIN_MANAGER_TAG).GetComponent<PinManager>().GetNumberOfPinsDropped() > 0);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
 	static void Tap(GameObject button)
 	{
 		Vector3 point = Camera.FindCameraForLayer(button.layer).WorldToScreenPoint(button.transform.position);
