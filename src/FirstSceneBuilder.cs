@@ -215,6 +215,8 @@ public class FirstSceneBuilder
 		BoxCollider shape = crate.AddComponent<BoxCollider>();
 		shape.size = new Vector3(1f, 1f, 1f);
 		shape.isTrigger = true;
+		crate.AddComponent<MeshFilter>();
+		crate.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
 		crate.AddComponent<Collectable>().rotate = true;
 		crates.cratersPrefabs = new GameObject[] { crate };
 	}
