@@ -50,7 +50,7 @@ public class FirstSceneTests : IDisposable
 	}
 
 	[Fact]
-	public void AGameStartedFromTheMainMenuScoresAThrowPulledAndReleased()
+	public void AGameStartedFromTheMainMenuScoresAThrowPulledAndReleasedAndTheNextStartsBehindTheBowler()
 	{
 		using (new EngineTestScope())
 		{
@@ -59,6 +59,13 @@ public class FirstSceneTests : IDisposable
 			RoundScore firstFrame = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores[0];
 			Assert.True(EngineTestScope.RunUntil(() => firstFrame.GetShotScore(0) != -1, 1000));
 			Assert.Equal(10, firstFrame.GetShotScore(0));
+
+			// The next throw's camera, made again from the rig's prefab, stands behind the bowler, and the
+			// next bear is not left dark by the last one's darkening near the lane's end.
+			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
+			Assert.True(EngineTestScope.RunUntil(() => !bear.IsShoting() && bear.IsReadyToPlay(), 3000));
+			Assert.Equal(new Vector3(0f, 3f, -8f), GameObject.FindGameObjectWithTag(Definitions.MAIN_CAMERA).transform.position);
+			Assert.Equal(Color.white, bear.GetBear().bearRenderer.material.color);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -96,6 +103,24 @@ public class FirstSceneTests : IDisposable
 			Press(point, true);
 			Engine.RunSeconds(0.3f);
 			Assert.True(bear.GetComponent<CharacterMotor>().movement.velocity.magnitude > 70f);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ASnowballFiredAtTheRackKnocksPinsDownBeforeTheBearGetsThere()
+	{
+		using (new EngineTestScope())
+		{
+			HudControlsScreen hud = StartGame();
+			BoostManager.Singleton.SelectedBoost = BoostManager.Singleton.GetBoost(Boost.POWER_TYPE.SNOW_BALL_THROW_TYPE);
+			hud.ChangeBoost();
+			PullAndRelease();
+			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
+			Assert.True(EngineTestScope.RunUntil(() => bear.transform.position.z > 45f, 200));
+			Tap(hud.tapControl.powerUpButton.gameObject);
+			Assert.True(EngineTestScope.RunUntil(() => bear.transform.position.z > 100f, 200));
+			Assert.True(GameObject.FindGameObjectWithTag(Definitions.PIN_MANAGER_TAG).GetComponent<PinManager>().GetNumberOfPinsDropped() > 0);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
