@@ -95,13 +95,15 @@ public class AchievementChecker
 			int[] scores = game.PlayerScores[round].Scores;
 			int shots = round == currentRound ? Mathf.Min(currentTurn, scores.Length) : scores.Length;
 			int standing = TOTAL_PINS;
+			bool freshRack = true;
 			lastShotSpare = false;
 			for(int shot = 0; shot < shots && standing > 0 && scores[shot] >= 0; ++shot)
 			{
-				strikes.Add(standing == TOTAL_PINS && scores[shot] == TOTAL_PINS);
-				lastShotSpare = standing < TOTAL_PINS && scores[shot] >= standing;
+				strikes.Add(freshRack && scores[shot] == TOTAL_PINS);
+				lastShotSpare = !freshRack && scores[shot] >= standing;
 				standing -= scores[shot];
-				if(standing <= 0 && round == LAST_ROUND)
+				freshRack = standing <= 0;
+				if(freshRack && round == LAST_ROUND)
 					standing = TOTAL_PINS;
 			}
 		}

@@ -102,6 +102,14 @@ public class AdsAndAchievementsTests : IDisposable
 		checker.MainCharacter = bear;
 		Func<string, int> progress = id => manager.PlayerAchievements[id].Progress;
 
+		// A tenth frame of X, 0, /: after the gutter ball the rack is not fresh, so the last ball is a spare.
+		game.PlayerScores[9].SetShotScore(0, 10);
+		game.PlayerScores[9].SetShotScore(1, 0);
+		game.PlayerScores[9].SetShotScore(2, 10);
+		checker.Check(9, 3);
+		Assert.Equal(0, progress("first_strike"));
+		Assert.Equal(100, progress("first_spare"));
+
 		// Two strikes: two thirds of a turkey, two of the twelve strikes of a perfect game.
 		game.PlayerScores[0].SetShotScore(0, 10);
 		game.PlayerScores[1].SetShotScore(0, 10);
@@ -114,12 +122,11 @@ public class AdsAndAchievementsTests : IDisposable
 		game.PlayerScores[2].SetShotScore(0, 8);
 		bear.AddEvent(Character.GameEvent.SPLIT_7_10);
 		checker.Check(2, 1);
-		Assert.Equal(0, progress("first_spare"));
+		Assert.Equal(0, progress("split_7_10"));
 		game.PlayerScores[2].SetShotScore(1, 2);
 		bear.AddEvent(Character.GameEvent.FALL_IN_GUTTER);
 		PlayerPrefs.SetInt(Definitions.POPPED_BALLONS_KEY, 4);
 		checker.Check(2, 2);
-		Assert.Equal(100, progress("first_spare"));
 		Assert.Equal(100, progress("split_7_10"));
 		Assert.Equal(100, progress("gutter"));
 		Assert.Equal(1, PlayerPrefs.GetInt(Definitions.HAS_FALLEN_IN_GUTTER_KEY));
