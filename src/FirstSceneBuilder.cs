@@ -18,6 +18,10 @@ public class FirstSceneBuilder
 	private const float BACK_WALL_Z = 135f;
 	private const float CAMERA_LIMIT_Z = 98f;   // the game camera stops following here and looks at the pins
 	private const int NUMBER_OF_CRATE_SPOTS = 24;
+	// The tutorial's hands, which HandAnimation moves 10 units, show on a layer and camera of their own at 16 times
+	// the UI's units: 20 screen pixels a unit.
+	private const string GESTURE_LAYER = "TransparentFX";
+	private const float GESTURE_SCALE = 16f;
 
 	// The regular boosts' labels, in the order of the boost buttons, and the no-boost button's.
 	public static readonly string[] BOOST_LABELS = { "jet_pack", "balloon_pop", "inflate", "snowball_throw", "no_boost" };
@@ -77,12 +81,19 @@ public class FirstSceneBuilder
 	{
 		TutorialManager tutorial = Tagged("TutorialManager", Definitions.TUTORIAL_MANAGER_TAG).AddComponent<TutorialManager>();
 		tutorial.gestures = new List<GameObject>();
+		Camera camera = Node("TutorialCamera", null, new Vector3(0f, 0f, -10f)).AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = Screen.height / 2f * BELVONIATexture.PIXEL_SIZE * GESTURE_SCALE;
+		camera.cullingMask = 1 << LayerMask.NameToLayer(GESTURE_LAYER);
+		camera.depth = 2f;
 		// One hand gesture for each step before the end, and the slider's steer gesture last.
 		string[] gestures = { "gesture_pull_back", "gesture_left_right_01", "gesture_left_right_02", "gesture_steer", "gesture_crate", "gesture_slide_steer" };
 		foreach (string gesture in gestures)
 		{
 			GameObject prefab = Engine.NewPrefab(gesture);
 			MenuScreensBuilder.Sprite(prefab, 120, 120);
+			prefab.layer = LayerMask.NameToLayer(GESTURE_LAYER);
+			prefab.transform.localScale = Vector3.one * GESTURE_SCALE;
 			HandAnimation hand = prefab.AddComponent<HandAnimation>();
 			hand.handAnimation = prefab;
 			tutorial.gestures.Add(prefab);
@@ -373,7 +384,7 @@ public class FirstSceneBuilder
 		cameraObject.tag = Definitions.MAIN_CAMERA;
 		Camera camera = cameraObject.AddComponent<Camera>();
 		camera.fieldOfView = 48f;
-		camera.cullingMask = ~(1 << LayerMask.NameToLayer("UI"));
+		camera.cullingMask = ~(1 << LayerMask.NameToLayer("UI") | 1 << LayerMask.NameToLayer(GESTURE_LAYER));
 		cameraObject.AddComponent<ResetScript>();
 		parent.followBallCamera = cameraObject.AddComponent<FollowBall>();
 		parent.followBallCamera.parentTransform = rig.transform;
