@@ -408,6 +408,8 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 			// Move camera to current frame (if is not the first game)
 			if(!RegularGameplayManager.Singleton.IsGameFirstTime) {
 				ScoreboardManager.Singleton.GetComponent<ScrollManager>().MoveToCurrentFrame(0); //move to the last position
+			} else if(TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.PULL_BACK_STEP) {
+				TutorialManager.Singleton.StartGestureAnimation();
 			}
 			RegularGameplayManager.Singleton.IsGameFirstTime = false;
 			ScoreboardManager.Singleton.DisablePlayerName();

@@ -55,6 +55,12 @@ public class FirstSceneTests : IDisposable
 		using (new EngineTestScope())
 		{
 			StartGame();
+			// The tutorial's first hand shows, and stays on the screen half a second apart (a leg of its move).
+			GameObject hand = GameObject.Find("gesture_pull_back(Clone)");
+			Camera handCamera = Camera.FindCameraForLayer(hand.layer);
+			Assert.InRange(handCamera.WorldToScreenPoint(hand.transform.position).y, 0f, Screen.height);
+			Engine.RunSeconds(0.5f);
+			Assert.InRange(handCamera.WorldToScreenPoint(hand.transform.position).y, 0f, Screen.height);
 			PullAndRelease();
 			RoundScore firstFrame = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores[0];
 			Assert.True(EngineTestScope.RunUntil(() => firstFrame.GetShotScore(0) != -1, 1000));
