@@ -521,6 +521,10 @@ public class RegularCharacter : Character
                         }
                     }
 					
+					if(BoostManager.Singleton.SelectedBoost != null)
+					{
+						Destroy(BoostManager.Singleton.SelectedBoost.gameObject);
+					}
 					BoostManager.Singleton.SelectedBoost = null;
 					_controls.SearchPlayerPowerUps();
 					_readyToRestore = false;

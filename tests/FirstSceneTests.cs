@@ -78,6 +78,7 @@ public class FirstSceneTests : IDisposable
 			// The jet pack chosen on the boost screen, handed to the steering as the HUD does when it opens.
 			BoostManager.Singleton.SelectedBoost = BoostManager.Singleton.GetBoost(Boost.POWER_TYPE.JET_PACK_TYPE);
 			hud.ChangeBoost();
+			Boost copy = BoostManager.Singleton.SelectedBoost;
 			PullAndRelease();
 			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
 			Assert.True(EngineTestScope.RunUntil(() => bear.IsShoting(), 50));
@@ -94,6 +95,7 @@ public class FirstSceneTests : IDisposable
 			// Chosen again for the next throw, the jet pack has its full time again.
 			Assert.True(EngineTestScope.RunUntil(() => hud == null, 1000));
 			Assert.True(EngineTestScope.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen)) != null && bear.IsReadyToPlay(), 3000));
+			Assert.True(copy == null);   // the spent copy is gone with its throw
 			hud = (HudControlsScreen)UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen));
 			BoostManager.Singleton.SelectedBoost = BoostManager.Singleton.GetBoost(Boost.POWER_TYPE.JET_PACK_TYPE);
 			hud.ChangeBoost();
