@@ -55,6 +55,12 @@ public class FirstSceneTests : IDisposable
 		using (new EngineTestScope())
 		{
 			StartGame();
+			// The tutorial's first hand shows, and stays on the screen half a second apart (a leg of its move).
+			GameObject hand = GameObject.Find("gesture_pull_back(Clone)");
+			Camera handCamera = Camera.FindCameraForLayer(hand.layer);
+			Assert.InRange(handCamera.WorldToScreenPoint(hand.transform.position).y, 0f, Screen.height);
+			Engine.RunSeconds(0.5f);
+			Assert.InRange(handCamera.WorldToScreenPoint(hand.transform.position).y, 0f, Screen.height);
 			PullAndRelease();
 			RoundScore firstFrame = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores[0];
 			Assert.True(EngineTestScope.RunUntil(() => firstFrame.GetShotScore(0) != -1, 1000));
@@ -79,6 +85,7 @@ public class FirstSceneTests : IDisposable
 			// The jet pack chosen on the boost screen, handed to the steering as the HUD does when it opens.
 			BoostManager.Singleton.SelectedBoost = BoostManager.Singleton.GetBoost(Boost.POWER_TYPE.JET_PACK_TYPE);
 			hud.ChangeBoost();
+			Boost copy = BoostManager.Singleton.SelectedBoost;
 			PullAndRelease();
 			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
 			Assert.True(EngineTestScope.RunUntil(() => bear.IsShoting(), 50));
@@ -95,6 +102,7 @@ public class FirstSceneTests : IDisposable
 			// Chosen again for the next throw, the jet pack has its full time again.
 			Assert.True(EngineTestScope.RunUntil(() => hud == null, 1000));
 			Assert.True(EngineTestScope.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen)) != null && bear.IsReadyToPlay(), 3000));
+			Assert.True(copy == null);   // the spent copy is gone with its throw
 			hud = (HudControlsScreen)UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen));
 			BoostManager.Singleton.SelectedBoost = BoostManager.Singleton.GetBoost(Boost.POWER_TYPE.JET_PACK_TYPE);
 			hud.ChangeBoost();
