@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Information page opened from the options (INFO_SCREEN from the menu, INFO_INGAME_SCREEN during a
-/// game); its back button returns to the options.
+/// game); its back button returns to the options it came from.
 /// </summary>
 public class InfoMenuScreen : PolarBowlerMenuScreen
 {
@@ -17,6 +17,6 @@ public class InfoMenuScreen : PolarBowlerMenuScreen
 	private void GoBack(FPLUIButton sender)
 	{
 		BELVONIASoundManager.Instance.PlaySFX(Definitions.BUTTON_CLICK);
-		_menuController.Goto(MenuManager.Screens.OPTIONS);
+		_menuController.Goto(RegularGameplayManager.Singleton.IsGameStarted ? MenuManager.Screens.OPTIONS_INGAME : MenuManager.Screens.OPTIONS);
 	}
 }

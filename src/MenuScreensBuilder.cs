@@ -155,10 +155,16 @@ public class MenuScreensBuilder
 			// The sponsored crate's banner, which hides itself while no campaign runs.
 			NewPart(typeof(FreeCrateBanner), "free_crate_banner", root.transform, "");
 		}
-		if (screen is OptionsMenuScreen)
+		OptionsMenuScreen options = screen as OptionsMenuScreen;
+		if (options)
 		{
 			// The choice between tap and slide steering.
 			NewPart(typeof(ControlsManager), "controls_manager", root.transform, "");
+			// The in-game options have no controls button: the controls screen returns to the main menu.
+			if (name == SCREEN_NAMES[(int)MenuManager.Screens.OPTIONS_INGAME])
+			{
+				UnityEngine.Object.DestroyImmediate(options.controlsButton.gameObject);
+			}
 		}
 		CutSceneScreen cutScene = screen as CutSceneScreen;
 		if (cutScene)

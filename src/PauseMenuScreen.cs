@@ -31,12 +31,12 @@ public class PauseMenuScreen : PolarBowlerMenuScreen
 	}
 
 	/// <summary>
-	/// The game stays frozen while the options are open; their back button returns here.
+	/// The game stays frozen while the in-game options are open; their back button returns here.
 	/// </summary>
 	private void OpenOptions(FPLUIButton sender)
 	{
 		BELVONIASoundManager.Instance.PlaySFX(Definitions.BUTTON_CLICK);
-		_menuController.Goto(MenuManager.Screens.OPTIONS);
+		_menuController.Goto(MenuManager.Screens.OPTIONS_INGAME);
 	}
 
 	private void GoHome(FPLUIButton sender)

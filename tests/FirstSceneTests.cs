@@ -126,4 +126,33 @@ public class FirstSceneTests : IDisposable
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
+
+	/// <summary>Waits until the screen object of the given name shows, then taps its button.</summary>
+	static void TapOnScreen(string screen, string button)
+	{
+		Assert.True(EngineTestScope.RunUntil(() => GameObject.Find(screen) != null, 200), screen);
+		Engine.RunFrame();
+		Tap(GameObject.Find(button));
+	}
+
+	[Fact]
+	public void APausedGameComesBackToPlayThroughTheInGameOptions()
+	{
+		using (new EngineTestScope())
+		{
+			StartGame();
+			Tap(GameObject.Find("pauseButton"));
+			TapOnScreen("pb_menu_pausemenu_animation", "optionsButton");
+			// The in-game options and their info page, with no way to the controls screen, which leaves for the main menu.
+			Assert.True(EngineTestScope.RunUntil(() => GameObject.Find("pb_options_ingame_animation") != null, 200));
+			Assert.Null(GameObject.Find("controlsButton"));
+			TapOnScreen("pb_options_ingame_animation", "infoButton");
+			TapOnScreen("pb_info_ingame_animation", "backButton");
+			TapOnScreen("pb_options_ingame_animation", "backButton");
+			TapOnScreen("pb_menu_pausemenu_animation", "resumeButton");
+			Assert.True(EngineTestScope.RunUntil(() => MenuManager.saveScreen == MenuManager.Screens.INGAME_REGULAR, 200));
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
 }
