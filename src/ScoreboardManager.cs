@@ -106,6 +106,7 @@ public class ScoreboardManager : MonoBehaviour
     public void EnablePlayerName()
     {
         _isPlayerNameEnabled = true;
+        playerName.SetActiveRecursively(true);
         MenuManager.SetVisible(playerName, true);
     }
 

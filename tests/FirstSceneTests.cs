@@ -25,19 +25,32 @@ public class FirstSceneTests : IDisposable
 		Engine.RunFrame();
 	}
 
-	/// <summary>Loads the first scene and taps Play on its main menu; returns the HUD once it shows.</summary>
-	static HudControlsScreen StartGame()
+	/// <summary>Loads the first scene and taps Play (or another game's button) on its main menu; returns the HUD once it shows.</summary>
+	static HudControlsScreen StartGame(string button = "playButton")
 	{
 		MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;
 		FirstSceneBuilder.Register();
 		Application.LoadLevel(Definitions.FIRST_FRAME_SCENE);
 		Engine.RunSeconds(6f);
 
-		Vector3 play = Camera.main.WorldToScreenPoint(GameObject.Find("playButton").transform.position);
+		Vector3 play = Camera.main.WorldToScreenPoint(GameObject.Find(button).transform.position);
 		Press(play, true);
 		Press(play, false);
 		Assert.True(EngineTestScope.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen)) != null, 500));
 		return (HudControlsScreen)UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen));
+	}
+
+	[Fact]
+	public void ATwoPlayerGameShowsTheCurrentPlayersNameInItsCorner()
+	{
+		using (new EngineTestScope())
+		{
+			StartGame("polarCaveButton");
+			GameObject name = GameObject.Find("current_player_name");
+			Assert.True(name && name.renderer.enabled);
+			Assert.NotEqual("", name.GetComponent<BELVONIAText>().Text);
+			Assert.Empty(Engine.Exceptions);
+		}
 	}
 
 	/// <summary>The sling is pulled from the middle of the screen towards its bottom edge and let go.</summary>
