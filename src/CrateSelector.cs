@@ -267,6 +267,7 @@ public class CrateSelector : PolarBowlerMenuScreen
                     this.GetComponent<BELVONIAAnimatedSprite>().GotoAndStop("close");
                     closeButtonLabel.gameObject.SetActiveRecursively(true);
                     freeCrateLabel.gameObject.SetActiveRecursively(true);
+                    promoCrateButton.gameObject.SetActiveRecursively(true);
                     closeButtonLabel.Text = BELVONIALocalizer.LocalizeText(CLOSE_BTN_TXT);
                 }
             }

@@ -149,6 +149,28 @@ public class FirstSceneTests : IDisposable
 	}
 
 	[Fact]
+	public void AnOpenedCrateOffersTheSponsoredCrateWhoseCampaignGivesAnother()
+	{
+		using (new EngineTestScope())
+		{
+			StartGame();
+			TutorialManager.Singleton.CurrentPhase = TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP;
+			MenuManager.saveScreen = MenuManager.Screens.CRATES_SCREEN;
+			Assert.True(EngineTestScope.RunUntil(() => GameObject.Find("pb_crates_animation") != null, 200));
+			Engine.RunSeconds(2f);
+			for (int tap = 0; tap < 3; tap++)
+			{
+				Tap(GameObject.Find("CrateTap"));
+			}
+			Assert.True(EngineTestScope.RunUntil(() => GameObject.Find("promoCrateButton") != null, 200));
+			int crates = CrateSelector.numberOfCrates;
+			Tap(GameObject.Find("promoCrateButton"));
+			Assert.True(EngineTestScope.RunUntil(() => CrateSelector.numberOfCrates == crates + 1, 100));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
 	public void APausedGameComesBackToPlayThroughTheInGameOptions()
 	{
 		using (new EngineTestScope())
