@@ -5,7 +5,7 @@ using Xunit;
 
 public class ScoringTests
 {
-	/// <summary>A game manager with one player, a scoreboard, and a pin manager with its rack set up.</summary>
+	/// <summary>A game manager with one player, a scoreboard with its player name, and a pin manager with its rack set up.</summary>
 	static PinManager Lane()
 	{
 		GameObject manager = new GameObject("manager");
@@ -14,7 +14,7 @@ public class ScoringTests
 		RegularGameplayManager.Singleton.CreatePlayer(1);
 		GameObject board = new GameObject("board");
 		board.tag = Definitions.SCORE_BOARD_MANAGER_TAG;
-		board.AddComponent<ScoreboardManager>();
+		board.AddComponent<ScoreboardManager>().playerName = new GameObject("player_name");
 		GameObject boosts = new GameObject("boosts");
 		boosts.tag = Definitions.BOOST_MANAGER_TAG;
 		boosts.AddComponent<BoostManager>();
