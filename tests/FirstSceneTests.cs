@@ -25,19 +25,32 @@ public class FirstSceneTests : IDisposable
 		Engine.RunFrame();
 	}
 
-	/// <summary>Loads the first scene and taps Play on its main menu; returns the HUD once it shows.</summary>
-	static HudControlsScreen StartGame()
+	/// <summary>Loads the first scene and taps Play (or another game's button) on its main menu; returns the HUD once it shows.</summary>
+	static HudControlsScreen StartGame(string button = "playButton")
 	{
 		MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;
 		FirstSceneBuilder.Register();
 		Application.LoadLevel(Definitions.FIRST_FRAME_SCENE);
 		Engine.RunSeconds(6f);
 
-		Vector3 play = Camera.main.WorldToScreenPoint(GameObject.Find("playButton").transform.position);
+		Vector3 play = Camera.main.WorldToScreenPoint(GameObject.Find(button).transform.position);
 		Press(play, true);
 		Press(play, false);
 		Assert.True(EngineTestScope.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen)) != null, 500));
 		return (HudControlsScreen)UnityEngine.Object.FindObjectOfType(typeof(HudControlPinBowlingScreen));
+	}
+
+	[Fact]
+	public void ATwoPlayerGameShowsTheCurrentPlayersNameInItsCorner()
+	{
+		using (new EngineTestScope())
+		{
+			StartGame("polarCaveButton");
+			GameObject name = GameObject.Find("current_player_name");
+			Assert.True(name && name.renderer.enabled);
+			Assert.NotEqual("", name.GetComponent<BELVONIAText>().Text);
+			Assert.Empty(Engine.Exceptions);
+		}
 	}
 
 	/// <summary>The sling is pulled from the middle of the screen towards its bottom edge and let go.</summary>
@@ -156,6 +169,57 @@ public class FirstSceneTests : IDisposable
 			Assert.True(EngineTestScope.RunUntil(() => MenuManager.saveScreen == MenuManager.Screens.MAIN_MENU, 200));
 			Assert.False(bear.IsShoting());
 			Assert.Equal(0f, bear.transform.position.z);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	/// <summary>Waits until the screen object of the given name shows, then taps its button.</summary>
+	static void TapOnScreen(string screen, string button)
+	{
+		Assert.True(EngineTestScope.RunUntil(() => GameObject.Find(screen) != null, 200), screen);
+		Engine.RunFrame();
+		Tap(GameObject.Find(button));
+	}
+
+	[Fact]
+	public void AnOpenedCrateOffersTheSponsoredCrateWhoseCampaignGivesAnother()
+	{
+		using (new EngineTestScope())
+		{
+			StartGame();
+			TutorialManager.Singleton.CurrentPhase = TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP;
+			MenuManager.saveScreen = MenuManager.Screens.CRATES_SCREEN;
+			Assert.True(EngineTestScope.RunUntil(() => GameObject.Find("pb_crates_animation") != null, 200));
+			Engine.RunSeconds(2f);
+			for (int tap = 0; tap < 3; tap++)
+			{
+				Tap(GameObject.Find("CrateTap"));
+			}
+			Assert.True(EngineTestScope.RunUntil(() => GameObject.Find("promoCrateButton") != null, 200));
+			int crates = CrateSelector.numberOfCrates;
+			Tap(GameObject.Find("promoCrateButton"));
+			Assert.True(EngineTestScope.RunUntil(() => CrateSelector.numberOfCrates == crates + 1, 100));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void APausedGameComesBackToPlayThroughTheInGameOptions()
+	{
+		using (new EngineTestScope())
+		{
+			StartGame();
+			Tap(GameObject.Find("pauseButton"));
+			TapOnScreen("pb_menu_pausemenu_animation", "optionsButton");
+			// The in-game options and their info page, with no way to the controls screen, which leaves for the main menu.
+			Assert.True(EngineTestScope.RunUntil(() => GameObject.Find("pb_options_ingame_animation") != null, 200));
+			Assert.Null(GameObject.Find("controlsButton"));
+			TapOnScreen("pb_options_ingame_animation", "infoButton");
+			TapOnScreen("pb_info_ingame_animation", "backButton");
+			TapOnScreen("pb_options_ingame_animation", "backButton");
+			TapOnScreen("pb_menu_pausemenu_animation", "resumeButton");
+			Assert.True(EngineTestScope.RunUntil(() => MenuManager.saveScreen == MenuManager.Screens.INGAME_REGULAR, 200));
+			Assert.Equal(1f, Time.timeScale);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
