@@ -69,8 +69,8 @@ public class BELVONIAWebRequest : MonoBehaviour {
 	#region Mono
 	/// <summary>
 	/// Completion is reported from Update, one frame after the request ends, so the callback runs
-	/// on the main thread. Each Ended frame either starts one retry or, once retries are used up,
-	/// resets state and fires the callback once.
+	/// on the main thread. Each Ended frame either starts one retry of a failed request or, once it
+	/// succeeded or retries are used up, resets state and fires the callback once.
 	/// </summary>
 	protected virtual void Update()
 	{
@@ -81,9 +81,9 @@ public class BELVONIAWebRequest : MonoBehaviour {
 				_onProgress(this);
 			break;
 		case RequestState.Ended:
-			// With Retries = 2 a request is tried up to three times; a successful request is
-			// retried as well, since only the count is checked.
-			if (_retries > _currentRetry)
+			// With Retries = 2 a failing request is tried up to three times; a successful one is
+			// not retried.
+			if (!_isSuccessful && _retries > _currentRetry)
 			{
 				Retry();
 			}
@@ -120,6 +120,8 @@ public class BELVONIAWebRequest : MonoBehaviour {
 	void CreateWebRequest()
 	{
 		LogMessage("Starting request " + _url);
+		if(_wwwRequest != null)
+			_wwwRequest.Dispose();
 		if(_postParameters != null)
 		{
 			_wwwRequest = new WWW(_url, _postParameters);
@@ -256,13 +258,14 @@ public class BELVONIAWebRequest : MonoBehaviour {
 	
 	/// <summary>
 	/// Blocks the calling thread until done and fires the callback directly, skipping the retry
-	/// logic in Update.
+	/// logic in Update; the state is reset first, so Update does not fire it again.
 	/// </summary>
 	public virtual void StartSynchronousRequest()
 	{
 		CreateWebRequest();
 		while(!_wwwRequest.isDone){}
 		EndWebRequest();
+		_requestState = RequestState.NoStarted;
 		if (_onRequestComplete != null)
 			_onRequestComplete(this);
 	}
@@ -283,6 +286,8 @@ public class BELVONIAWebRequest : MonoBehaviour {
 		
 		_postParameters = null;
 		_url = string.Empty;
+		if(_wwwRequest != null)
+			_wwwRequest.Dispose();
 		_wwwRequest = null;
 		
 		_retries = 0;

@@ -145,10 +145,11 @@ public class BELVONIAWebRequestManager : MonoBehaviour {
 	public void AddWebResquest(BELVONIAWebRequest webRequest, bool synchronous)
 	{
 		// Every request enters the queue first; requests started here stay in it until they
-		// complete, so the queue counts both waiting and running ones.
+		// complete, so the queue counts both waiting and running ones. A synchronous request
+		// starts at once, as its caller waits for it.
 		_requestsQueue.Add(webRequest);
 		
-		if(_startedRequests.Count < _maximunRequestPerTime)
+		if(synchronous || _startedRequests.Count < _maximunRequestPerTime)
 		{
 			StartWebRequest(webRequest, synchronous);
 		}
@@ -201,9 +202,9 @@ public class BELVONIAWebRequestManager : MonoBehaviour {
 	
 	public void CancelAllRequests()
 	{
-		// Only started requests are cancelled and destroyed; queued ones are just dropped from the
-		// list and their components stay.
-		foreach(BELVONIAWebRequest webRequest in _startedRequests)
+		// The queue holds the started requests as well as the waiting ones; all are cancelled and
+		// destroyed.
+		foreach(BELVONIAWebRequest webRequest in _requestsQueue)
 		{
 			webRequest.Cancel();
 			Destroy(webRequest);

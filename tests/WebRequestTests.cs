@@ -112,6 +112,22 @@ public class WebRequestTests
 	}
 
 	[Fact]
+	public void ASuccessfulRequestIsNotRetried()
+	{
+		using (new EngineTestScope())
+		using (LoopbackServer server = new LoopbackServer())
+		{
+			int calls = 0;
+			BELVONIAWebRequest request = new GameObject("request").AddComponent<BELVONIAWebRequest>();
+			request.StartWebResquest(server.Url + "scores", sender => calls++, 2);
+			Engine.RunFrames(20);
+			Assert.Equal(1, calls);
+			Assert.Equal(1, server.Requests);
+			Assert.True(request.IsSuccessful);
+		}
+	}
+
+	[Fact]
 	public void TheManagerStartsEachQueuedRequestOnceAndReportsAllCompleteAfterTheLast()
 	{
 		using (new EngineTestScope())
@@ -127,6 +143,42 @@ public class WebRequestTests
 			Engine.RunFrames(20);
 			Assert.Equal(3, server.Requests);
 			Assert.Equal(new[] { "got /a", "got /b", "got /c", "all" }, done);
+		}
+	}
+
+	[Fact]
+	public void ASynchronousRequestCallsBackOnceBeforeItReturns()
+	{
+		using (new EngineTestScope())
+		using (LoopbackServer server = new LoopbackServer())
+		{
+			int calls = 0;
+			BELVONIAWebRequest request = new GameObject("request").AddComponent<BELVONIAWebRequest>();
+			request.Initialize(server.Url + "scores", sender => calls++, 0);
+			request.StartSynchronousRequest();
+			Assert.Equal(1, calls);
+			Engine.RunFrames(5);
+			Assert.Equal(1, calls);
+			Assert.Equal(1, server.Requests);
+		}
+	}
+
+	[Fact]
+	public void ASynchronousRequestAddedAtTheLimitIsDoneWhenItReturns()
+	{
+		using (new EngineTestScope())
+		using (LoopbackServer server = new LoopbackServer())
+		{
+			List<string> done = new List<string>();
+			BELVONIAWebRequestManager manager = BELVONIAWebRequestManager.Instance;
+			manager.MaximunRequestPerTime = 1;
+			manager.StartWebResquest(server.Url + "a", sender => done.Add(sender.Respose));
+			manager.StartSynchronousWebResquest(server.Url + "b", sender => done.Add(sender.Respose), null, null);
+			Assert.Equal(new[] { "got /b" }, done);
+			Assert.True(EngineTestScope.RunUntil(() => done.Count == 2, 100));
+			Engine.RunFrames(20);
+			Assert.Equal(2, server.Requests);
+			Assert.Equal(new[] { "got /b", "got /a" }, done);
 		}
 	}
 }
