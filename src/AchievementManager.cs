@@ -218,9 +218,11 @@ public class AchievementManager
 	{
 		if(success)
 		{
-			// Local progress is cleared only after the online reset has succeeded.
+			// Local progress is cleared only after the online reset has succeeded, saved and in
+			// memory, so the next save does not write the old progress back.
 			if(PlayerPrefs.HasKey(ACHIEVEMENTS_SAVE_FILE))
 				PlayerPrefs.DeleteKey(ACHIEVEMENTS_SAVE_FILE);
+			LoadPlayerData();
 		}else
 		{
 			Debug.Log("Could not reset online achievements!");
@@ -333,14 +335,17 @@ public class AchievementManager
 	
 	private void ReportAchievementProgressToWeb(string achievementId, int progress)
 	{
-		// The callback finds its id through this single field, so overlapping reports can mark the
-		// wrong achievement as reported.
+		// The callback finds its id through this single field, which is set again to this report's
+		// id when its answer comes, so overlapping reports each mark their own achievement.
 		_currentAchievementBeingReported = achievementId;
 		
 		if(IsWebReportingAvailable())
 		{
 			GameCenterWrapperFactory.GetInstanceForCurrentDevice().
-				RegisterAchievementProgressToServer(achievementId, progress, ReportAchievementComplete);
+				RegisterAchievementProgressToServer(achievementId, progress, delegate(bool success) {
+					_currentAchievementBeingReported = achievementId;
+					ReportAchievementComplete(success);
+				});
 		}else
 		{
 			ReportAchievementComplete(false);
@@ -357,7 +362,10 @@ public class AchievementManager
 		_currentAchievementBeingReported = achievement.Id;
 
 		GameCenterWrapperFactory.GetInstanceForCurrentDevice().
-			RegisterAchievementProgressToServer(achievement.Id, achievement.Progress, ReportAchievementInSequenceComplete);
+			RegisterAchievementProgressToServer(achievement.Id, achievement.Progress, delegate(bool success) {
+				_currentAchievementBeingReported = achievement.Id;
+				ReportAchievementInSequenceComplete(success);
+			});
 	}
 	
 	private void FinishAchievementReport(string achievementId)

@@ -89,6 +89,25 @@ public class AdsAndAchievementsTests : IDisposable
 		Assert.True(manager.PlayerAchievements["first_spare"].Reported);
 		Assert.Equal(0, manager.PlayerAchievements["turkey"].Progress);
 	}
+
+	[Fact]
+	public void ProgressAfterAnOnlineResetDoesNotSaveTheOldProgressBack()
+	{
+		Social.Reset();
+		AchievementManager manager = AchievementManager.Instance;
+		manager.LoadAllAchievements();
+		manager.LoadPlayerData();
+		GameCenterWrapperFactory.GetInstanceForCurrentDevice().AuthenticatePlayer(success => { });
+		Assert.True(manager.RegisterAchievementProgress("turkey", 66));
+		manager.ResetAchievements();
+		Assert.True(manager.RegisterAchievementProgress("first_spare", 50));
+
+		_scope.Restart();
+		manager.LoadPlayerData();
+		Assert.Equal(0, manager.PlayerAchievements["turkey"].Progress);
+		Assert.Equal(50, manager.PlayerAchievements["first_spare"].Progress);
+	}
+
 	[Fact]
 	public void AchievementCheckerTurnsFramesEventsAndCountersIntoProgress()
 	{
