@@ -221,6 +221,7 @@ public class MessageListener : MonoBehaviour
                 message.Cleanup();
             }
             listener._activeMessages.Clear();
+            listener._messagesToDisplay.Clear();
             
             //unload all assets as the images of the messages need to be unloaded, actually images have to be unloaded too
             Resources.UnloadUnusedAssets();
@@ -429,11 +430,19 @@ public class MessageListener : MonoBehaviour
                 catch (Exception e) 
                 {
                     Debug.LogError("Invalid JSON received from server. Details: " + e.Message);
-                    _messagesReady = true;
-                    if (_onMessagesLoaded != null)
+                    _totalMessages = storedMessages.Count;
+                    for(int i = 0; i < storedMessages.Count; i++)
                     {
-                        _onMessagesLoaded(this);
-                        _onMessagesLoaded = null;
+                        storedMessages[i].LoadMessageData(OnMessageDataLoaded);
+                    }
+                    if(_totalMessages == 0)
+                    {
+                        _messagesReady = true;
+                        if (_onMessagesLoaded != null)
+                        {
+                            _onMessagesLoaded(this);
+                            _onMessagesLoaded = null;
+                        }
                     }
                 }
             }
@@ -442,6 +451,7 @@ public class MessageListener : MonoBehaviour
         }
         else if(storedMessages.Count > 0)
         {
+            _requestStatus = "Fail";
             _totalMessages = storedMessages.Count;
             for(int i = 0; i < storedMessages.Count; i++)
             {

@@ -65,6 +65,10 @@ public class MessageStorage
             {
                 if(tag.GetStringAttribute("messageName").Equals(message.Name))
                 {
+                    string oldPath = GetMessagePath(tag.GetStringAttribute("filename"));
+                    if(oldPath != null && oldPath != path)
+                        File.Delete(oldPath);
+                    _storedMessages.Remove(tag.GetStringAttribute("filename"));
                     tag.SetStringAttribute("filename", filename);
                     shouldAdd = false;
                 }
@@ -90,7 +94,8 @@ public class MessageStorage
         
         File.WriteAllText(path, message.OriginalJSONMessage);
 
-        _storedMessages.Add(filename);
+        if(!_storedMessages.Contains(filename))
+            _storedMessages.Add(filename);
     }
     
     public static void DeleteMessage(PBMessage message)
@@ -131,6 +136,7 @@ public class MessageStorage
                 }
 
                 messageTags.Remove(messageTag);
+                _storedMessages.Remove(filename);
             }
             PolarBowlerUtils.PrintWarning(messagesDirectory.GetStringXML());
         }

@@ -75,7 +75,8 @@ public class PBApplicationVersionMessage : PBMessage
         bool result = false;
         if(base.ShouldBeDisplayed(currentEvent))
         {
-            if(currentEvent == PBMessage.PBMessageEvent.APP_START)
+            // No version is kept when the payload could not be read; such a message is not shown.
+            if(currentEvent == PBMessage.PBMessageEvent.APP_START && _latestVersionNumber != null)
             {
                 System.Version thisVersion = new System.Version("1.2.1");
                 System.Version latestVersion = new System.Version(_latestVersionNumber);

@@ -206,7 +206,8 @@ public class PBMessage {
 		{
 			if(_envelope.ExpirationDate.HasValue)
 			{
-				DateTime currentDate = DateTime.Now;
+				// The expiration is epoch seconds taken as UTC, so it is compared with the UTC time.
+				DateTime currentDate = DateTime.UtcNow;
 				int diff = currentDate.CompareTo(_envelope.ExpirationDate);
 				
 				if(diff > 0)
@@ -267,12 +268,12 @@ public class PBMessage {
 
 	public override int GetHashCode ()
 	{
-		return base.GetHashCode ();
+		return _name != null ? _name.GetHashCode () : 0;
 	}
 
 	public override string ToString ()
 	{
-		return string.Format ("[PBMessage: Envelope={0}, Name={1}, DisplayImmediately={2}, MessageDisplayFrequency={3}]", Envelope.ToString(), Name, DisplayImmediately, MessageDisplayFrequency);
+		return string.Format ("[PBMessage: Envelope={0}, Name={1}, DisplayImmediately={2}, MessageDisplayFrequency={3}]", Envelope, Name, DisplayImmediately, MessageDisplayFrequency);
 	}
 
 	public override bool Equals (object message)

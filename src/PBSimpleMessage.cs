@@ -217,6 +217,7 @@ public class PBSimpleMessage : PBMessage
 		else
 		{
 			PolarBowlerUtils.PrintWarning("The image of the message could not be loaded. Error: " + sender.WWWRequest.error);
+			sender.WWWRequest.Dispose(); // Release the buffer
 			MessageDisplaySprite = null;
 			
 			if(_OnDataLoaded != null)
@@ -264,7 +265,8 @@ public class PBSimpleMessage : PBMessage
 	{
 		bool displayMessage = false;
 		
-		if(base.ShouldBeDisplayed(currentEvent))
+		// A message whose image did not load has no sprite to show, so it does not take the display.
+		if(base.ShouldBeDisplayed(currentEvent) && _messageDisplaySprite != null)
 		{
 			if(currentEvent == _displayMessageEvent)
 			{
@@ -321,6 +323,9 @@ public class PBSimpleMessage : PBMessage
 	{
 		if (_messageDisplaySprite != null) 
 		{
+			// The material and texture made for the message go with its sprite.
+			GameObject.Destroy(_messageDisplaySprite.Texture.material.mainTexture);
+			GameObject.Destroy(_messageDisplaySprite.Texture.material);
 			GameObject.Destroy(_messageDisplaySprite.gameObject);
 		}
 	}
@@ -335,7 +340,7 @@ public class PBSimpleMessage : PBMessage
 		}
 
 		// Delete last comma
-		clickAreaString = clickAreaString.Substring(0, clickAreaString.Length - 1);
+		clickAreaString = clickAreaString.TrimEnd(',');
 		clickAreaString += "]";
 
 		return string.Format ("[PBSimpleMessage: ClickTargets={0}, ImageURL={1}, DisplayMessageEvent={2}, MessageId={3}], " , clickAreaString, ImageURL, DisplayMessageEvent, MessageId) + base.ToString();

@@ -189,6 +189,18 @@ public class MessageTests : IDisposable
 	}
 
 	[Fact]
+	public void ASimpleMessageWhoseImageFailedIsNotShownAndDoesNotHoldTheDisplay()
+	{
+		Serve(Answer(Offer()));
+		LoopbackChannel.Instance.Answers.Enqueue(null);
+		Assert.True(LoadMessages());
+		Assert.Equal(IMAGE_URL, LoopbackChannel.Instance.LastRequest);
+		Fire(PBMessage.PBMessageEvent.GAME_START);
+		Assert.False(MessageListener.DisplayingMessage);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void NotificationsAreScheduledThroughThePluginAndDeletedOnTheNextDownload()
 	{
 		Hashtable notification = new Hashtable();
