@@ -324,15 +324,12 @@ public class Game
                 pinsConsidered++;
             }
         }
-        // The second loop keeps adding to pinsConsidered, so the later divide uses twice the
-        // standing count.
         xMiddle = xMiddleSum / pinsConsidered;
         foreach (Pin g in pPinsGroup)
         {
             if (g != null && !g.IsDown)
             {
                 distanceFromCenter += Mathf.Abs(xMiddle - g.transform.position.x);
-                pinsConsidered++;
             }
         }
 

@@ -368,6 +368,23 @@ public class ScoringTests
 		}
 	}
 	[Fact]
+	public void TheSpareBonusTierComesFromTheSpreadOfThePinsLeftStanding()
+	{
+		using (new EngineTestScope())
+		{
+			PinManager pins = Lane();
+			// A 7-10 split on a rack one unit between pins: each pin stands 1.5 from their middle, so the spare earns 2000.
+			pins.pinSpacing = 1f;
+			pins.RestartAllPins();
+			Engine.RunFrame();
+			Shoot(1, 2, 3, 4, 5, 6, 8, 9);
+			NextShot();
+			Shoot(7, 10);
+			Assert.Equal(2000, CurrentGame.GetTotalPolarScore()["spareBonus"]);
+		}
+	}
+
+	[Fact]
 	public void AStrikeShowsItsScreenThenAFullRackAndTheCutScene()
 	{
 		using (new EngineTestScope())
