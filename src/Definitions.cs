@@ -193,10 +193,9 @@ public class Definitions {
 	public static string DRINK = "sounds/sfx/sound_sip_soda";
 	public static string COIN = "sounds/sfx/sound_grab_coin";
 	/// <summary>
-	/// The menu music key points at the snowball hit sound path, and the in-game key points at a
-	/// menu music file, so both play the files named here.
+	/// The in-game key points at the menu music file too, so both play the same music.
 	/// </summary>
-	public static string MUSIC_MENU = "sounds/sfx/sounds_snowball_hit";
+	public static string MUSIC_MENU = "sounds/sfx/music_PolarBowler_Menu_v2";
 	public static string MUSIC_INGAME = "sounds/sfx/music_PolarBowler_Menu_v2";
 	
 //	Crater Rect percentages

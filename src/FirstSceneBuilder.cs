@@ -87,7 +87,7 @@ public class FirstSceneBuilder
 		camera.cullingMask = 1 << LayerMask.NameToLayer(GESTURE_LAYER);
 		camera.depth = 2f;
 		// One hand gesture for each step before the end, and the slider's steer gesture last.
-		string[] gestures = { "gesture_pull_back", "gesture_left_right_01", "gesture_left_right_02", "gesture_steer", "gesture_crate", "gesture_slide_steer" };
+		string[] gestures = { "gesture_pull_back", "gesture_left_right_01", "gesture_left_right_02", "gesture_steer", "gesture_crate", "gesture_boost", "gesture_slide_steer" };
 		foreach (string gesture in gestures)
 		{
 			GameObject prefab = Engine.NewPrefab(gesture);

@@ -12,7 +12,7 @@ public class TutorialManager : MonoBehaviour {
 	public List<GameObject> gestures;
 
     private const string GESTURE_ANIMATION = "gesture";
-    private const int SLIDER_GESTURE = 5;
+    private const int SLIDER_GESTURE = 6;
 
     private static TutorialManager _singleton;
     private const string TUTORIAL_MANAGER = "TutorialManager";
@@ -101,8 +101,8 @@ public class TutorialManager : MonoBehaviour {
     public void StartGestureAnimation()
     {
         AnalyticsTracking.Singleton.TutorialStepEvent(_currentPhase.ToString());
-		// The slide control scheme uses the extra gesture at index 5 instead of the steer step's
-		// own entry.
+		// The slide control scheme uses the extra gesture at index 6, after the steps' own entries,
+		// instead of the steer step's own entry.
 		if(_currentPhase == TUTORIAL_STEPS.STEER_STEP && HudControlsScreen.selectedControl == HudControlsScreen.ControlsScheme.SLIDE) {
 			_currentAnimation = (GameObject)Instantiate(gestures[SLIDER_GESTURE]);
 		} else {

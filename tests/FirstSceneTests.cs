@@ -204,6 +204,43 @@ public class FirstSceneTests : IDisposable
 	}
 
 	[Fact]
+	public void TheMainMenuPlaysTheMenuMusic()
+	{
+		using (new EngineTestScope())
+		{
+			FirstSceneBuilder.Register();
+			Application.LoadLevel(Definitions.FIRST_FRAME_SCENE);
+			Assert.True(EngineTestScope.RunUntil(() => BELVONIASoundManager.Instance.BackgroundMusicAudioClip != null, 1000));
+			Assert.Equal("music_PolarBowler_Menu_v2", BELVONIASoundManager.Instance.BackgroundMusicAudioClip.name);
+		}
+	}
+
+	[Fact]
+	public void TheBoostStepAndTheSlidersSteerStepEachShowTheirOwnGesture()
+	{
+		HudControlsScreen.ControlsScheme scheme = HudControlsScreen.selectedControl;
+		using (new EngineTestScope())
+		{
+			FirstSceneBuilder.Register();
+			Application.LoadLevel(Definitions.FIRST_FRAME_SCENE);
+			Engine.RunFrame();
+			TutorialManager tutorial = TutorialManager.Singleton;
+			tutorial.CurrentPhase = TutorialManager.TUTORIAL_STEPS.BOOST_STEP;
+			tutorial.StartGestureAnimation();
+			Engine.RunFrame();
+			Assert.Null(GameObject.Find("gesture_slide_steer(Clone)"));
+			tutorial.StopGestureAnimation();
+			HudControlsScreen.selectedControl = HudControlsScreen.ControlsScheme.SLIDE;
+			tutorial.CurrentPhase = TutorialManager.TUTORIAL_STEPS.STEER_STEP;
+			tutorial.StartGestureAnimation();
+			Engine.RunFrame();
+			HudControlsScreen.selectedControl = scheme;
+			Assert.NotNull(GameObject.Find("gesture_slide_steer(Clone)"));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
 	public void APausedGameComesBackToPlayThroughTheInGameOptions()
 	{
 		using (new EngineTestScope())
