@@ -162,9 +162,9 @@ public class CrateSelector : PolarBowlerMenuScreen
 
         if (currentCrate.prizeAnimation)
         {
-            // Indices from 0 up to the boost count are counted as boosts, so the prize list is
+            // Indices below the boost count are counted as boosts, so the prize list is
             // expected to start with the boost entries.
-            if (_randomPrizeIndex <= BoostManager.Singleton.GetAmountOfBoosts())
+            if (_randomPrizeIndex < BoostManager.Singleton.GetAmountOfBoosts())
             {
                 RegularGameplayManager.Singleton.NumberOfBoostCollected++;
             }
@@ -271,7 +271,7 @@ public class CrateSelector : PolarBowlerMenuScreen
                     closeButtonLabel.Text = BELVONIALocalizer.LocalizeText(CLOSE_BTN_TXT);
                 }
             }
-            else
+            else if (_currentCrateState < _maxCrateState)
             {
                 _currentCrateState +=1;
                 this.Crate.GotoAndPlay(_currentCrateState);

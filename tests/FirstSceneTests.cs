@@ -196,6 +196,11 @@ public class FirstSceneTests : IDisposable
 				Tap(GameObject.Find("CrateTap"));
 			}
 			Assert.True(EngineTestScope.RunUntil(() => GameObject.Find("promoCrateButton") != null, 200));
+			// A tap on the crate once it is open does nothing.
+			BELVONIAAnimatedSprite crate = ((CrateSelector)UnityEngine.Object.FindObjectOfType(typeof(CrateSelector))).Crate;
+			int frame = crate.CurrentFrame;
+			Tap(GameObject.Find("CrateTap"));
+			Assert.Equal(frame, crate.CurrentFrame);
 			int crates = CrateSelector.numberOfCrates;
 			Tap(GameObject.Find("promoCrateButton"));
 			Assert.True(EngineTestScope.RunUntil(() => CrateSelector.numberOfCrates == crates + 1, 100));
