@@ -25,9 +25,9 @@ public class FreeCrateBanner : MonoBehaviour {
 	
 	private void Update()
 	{ 
-  		// The close button is checked by hit test only after 3 seconds and while no popup is open,
-  		// not through its own click.
-  		if(_startFinished && _startTime + MINIMUM_WAIT_FOR_CLOSE_BUTTON_TIME < Time.time && !_popupIsBeingShown && (closeBannerButton.Sprite.HitTest(Input.mousePosition) ))
+  		// A press on the close button is checked by hit test only after 3 seconds and while no popup
+  		// is open, not through its own click.
+  		if(_startFinished && _startTime + MINIMUM_WAIT_FOR_CLOSE_BUTTON_TIME < Time.time && !_popupIsBeingShown && Input.GetMouseButtonDown(0) && (closeBannerButton.Sprite.HitTest(Input.mousePosition) ))
 		{
 			CloseBanner(closeBannerButton);
 		}

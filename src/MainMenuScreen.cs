@@ -224,8 +224,8 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 	}
 	
 	/// <summary>
-	/// Elapsed time minus the last pause. Example: started at 5 s, paused at 20 s, resumed at 50 s
-	/// (30 s out), now 80 s, so 80 - 5 - 30 = 45 s counts.
+	/// Elapsed time minus the last pause since the wait began. Example: started at 5 s, paused at
+	/// 20 s, resumed at 50 s (30 s out), now 80 s, so 80 - 5 - 30 = 45 s counts.
 	/// </summary>
 	private bool CheckForTimeout(float pMaxTime, float pStartTime) {
 		return (Time.timeSinceLevelLoad - pStartTime - _outOfFocusTime) > pMaxTime;
@@ -260,6 +260,7 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 	// Connections with Message System
 	private void LoadMessages() {
 		_messageSystemStartTime = Time.timeSinceLevelLoad;
+		_outOfFocusTime = 0;
 		_activityController.SetLoadingMessage(BELVONIALocalizer.LocalizeText(LOADING_TXT));
 		
 		if(PolarBowlerUtils.InternetConnectionAvailable()) {
@@ -340,6 +341,7 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 		if(!gameCenterWrapper.IsPlayerAuthenticated()) {
 			_waitingForGameCenterAuthentication = true;
 			_gameCenterStartTime = Time.timeSinceLevelLoad;
+			_outOfFocusTime = 0;
 			
 			gameCenterWrapper.AuthenticatePlayer(AuthenticationComplete);
 		} else {
@@ -511,6 +513,7 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 					// APP_START from firing.
 					_waitingForGameCenterAuthentication = true;
 					_gameCenterStartTime = Time.timeSinceLevelLoad;
+					_outOfFocusTime = 0;
 					
 					_authenticatingFromButton = true;
 					

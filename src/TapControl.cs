@@ -40,8 +40,8 @@ public class TapControl : ControlScheme {
 
 		_controlsActivated = true;
 		SetVisible(true);
-		// Colours are captured on every activation, so a button that is still tinted at that point
-		// would keep the pressed tint as its normal colour.
+		// Colours are captured on every activation; DeactivateControls has released a held button,
+		// so neither shows the pressed tint here.
 		_originalLeftColor = visualSteerLeft.Color;
 		_originalRightColor = visualSteerRight.Color;
 	}
@@ -50,6 +50,14 @@ public class TapControl : ControlScheme {
 		FingerGestures.OnFingerDown -=FingerGesturesOnFingerDown;
 		FingerGestures.OnFingerUp -=FingerGesturesOnFingerUp;
 		_controlsActivated = false;
+		// A button still held is released here, as its finger's release is no longer heard.
+		if(_leftDownButtonPressed || _rightDownButtonPressed)
+		{
+			_leftDownButtonPressed = _rightDownButtonPressed = false;
+			_orientation = 0;
+			visualSteerLeft.Color = _originalLeftColor;
+			visualSteerRight.Color = _originalRightColor;
+		}
 		SetVisible(false);
 	}
 	
