@@ -421,9 +421,8 @@ public class ArcadeCharacter : Character
 
 			if (_didCollectCrater)
 			{
-				_didCollectCrater = false;
-				// The flag is cleared before the call, so PlayerTurnDidEnd always receives false.
 				RegularGameplayManager.Singleton.PlayerTurnDidEnd(_didCollectCrater, this);
+				_didCollectCrater = false;
 			}
 			else
 			{

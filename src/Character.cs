@@ -630,7 +630,7 @@ public class Character : MonoBehaviour
 
 			// Only a press that lands on the pivot starts a drag, so touches elsewhere on the
 			// screen never move the slingshot.
-			if(Physics.Raycast(screenToWorldRay, out rayHit,Mathf.Infinity,1 <<  LayerMask.NameToLayer(Definitions.ANALYTICS_TRACKING_TAG)))
+			if(Physics.Raycast(screenToWorldRay, out rayHit,Mathf.Infinity,1 <<  LayerMask.NameToLayer(Definitions.ACTIVATE_DRAG_LAYER)))
 			{
 				if(rayHit.transform == pivotDragArea)
 				{
@@ -1258,9 +1258,8 @@ public class Character : MonoBehaviour
 		{
 			if(_didCollectCrater)
 			{
-				// The flag is cleared before the call, so PlayerTurnDidEnd always receives false.
-				_didCollectCrater = false;
 				RegularGameplayManager.Singleton.PlayerTurnDidEnd(_didCollectCrater, this);
+				_didCollectCrater = false;
 			}
 			else
 			{

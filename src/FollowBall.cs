@@ -152,13 +152,13 @@ public class FollowBall : MonoBehaviour
 					this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.Euler(euler), Time.deltaTime * _followSpeed);
 				}
 			} else {
-				// In path mode only the stored position is updated; the camera transform is not
-				// moved or turned here.
+				// In path mode the camera moves as above but is not turned here.
 				Vector3 deltaPosition = target.position - _oldTargetPosition;
-				_oldTargetPosition = new Vector3(
+				this.transform.position = new Vector3(
 					targetCameraTransform.position.x,
 					this.transform.position.y + deltaPosition.y,
 					targetCameraTransform.position.z);
+				_oldTargetPosition = target.position;
 			}
 		
 			// Ajustamos el fielf of view

@@ -59,7 +59,8 @@ public class RegularCharacter : Character
 		_initialPosition = ballJoint.position;
 		_initialFieldOfView = followBallCamera.GetCamera().fieldOfView;
         _trayectoryLine = this.gameObject.GetComponent<LineRenderer>();
-        _trayectoryLine.enabled = false;
+        if (_trayectoryLine)
+            _trayectoryLine.enabled = false;
 		SetMainPlayerName ();
 		if(playerName)
 		{
@@ -393,13 +394,13 @@ public class RegularCharacter : Character
 		if(_shoot && followBallCamera.IsDonePreparing() && !levelDone)
 		{
 			// Holding space puts the motor to sleep and skips the steering and force steps for
-			// this frame; releasing it wakes the motor.
+			// this frame; the first step after it is released wakes the motor.
 			if(Input.GetKey(KeyCode.Space))
 			{
 				_motor.sleep = true;
 				return;
 			}
-			else if(Input.GetKeyUp(KeyCode.Space))
+			else if(_motor.sleep)
 			{ 
 				_motor.sleep = false;
 				return;

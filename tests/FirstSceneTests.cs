@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,11 +27,12 @@ public class FirstSceneTests : IDisposable
 	}
 
 	/// <summary>Loads the first scene and taps Play (or another game's button) on its main menu; returns the HUD once it shows.</summary>
-	static HudControlsScreen StartGame(string button = "playButton")
+	static HudControlsScreen StartGame(string button = "playButton", Action loaded = null)
 	{
 		MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;
 		FirstSceneBuilder.Register();
 		Application.LoadLevel(Definitions.FIRST_FRAME_SCENE);
+		if (loaded != null) loaded();
 		Engine.RunSeconds(6f);
 
 		Vector3 play = Camera.main.WorldToScreenPoint(GameObject.Find(button).transform.position);
@@ -221,6 +223,103 @@ public class FirstSceneTests : IDisposable
 			Assert.True(EngineTestScope.RunUntil(() => MenuManager.saveScreen == MenuManager.Screens.INGAME_REGULAR, 200));
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ABowlerWithNoLineRendererStillStartsAndScoresItsThrow()
+	{
+		using (new EngineTestScope())
+		{
+			StartGame(loaded: () => UnityEngine.Object.DestroyImmediate(GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<LineRenderer>()));
+			PullAndRelease();
+			RoundScore firstFrame = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores[0];
+			Assert.True(EngineTestScope.RunUntil(() => firstFrame.GetShotScore(0) != -1, 1000));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheBearHeldWithSpaceSlidesOnWhenLetGoOnAFrameWithNoPhysicsStep()
+	{
+		using (new EngineTestScope())
+		{
+			StartGame();
+			PullAndRelease();
+			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
+			CharacterMotor motor = bear.GetComponent<CharacterMotor>();
+			Assert.True(EngineTestScope.RunUntil(() => bear.transform.position.z > 5f, 200));
+			Input.SetKey(KeyCode.Space, true);
+			Engine.RunFrames(5);
+			Assert.True(motor.sleep);
+			Engine.FrameStep = 0.01f;   // two frames to each physics step, the first without one
+			Input.SetKey(KeyCode.Space, false);
+			Engine.RunFrames(5);
+			Assert.False(motor.sleep);
+		}
+	}
+
+	[Fact]
+	public void TheCameraFollowingTheBearsPathMovesWithIt()
+	{
+		using (new EngineTestScope())
+		{
+			StartGame();
+			FollowBall follow = GameObject.FindGameObjectWithTag(Definitions.MAIN_CAMERA).GetComponent<FollowBall>();
+			follow.StartFollowPath();
+			PullAndRelease();
+			Character bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
+			Assert.True(EngineTestScope.RunUntil(() => bear.transform.position.z > 30f, 300));
+			// Behind the bear, where its look point is.
+			Assert.InRange(follow.transform.position.z, bear.transform.position.z - 22f, bear.transform.position.z - 18f);
+		}
+	}
+
+	/// <summary>A bowler of another kind added to the scene's bear, with the bear's rig and the HUD's controls, once started.</summary>
+	static T OtherBowler<T>(HudControlsScreen hud) where T : Character
+	{
+		GameObject player = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG);
+		Character bear = player.GetComponent<Character>();
+		T bowler = player.AddComponent<T>();
+		foreach (FieldInfo field in typeof(Character).GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			field.SetValue(bowler, field.GetValue(bear));
+		}
+		bowler.SetControls(hud);
+		Engine.RunFrame();
+		return bowler;
+	}
+
+	[Fact]
+	public void APressOnThePivotStartsDraggingIt()
+	{
+		using (new EngineTestScope())
+		{
+			Character bowler = OtherBowler<Character>(StartGame());
+			bowler.SetReadyToPlay(true);
+			// The pivot on the layer of its own that starts a drag, as the arcade bowler has it, under the pull area.
+			bowler.pivotDragArea.gameObject.layer = LayerMask.NameToLayer(Definitions.ACTIVATE_DRAG_LAYER);
+			Press(bowler.mainCamera.WorldToScreenPoint(bowler.pivotDragArea.position), true);
+			Assert.True(bowler.IsDraggingPivot() || bowler.IsDragging());
+		}
+	}
+
+	[Fact]
+	public void ABowlerThatCollectedACrateSaysSoWhenItsTurnEnds()
+	{
+		using (new EngineTestScope())
+		{
+			HudControlsScreen hud = StartGame();
+			foreach (Character bowler in new Character[] { OtherBowler<Character>(hud), OtherBowler<ArcadeCharacter>(hud) })
+			{
+				bowler.enabled = false;
+				GameObject crate = new GameObject("crate");
+				crate.tag = Definitions.CRATER_TAG;
+				bowler.OnTriggerEnter(crate.AddComponent<BoxCollider>());
+				RegularGameplayManager.Singleton.ShowCraterScene = false;
+				bowler.Restore();
+				Assert.True(RegularGameplayManager.Singleton.ShowCraterScene, bowler.GetType().Name);
+			}
 		}
 	}
 }
