@@ -297,11 +297,9 @@ public class RegularGameplayManager : MonoBehaviour {
         }
         if (TutorialManager.Singleton.CurrentPhase != TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP)
         {
-            // character is null when no player object exists, so this call needs the tagged player
-            // to be present.
-            character.bearReturn.Reset();
             if (playerObject)
             {
+                character.bearReturn.Reset();
                 character.Restore();
             }
             Singleton.CurrentPlayerLastShotResult = Definitions.REGULAR_SHOT_RESULT;
@@ -370,7 +368,7 @@ public class RegularGameplayManager : MonoBehaviour {
 	/// <summary>
 	/// Decides what follows the bear return: the scorecard at game end, the boost selection during
 	/// the tutorial boost step, or the regular in-game screen. The next turn is set up in every
-	/// case, including at game end.
+	/// case but game end.
 	/// </summary>
 	public void BearReturnSceneEnded()
     {		
@@ -388,6 +386,7 @@ public class RegularGameplayManager : MonoBehaviour {
 			completedGames++;
 			PolarBowlerUtils.PrintMessage("Completed games: "+completedGames);
 			PlayerPrefs.SetInt("CompletedGames", completedGames);
+			return;
 		}
         else if (TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.BOOST_STEP)
         {

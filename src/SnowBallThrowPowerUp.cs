@@ -62,12 +62,10 @@ public class SnowBallThrowPowerUp : Boost {
             // within 45 degrees of straight ahead are taken.
             if (pinScript && Mathf.Abs(angle) > 135 && Mathf.Abs(angle) < 235 && !pinScript.Shooted && distance < distanceParameter)
             {
-                // This keeps the farthest pin that qualifies. Every pin that replaces the current
-                // pick is marked Shooted, even if a later pin replaces it in turn.
+                // This keeps the farthest pin that qualifies; only the pin shot at is marked Shooted.
                 if (distance > pinDistance || pinDistance == 0.0f)
                 {
                     pinDistance = distance;
-                    pinScript.Shooted = true;
                     closestPin = pin;
                 }
             }
@@ -78,6 +76,7 @@ public class SnowBallThrowPowerUp : Boost {
             // A ball is used up only when a target exists. With no pins ahead, the shots cost
             // nothing and the timer alone ends the power.
             numberOfBalls--;
+            closestPin.GetComponent<Pin>().Shooted = true;
 
             // There is no null check on the snowBall prefab here.
             SnowBallBullet snow = (SnowBallBullet)Instantiate(snowBall);

@@ -58,12 +58,11 @@ public class SnowGunPowerUp : Boost {
             Pin pinScript = pin.GetComponent<Pin>();
             if (pinScript && Mathf.Abs(angle) > 135 && Mathf.Abs(angle) < 235 && !pinScript.Shooted && distance < distanceParameter)
             {
-                // Unlike the throw power, this keeps the nearest pin that qualifies. Each pin that
-                // replaces the current pick is still marked Shooted.
+                // Unlike the throw power, this keeps the nearest pin that qualifies; only the pin
+                // shot at is marked Shooted.
                 if (distance < pinDistance || pinDistance == 0.0f)
                 {
                     pinDistance = distance;
-                    pinScript.Shooted = true;
                     closestPin = pin;
                 }
             }
@@ -73,6 +72,7 @@ public class SnowGunPowerUp : Boost {
         if (closestPin != null && snowBall != null)
         {
             numberOfBalls--;
+            closestPin.GetComponent<Pin>().Shooted = true;
 
             SnowBallBullet snow = (SnowBallBullet)Instantiate(snowBall);
             snow.transform.position = _mainCaracter.gunPosition.position;

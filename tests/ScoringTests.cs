@@ -394,4 +394,83 @@ public class ScoringTests
 			MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;   // the menu starts there in the next game
 		}
 	}
+
+	/// <summary>A menu manager showing the in-game screen, whose other screens are plain prefabs.</summary>
+	static RegularGameplayManager InGameMenu(params MenuManager.Screens[] screens)
+	{
+		MenuManager.saveScreen = MenuManager.Screens.INGAME_REGULAR;
+		MenuManager menu = new GameObject("pb_menu_manager_pf").AddComponent<MenuManager>();
+		menu.screens = new PolarBowlerMenuScreen[(int)MenuManager.Screens.GAME_CENTER_SCREEN + 1];
+		menu.screens[(int)MenuManager.Screens.INGAME_REGULAR] = Engine.NewPrefab("pb_ingame_regular_animation").AddComponent<PolarBowlerMenuScreen>();
+		foreach (MenuManager.Screens screen in screens)
+		{
+			menu.screens[(int)screen] = Engine.NewPrefab("pb_" + screen).AddComponent<PolarBowlerMenuScreen>();
+		}
+		Engine.RunFrame();
+		return RegularGameplayManager.Singleton;
+	}
+
+	[Fact]
+	public void TheBearReturnDuringTheTutorialGoesOnToTheNextTurnWithNoBowlerInTheScene()
+	{
+		using (new EngineTestScope())
+		{
+			Lane();
+			RegularGameplayManager manager = InGameMenu();
+			Assert.NotEqual(TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP, TutorialManager.Singleton.CurrentPhase);
+			manager.CurrentPlayerLastShotResult = Definitions.STRIKE_SHOT_RESULT;
+			manager.StartBearReturnScene();
+			Assert.Equal(Definitions.REGULAR_SHOT_RESULT, manager.CurrentPlayerLastShotResult);
+			MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;
+		}
+	}
+
+	[Fact]
+	public void AFinishedGameShowsItsScorecardWithNoScoreboardOverIt()
+	{
+		using (new EngineTestScope())
+		{
+			Lane();
+			MeshRenderer board = ScoreboardManager.Singleton.gameObject.AddComponent<MeshRenderer>();
+			RegularGameplayManager manager = InGameMenu(MenuManager.Screens.SINGLE_SCORECARD);
+			CurrentGame.CurrentRound = 9;
+			Shoot(1);
+			NextShot();
+			Shoot(2);
+			Assert.True(manager.IsGameFinished());
+			Assert.NotNull(manager.MenuController);   // as the shot's scenes have used it
+			manager.BearReturnSceneEnded();
+			Assert.Equal(MenuManager.Screens.SINGLE_SCORECARD, MenuManager.saveScreen);
+			Assert.False(board.enabled);
+			MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;
+		}
+	}
+
+	[Fact]
+	public void EachSnowShotMarksOnlyThePinItIsFiredAt()
+	{
+		using (new EngineTestScope())
+		{
+			Lane();
+			GameObject ball = Engine.NewPrefab("snow_ball");
+			ball.AddComponent<Rigidbody>();
+			GameObject bear = new GameObject("bear");
+			Character character = bear.AddComponent<Character>();
+			character.gunPosition = bear.transform;
+			SnowBallThrowPowerUp snowBallThrow = new GameObject("throw").AddComponent<SnowBallThrowPowerUp>();
+			SnowGunPowerUp snowGun = new GameObject("gun").AddComponent<SnowGunPowerUp>();
+			snowBallThrow.snowBall = snowGun.snowBall = ball.AddComponent<SnowBallBullet>();
+			snowBallThrow._mainCaracter = snowGun._mainCaracter = character;
+			Func<int> marked = () => Array.FindAll(GameObject.FindGameObjectsWithTag(Definitions.PIN_TAG), pin => pin.GetComponent<Pin>().Shooted).Length;
+
+			// In front of the rack the throw aims at the farthest pin, and sees the nearer ones first.
+			snowBallThrow.Shoot();
+			Assert.Equal(1, marked());
+			// Behind the rack, facing it, the gun aims at the nearest, and sees the farther ones first.
+			bear.transform.position = new Vector3(0, 0, 30);
+			bear.transform.rotation = Quaternion.Euler(0, 180, 0);
+			snowGun.Shoot();
+			Assert.Equal(2, marked());
+		}
+	}
 }
