@@ -93,7 +93,7 @@ public class BumperManager: MonoBehaviour {
         }
 
 		// Once the ball is in the gutter, the bumper choice is locked for the rest of the throw.
-		if(_regularChar != null && _regularChar.isInGutter)
+		if(bumpersOn && _regularChar != null && _regularChar.isInGutter)
 		{
 			bumpersOff.IsDisable = true;
 			bumpersOn.IsDisable = true;

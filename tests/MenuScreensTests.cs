@@ -86,4 +86,23 @@ public class MenuScreensTests
 			}
 		}
 	}
+
+	[Fact]
+	public void ABumperButtonWithNoCheckboxesKeepsRunningOnceTheBearIsInTheGutter()
+	{
+		using (new EngineTestScope())
+		{
+			GameObject bear = new GameObject("bear");
+			bear.tag = Definitions.PLAYER_TAG;
+			RegularCharacter character = bear.AddComponent<RegularCharacter>();
+			character.enabled = false;
+			character.isInGutter = true;
+			GameObject button = new GameObject("bumperButton");
+			button.AddComponent<BELVONIAAnimatedSprite>();
+			BumperManager bumpers = button.AddComponent<BumperManager>();
+			bumpers.bumperButton = button.AddComponent<FPLUIButton>();
+			Engine.RunFrames(3);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
 }
