@@ -44,9 +44,9 @@ public class FPLUIAnimatedButton : FPLUITap
 		{
 			if( _isDisable != value )
 			{
-				_animatedSprite.GotoAndPlay( value ? DISABLED_LABEL_NAME : RELEASED_LABEL_NAME );
+				base.IsDisable = value;
 				
-				_isDisable = value;
+				_animatedSprite.GotoAndPlay( value ? DISABLED_LABEL_NAME : RELEASED_LABEL_NAME );
 			}
 		}
 	}
@@ -96,6 +96,8 @@ public class FPLUIAnimatedButton : FPLUITap
 			}
 			else
 			{
+				bool wasPressed = _isPressed;
+				
 				if( _isPressed )
 				{
 					// Release happens on mouse-up. The click counts only if the pointer is still
@@ -124,9 +126,9 @@ public class FPLUIAnimatedButton : FPLUITap
 					}
 				}
 				
-				// With thowEventOnPress, a non-deactivating event fires on every update while the
-				// button is held.
-				if( _isPressed && thowEventOnPress )
+				// With thowEventOnPress, a non-deactivating event fires once, on the update the
+				// press starts.
+				if( _isPressed && !wasPressed && thowEventOnPress )
 				{
 					NotifyEvent( false );
 				}

@@ -131,6 +131,9 @@ public class FPLUIButton : FPLUITap {
 			// Colors are cached only on the enabling-to-disabled edge, so re-enabling restores the
 			// colors from just before the disable rather than the disabled ones.
 			if( _isDisable != value ) {
+				// The base setter releases an active button first, so the colours cached here are
+				// its released ones.
+				base.IsDisable = value;
 				if(value == true) {
 					_previousColor = _sprite.Color;
 					if(text != null) {
@@ -141,10 +144,7 @@ public class FPLUIButton : FPLUITap {
 				if(enableTextTransformations && text != null) {
 					text.Color = (value == true) ? disableTextColor : _previousTextColor;
 				}
-				// This writes _isDisable directly instead of going through the base setter, so an
-				// active button is not deactivated here.
 				_sprite.Color = (value == true) ? disableColor : _previousColor;
-				_isDisable = value;
 			}
 		}
 	}
@@ -160,6 +160,7 @@ public class FPLUIButton : FPLUITap {
 		CheckForDeactivation();
 		
 		if(!IsDisable && !_isWaitingForSound){
+			bool wasPressed = _isPressed;
 			if(_isPressed) {
 				// The press ends on mouse release; the click counts only if the release is still
 				// over the sprite.
@@ -184,8 +185,8 @@ public class FPLUIButton : FPLUITap {
 			}		
 			
 			
-			if(_isPressed && thowEventOnPress) {
-				// if the button was pressed then throw an event
+			if(_isPressed && !wasPressed && thowEventOnPress) {
+				// if the button was just pressed then throw an event
 				NotifyEvent(false);
 			}
 			

@@ -44,10 +44,12 @@ public class FPLUICheckBox : FPLUITap
 		
 		set 
 		{
-			// The label changes are compared against _isDisable before it is assigned. Re-enabling
-			// replays the checked or unchecked label.
+			// The base setter assigns _isDisable and releases the shared active flag when an active
+			// box is disabled. Re-enabling replays the checked or unchecked label.
 			if( _isDisable != value )
 			{
+				base.IsDisable = value;
+				
 				if( value )
 				{
 					_animatedSprite.GotoAndPlay( DISABLED_LABEL_NAME );
@@ -56,8 +58,6 @@ public class FPLUICheckBox : FPLUITap
 				{
 					SetCheckboxState( _isChecked );
 				}
-				
-				_isDisable = value;
 			}
 		}
 	}
@@ -102,15 +102,15 @@ public class FPLUICheckBox : FPLUITap
 	
 	public void Refresh()
 	{
-		_animatedSprite.GotoAndPlay( _isChecked ? CHECKED_LABEL_NAME : UNCHECKED_LABEL_NAME );
+		_animatedSprite.GotoAndPlay( _isDisable ? DISABLED_LABEL_NAME : _isChecked ? CHECKED_LABEL_NAME : UNCHECKED_LABEL_NAME );
 	}
 	
 	
 	public void SetCheckboxState( bool isChecked )
 	{
-		// The label is always replayed, but the callback only fires on a real change, so setting
-		// the same state is silent.
-		_animatedSprite.GotoAndPlay( isChecked ? CHECKED_LABEL_NAME : UNCHECKED_LABEL_NAME );
+		// The label is always replayed (a disabled box keeps its disabled label), but the callback
+		// only fires on a real change, so setting the same state is silent.
+		_animatedSprite.GotoAndPlay( _isDisable ? DISABLED_LABEL_NAME : isChecked ? CHECKED_LABEL_NAME : UNCHECKED_LABEL_NAME );
 
 		if( _isChecked != isChecked )
 		{

@@ -139,10 +139,9 @@ public class FPLUISlider : FPLUIComponent {
 		}
 		set {
 			if(_isDisable != value) {
-				// Disabling does not release an active drag here; only the animation and the flag
-				// change.
+				// The base setter releases an active drag before the disabled animation plays.
+				base.IsDisable = value;
 				_animatedSprite.GotoAndPlay((value) ? DISABLED_LABEL_NAME : IDLE_LABEL_NAME);
-				_isDisable = value;
 			}
 		}
 	}

@@ -64,6 +64,7 @@ public class FPLUITap : FPLUIComponent
 		base.OnComponentUpdate ();
 		if (!IsDisable && _sprite)
 		{
+			bool wasPressed = _isPressed;
 			if (_isPressed)
 			{
 				_isPressed = !Input.GetMouseButtonUp (0);
@@ -90,9 +91,8 @@ public class FPLUITap : FPLUIComponent
 					Activate ();
 				}
 			}
-			// When thowEventOnPress is true, the handler fires on every frame the press is held,
-			// not just once.
-			if (_isPressed && thowEventOnPress)
+			// When thowEventOnPress is true, the handler fires once, on the frame the press starts.
+			if (_isPressed && !wasPressed && thowEventOnPress)
 			{
 				//If thowEventOnPress is true, call OnTap() on the press as well.
 				NotifyEvent(false);

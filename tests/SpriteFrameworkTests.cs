@@ -133,6 +133,55 @@ public class SpriteFrameworkTests : IDisposable
 	}
 
 	[Fact]
+	public void ControlsDisabledWhilePressedLetTheOtherControlsBeTapped()
+	{
+		int taps = 0;
+		NewSprite("other", null, 300f, 0f, 100, 100).gameObject.AddComponent<FPLUITap>().OnTap = sender => taps++;
+		GameObject box = NewWidget("box", 0f, 100, "checked", "unchecked", "disabled");
+		FPLUICheckBox checkBox = box.AddComponent<FPLUICheckBox>();
+		box.SetActive(true);
+		BELVONIASprite pause = NewSprite("pause", null, -300f, 0f, 100, 40);
+		FPLUIButton button = pause.gameObject.AddComponent<FPLUIButton>();
+
+		// The ball reaches the gutter, or the pins fall, while the finger is still on the control.
+		Press(At(0f, 0f));
+		checkBox.IsDisable = true;
+		Release();
+		Tap(At(300f, 0f));
+		Press(At(-300f, 0f));
+		button.IsDisable = true;
+		Release();
+		Tap(At(300f, 0f));
+
+		Assert.Equal(2, taps);
+		Assert.Equal(button.disableColor, pause.Color);
+	}
+
+	[Fact]
+	public void ControlsThatReportThePressReportItOncePerPress()
+	{
+		FPLUITap[] controls = { NewSprite("tap", null, -150f, 0f, 100, 40).gameObject.AddComponent<FPLUITap>(),
+			NewSprite("button", null, 150f, 0f, 100, 40).gameObject.AddComponent<FPLUIButton>() };
+		int[] taps = new int[2];
+		for (int i = 0; i < 2; i++)
+		{
+			int index = i;
+			controls[i].thowEventOnPress = true;
+			controls[i].OnTap = sender => taps[index]++;
+		}
+
+		// Held for three frames, then released over the control, which reports the tap as well.
+		foreach (float x in new[] { -150f, 150f })
+		{
+			Press(At(x, 0f));
+			Engine.RunFrame();
+			Engine.RunFrame();
+			Release();
+		}
+		Assert.Equal(new[] { 2, 2 }, taps);
+	}
+
+	[Fact]
 	public void SliderDraggedToAPointReportsItsPercentage()
 	{
 		GameObject go = NewWidget("slider", 0f, 200, "idle", "scrolling", "disabled");
