@@ -8,17 +8,17 @@ public class FPLUITapPanel : FPLUICheckBoxGroup
 
 	
 	/// <summary>
-	/// The group selects its first box in base.Start, before the panel sprite is found. So that
-	/// first GotoAndStop needs the sprite already assigned.
+	/// The group selects its first box in base.Start, so the panel sprite is found before it, for
+	/// that first GotoAndStop.
 	/// </summary>
 	protected override void Start()
 	{
-		base.Start();
-		
 		if( !_panelsAnimatedSprite )
 		{
 			_panelsAnimatedSprite = GetComponent<BELVONIAAnimatedSprite>();
 		}
+		
+		base.Start();
 	}
 	
 	

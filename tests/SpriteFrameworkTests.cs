@@ -229,6 +229,30 @@ public class SpriteFrameworkTests : IDisposable
 	}
 
 	[Fact]
+	public void TapPanelFindsItsOwnTimelineAndShowsThePanelOfTheSelectedBox()
+	{
+		GameObject panelObject = new GameObject("panels");
+		panelObject.SetActive(false);
+		BELVONIAAnimatedSprite panels = panelObject.AddComponent<BELVONIAAnimatedSprite>();
+		AddLabels(panels, "box0", "box1");
+		FPLUITapPanel tapPanel = panelObject.AddComponent<FPLUITapPanel>();
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject box = NewWidget("box" + i, i * 150f - 75f, 100, "checked", "unchecked", "disabled");
+			box.transform.parent = panelObject.transform;
+			tapPanel._checkBoxes.Add(box.AddComponent<FPLUICheckBox>());
+			box.SetActive(true);
+		}
+		panelObject.SetActive(true);
+		Engine.RunFrame();
+		Assert.Empty(Engine.Exceptions);
+		Assert.Equal("box0", panels.GetCurrentLabel());
+
+		Tap(At(75f, 0f));
+		Assert.Equal("box1", panels.GetCurrentLabel());
+	}
+
+	[Fact]
 	public void AnimatedSpriteGoesOnIntoTheNextLabelAndStopsAtItsEnd()
 	{
 		GameObject go = new GameObject("scene");
