@@ -254,9 +254,9 @@ public class FPLUIScrollPanel : FPLUIComponent, FPLIHorizontalScrollable, FPLIVe
 	//Get the whole scrolling size (the total amount of work to be done to scroll the whole content)
 	protected float GetScrollingSize()
 	{
-		// Horizontal content runs to the right, so GetContentSize is negative there and this size
-		// is negative too; this matches the negative range of horizontal offsets.
-		return GetContentSize() - VisibleAreaSize();
+		// Horizontal content is revealed by moving it left, so this size is negative there; this
+		// matches the negative range of horizontal offsets.
+		return orientation == Orientation.Vertical?GetContentSize() - VisibleAreaSize():VisibleAreaSize() - GetContentSize();
 	}
 	
 	//Get the size of the visible area (usually the height of the "FPLUIScrollPanel.hit_area (BELVONIASprite)")
@@ -277,7 +277,7 @@ public class FPLUIScrollPanel : FPLUIComponent, FPLIHorizontalScrollable, FPLIVe
 				
 			//only with first and last items is enough because all the items are contained by those 2
 			return orientation == Orientation.Vertical?FPLUIUtils.GetMaxY(firstItem) - FPLUIUtils.GetMinY (lastItem):
-															 FPLUIUtils.GetMaxX(firstItem) - FPLUIUtils.GetMinX (lastItem);
+															 FPLUIUtils.GetMaxX(lastItem) - FPLUIUtils.GetMinX (firstItem);
 		}
 		return 0;
 	}
@@ -381,9 +381,8 @@ public class FPLUIScrollPanel : FPLUIComponent, FPLIHorizontalScrollable, FPLIVe
 				
 					float scrollingSize = GetScrollingSize();
 					
-					// Clamps the far edge to the (possibly negative) scrolling size; if the
-					// content fits, this size is negative and the offset is then reset to 0 by
-					// SetScrollingOffset.
+					// Clamps the far edge to the scrolling size (negative for horizontal panels); if
+					// the content fits, the offset is then reset to 0 by SetScrollingOffset.
 					if(orientation == Orientation.Vertical? newOffset > scrollingSize: newOffset < scrollingSize)
 					{
 						newOffset = scrollingSize;

@@ -195,12 +195,15 @@ public class FPLUISmoothScrollPanel : FPLUIScrollPanel
 		float newOffset = _scrollingOffset + (orientation == Orientation.Vertical? mouseOffset.y:mouseOffset.x);
 		
 		//when the element is at normal position and mouse down, let it go only 20%
-		if(newOffset <= -MAXIMUM_OVERFLOW_FOR_DRAGGING)
+		//(the offsets run from 0 up to the scrolling size, or down to it for a horizontal panel)
+		float lowestOffset = orientation == Orientation.Vertical?0:GetScrollingSize();
+		float highestOffset = orientation == Orientation.Vertical?GetScrollingSize():0;
+		if(newOffset <= lowestOffset - MAXIMUM_OVERFLOW_FOR_DRAGGING)
 		{
-			newOffset = -MAXIMUM_OVERFLOW_FOR_DRAGGING;
-		}else if(newOffset >= GetScrollingSize () + MAXIMUM_OVERFLOW_FOR_DRAGGING)
+			newOffset = lowestOffset - MAXIMUM_OVERFLOW_FOR_DRAGGING;
+		}else if(newOffset >= highestOffset + MAXIMUM_OVERFLOW_FOR_DRAGGING)
 		{
-			newOffset = GetScrollingSize() + MAXIMUM_OVERFLOW_FOR_DRAGGING;
+			newOffset = highestOffset + MAXIMUM_OVERFLOW_FOR_DRAGGING;
 		}
 		
 		//get the velocity for when the mouse gets released

@@ -252,6 +252,76 @@ public class SpriteFrameworkTests : IDisposable
 		Assert.Equal("box1", panels.GetCurrentLabel());
 	}
 
+	// A horizontal panel 200 pixels wide at the screen centre, with three items 100 pixels wide in a row from its left edge.
+	static T NewHorizontalPanel<T>() where T : FPLUIScrollPanel
+	{
+		GameObject go = new GameObject("panel");
+		go.SetActive(false);
+		NewSprite("hit_area", go.transform, 0f, 0f, 200, 100);
+		T panel = go.AddComponent<T>();
+		panel.orientation = FPLUIScrollPanel.Orientation.Horizontal;
+		go.SetActive(true);
+		Engine.RunFrame();
+		List<FPLUIScrollItem> items = new List<FPLUIScrollItem>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject item = new GameObject("item" + i);
+			item.SetActive(false);
+			item.transform.parent = go.transform;
+			NewSprite("hit_area", item.transform, 0f, 0f, 100, 100);
+			items.Add(item.AddComponent<FPLUIScrollItem>());
+			item.SetActive(true);
+		}
+		panel.ScrollItems = items;
+		return panel;
+	}
+
+	static void Drag(float fromX, params float[] toX)
+	{
+		Press(At(fromX, 0f));
+		foreach (float x in toX)
+		{
+			Input.mousePosition = At(x, 0f);
+			Engine.RunFrame();
+		}
+	}
+
+	[Fact]
+	public void HorizontalScrollPanelFollowsTheFingerAsFarAsItsLastItem()
+	{
+		FPLUIScrollPanel panel = NewHorizontalPanel<FPLUIScrollPanel>();
+		Func<float> firstItemX = () => panel.ScrollItems[0].transform.position.x / PX;
+		Assert.Equal(-50f, firstItemX(), 2);
+
+		Drag(0f, -50f);
+		Assert.Equal(-100f, firstItemX(), 2);
+		Assert.Equal(0.5f, panel.ScrollPercentage, 3);
+
+		Input.mousePosition = At(-200f, 0f);
+		Engine.RunFrame();
+		Release();
+		Assert.Equal(-150f, firstItemX(), 2);
+		Assert.Equal(1f, panel.ScrollPercentage, 3);
+	}
+
+	[Fact]
+	public void HorizontalSmoothScrollPanelFollowsTheFingerAndComesBackFromPastItsEnds()
+	{
+		FPLUISmoothScrollPanel panel = NewHorizontalPanel<FPLUISmoothScrollPanel>();
+		Func<float> firstItemX = () => panel.ScrollItems[0].transform.position.x / PX;
+
+		Drag(0f, 10f);
+		Assert.Equal(-40f, firstItemX(), 2);
+		Input.mousePosition = At(-90f, 0f);
+		Engine.RunFrame();
+		Assert.Equal(-140f, firstItemX(), 2);
+		Input.mousePosition = At(-200f, 0f);
+		Engine.RunFrame();
+		Release();
+		Engine.RunSeconds(5f);
+		Assert.Equal(-150f, firstItemX(), 2);
+	}
+
 	[Fact]
 	public void AnimatedSpriteGoesOnIntoTheNextLabelAndStopsAtItsEnd()
 	{
