@@ -300,9 +300,10 @@ public class BELVONIAText : MonoBehaviour
 							switch( _overflowType )
 							{
 							case OverflowType.Clamp :
-								// Clamp stops here and leaves the rest of the arrays unfilled, so
-								// this and later glyphs are never pushed to the mesh.
-								return;
+								// Clamp stops the layout here and leaves the rest of the arrays
+								// unfilled, so only the glyphs before this one are drawn.
+								i = _text.Length;
+								continue;
 							
 							case OverflowType.NewLine :
 								// NewLine records the last space as a wrap point and rebuilds the
@@ -314,8 +315,9 @@ public class BELVONIAText : MonoBehaviour
 									// Each pass adds one wrap point, and the recursion ends once
 									// no glyph overflows or no new space can be used.
 									UpdateText();
+									return;
 								}
-								return;
+								goto case OverflowType.Clamp;
 							}
 						}
 					}
@@ -384,6 +386,12 @@ public class BELVONIAText : MonoBehaviour
 	/// </summary>
 	public void UpdateColors()
 	{	
+		// With no font yet there are no vertices to colour; UpdateText colours them once there are.
+		if( _colors == null )
+		{
+			return;
+		}
+		
 		Color color0 = _color;
 		Color color1 = _useBottonColorGradient ? _bottomColor : _color;
 		
@@ -536,6 +544,13 @@ public class BELVONIAText : MonoBehaviour
 	}
 	
 	#endregion
+	
+	
+	// The mesh made in Awake belongs to this text alone, so it goes with it.
+	private void OnDestroy()
+	{
+		DestroyImmediate( _mesh );
+	}
 	
 	
 	/// <summary>

@@ -379,6 +379,36 @@ public class SpriteFrameworkTests : IDisposable
 	}
 
 	[Fact]
+	public void TextLongerThanItsContainerShowsTheGlyphsThatFit()
+	{
+		BELVONIAText text = NewText("A");
+		text.containerSprite = NewSprite("box", null, 0f, 0f, 100, 40);
+		text.Text = "AAAAAAAA";
+
+		// Each 'A' spans 1 to 19 pixels past its pen position and the pen advances 20: the third one would
+		// end within the overflow offset of the container's right edge, 50 pixels from the origin.
+		Mesh mesh = text.GetComponent<MeshFilter>().mesh;
+		Assert.Equal(8 * 4, mesh.vertices.Length);
+		Assert.Equal(new[] { true, true, false, false, false, false, false, false },
+			Enumerable.Range(0, 8).Select(glyph => mesh.triangles[glyph * 6 + 1] != 0));
+	}
+
+	[Fact]
+	public void TextColouredBeforeItHasItsFontIsDrawnInThatColour()
+	{
+		GameObject go = new GameObject("text");
+		go.SetActive(false);
+		BELVONIAText text = go.AddComponent<BELVONIAText>();
+		text.fontTextAsset = (TextAsset)Resources.Load("Fonts/plain_font");
+		text.Color = Color.red;
+		text.UseBottonColorGradient = true;
+		text.BottomColor = Color.blue;
+		go.SetActive(true);
+
+		Assert.Equal(new[] { Color.red, Color.red, Color.blue, Color.blue }, text.GetComponent<MeshFilter>().mesh.colors.Take(4));
+	}
+
+	[Fact]
 	public void TextsAreLocalisedFromTheXmlAndAMissingKeyComesBackAsTheKey()
 	{
 		BELVONIALocalizer.InitializeLocalization("English");
