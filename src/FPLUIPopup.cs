@@ -157,12 +157,12 @@ public class FPLUIPopup : MonoBehaviour {
 	 * </summary>
 	 */
 	protected void NotifyHidden() {
+		// The hidden event also drops any pending shown listener, since a hidden popup will
+		// not report being shown.
+		_onPopupShown = null;
 		if(_onPopupHidden != null) {
 			_onPopupHidden(this);
 			_onPopupHidden = null;
-			// The hidden event also drops any pending shown listener, since a hidden popup will
-			// not report being shown.
-			_onPopupShown = null;
 		}
 	}
 	
@@ -223,7 +223,8 @@ public class FPLUIPopup : MonoBehaviour {
 	 * </param>
 	 */
 	public virtual void Hide(bool immediate) {
-		_popupAnimatedSprite.GotoAndPlay((immediate) ? HIDDEN_LABEL : HIDE_LABEL);
+		// As in Start, an animation with no hidden label uses its hide label
+		_popupAnimatedSprite.GotoAndPlay((immediate && _popupAnimatedSprite.Labels.ContainsKey(HIDDEN_LABEL)) ? HIDDEN_LABEL : HIDE_LABEL);
 		Resume();
 		_state = (immediate) ? PopupState.Hidden : PopupState.Hiding;
 		

@@ -13,19 +13,16 @@ public class FPLUITabController : MonoBehaviour
 	
 	/** 
 	 * <summary>
-	 * Called when the object is created. Assigns this controller to the active components
+	 * Called when the object is created. Assigns this controller to the listed components
 	 * </summary>
 	 */
 	void Awake()
 	{
 		foreach(FPLUIComponent obj in tabableComponents)
 		{
-			// Only components active at Awake get this controller; others keep their own updates,
-			// yet Update below still drives any active later, so they may update twice.
-			if(obj.gameObject.active)
-			{
-				obj.TabController = this;
-			}
+			// Inactive components get this controller too, so once active they are driven only by
+			// Update below.
+			obj.TabController = this;
 		}
 	}
 	
