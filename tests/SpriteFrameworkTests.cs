@@ -133,6 +133,55 @@ public class SpriteFrameworkTests : IDisposable
 	}
 
 	[Fact]
+	public void ControlsDisabledWhilePressedLetTheOtherControlsBeTapped()
+	{
+		int taps = 0;
+		NewSprite("other", null, 300f, 0f, 100, 100).gameObject.AddComponent<FPLUITap>().OnTap = sender => taps++;
+		GameObject box = NewWidget("box", 0f, 100, "checked", "unchecked", "disabled");
+		FPLUICheckBox checkBox = box.AddComponent<FPLUICheckBox>();
+		box.SetActive(true);
+		BELVONIASprite pause = NewSprite("pause", null, -300f, 0f, 100, 40);
+		FPLUIButton button = pause.gameObject.AddComponent<FPLUIButton>();
+
+		// The ball reaches the gutter, or the pins fall, while the finger is still on the control.
+		Press(At(0f, 0f));
+		checkBox.IsDisable = true;
+		Release();
+		Tap(At(300f, 0f));
+		Press(At(-300f, 0f));
+		button.IsDisable = true;
+		Release();
+		Tap(At(300f, 0f));
+
+		Assert.Equal(2, taps);
+		Assert.Equal(button.disableColor, pause.Color);
+	}
+
+	[Fact]
+	public void ControlsThatReportThePressReportItOncePerPress()
+	{
+		FPLUITap[] controls = { NewSprite("tap", null, -150f, 0f, 100, 40).gameObject.AddComponent<FPLUITap>(),
+			NewSprite("button", null, 150f, 0f, 100, 40).gameObject.AddComponent<FPLUIButton>() };
+		int[] taps = new int[2];
+		for (int i = 0; i < 2; i++)
+		{
+			int index = i;
+			controls[i].thowEventOnPress = true;
+			controls[i].OnTap = sender => taps[index]++;
+		}
+
+		// Held for three frames, then released over the control, which reports the tap as well.
+		foreach (float x in new[] { -150f, 150f })
+		{
+			Press(At(x, 0f));
+			Engine.RunFrame();
+			Engine.RunFrame();
+			Release();
+		}
+		Assert.Equal(new[] { 2, 2 }, taps);
+	}
+
+	[Fact]
 	public void SliderDraggedToAPointReportsItsPercentage()
 	{
 		GameObject go = NewWidget("slider", 0f, 200, "idle", "scrolling", "disabled");
@@ -177,6 +226,100 @@ public class SpriteFrameworkTests : IDisposable
 		Tap(At(150f, 0f));
 		Assert.Equal(new[] { false, false, true }, states());
 		Assert.Same(group._checkBoxes[2], group.SelectedCheckBox);
+	}
+
+	[Fact]
+	public void TapPanelFindsItsOwnTimelineAndShowsThePanelOfTheSelectedBox()
+	{
+		GameObject panelObject = new GameObject("panels");
+		panelObject.SetActive(false);
+		BELVONIAAnimatedSprite panels = panelObject.AddComponent<BELVONIAAnimatedSprite>();
+		AddLabels(panels, "box0", "box1");
+		FPLUITapPanel tapPanel = panelObject.AddComponent<FPLUITapPanel>();
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject box = NewWidget("box" + i, i * 150f - 75f, 100, "checked", "unchecked", "disabled");
+			box.transform.parent = panelObject.transform;
+			tapPanel._checkBoxes.Add(box.AddComponent<FPLUICheckBox>());
+			box.SetActive(true);
+		}
+		panelObject.SetActive(true);
+		Engine.RunFrame();
+		Assert.Empty(Engine.Exceptions);
+		Assert.Equal("box0", panels.GetCurrentLabel());
+
+		Tap(At(75f, 0f));
+		Assert.Equal("box1", panels.GetCurrentLabel());
+	}
+
+	// A horizontal panel 200 pixels wide at the screen centre, with three items 100 pixels wide in a row from its left edge.
+	static T NewHorizontalPanel<T>() where T : FPLUIScrollPanel
+	{
+		GameObject go = new GameObject("panel");
+		go.SetActive(false);
+		NewSprite("hit_area", go.transform, 0f, 0f, 200, 100);
+		T panel = go.AddComponent<T>();
+		panel.orientation = FPLUIScrollPanel.Orientation.Horizontal;
+		go.SetActive(true);
+		Engine.RunFrame();
+		List<FPLUIScrollItem> items = new List<FPLUIScrollItem>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject item = new GameObject("item" + i);
+			item.SetActive(false);
+			item.transform.parent = go.transform;
+			NewSprite("hit_area", item.transform, 0f, 0f, 100, 100);
+			items.Add(item.AddComponent<FPLUIScrollItem>());
+			item.SetActive(true);
+		}
+		panel.ScrollItems = items;
+		return panel;
+	}
+
+	static void Drag(float fromX, params float[] toX)
+	{
+		Press(At(fromX, 0f));
+		foreach (float x in toX)
+		{
+			Input.mousePosition = At(x, 0f);
+			Engine.RunFrame();
+		}
+	}
+
+	[Fact]
+	public void HorizontalScrollPanelFollowsTheFingerAsFarAsItsLastItem()
+	{
+		FPLUIScrollPanel panel = NewHorizontalPanel<FPLUIScrollPanel>();
+		Func<float> firstItemX = () => panel.ScrollItems[0].transform.position.x / PX;
+		Assert.Equal(-50f, firstItemX(), 2);
+
+		Drag(0f, -50f);
+		Assert.Equal(-100f, firstItemX(), 2);
+		Assert.Equal(0.5f, panel.ScrollPercentage, 3);
+
+		Input.mousePosition = At(-200f, 0f);
+		Engine.RunFrame();
+		Release();
+		Assert.Equal(-150f, firstItemX(), 2);
+		Assert.Equal(1f, panel.ScrollPercentage, 3);
+	}
+
+	[Fact]
+	public void HorizontalSmoothScrollPanelFollowsTheFingerAndComesBackFromPastItsEnds()
+	{
+		FPLUISmoothScrollPanel panel = NewHorizontalPanel<FPLUISmoothScrollPanel>();
+		Func<float> firstItemX = () => panel.ScrollItems[0].transform.position.x / PX;
+
+		Drag(0f, 10f);
+		Assert.Equal(-40f, firstItemX(), 2);
+		Input.mousePosition = At(-90f, 0f);
+		Engine.RunFrame();
+		Assert.Equal(-140f, firstItemX(), 2);
+		Input.mousePosition = At(-200f, 0f);
+		Engine.RunFrame();
+		Release();
+		Engine.RunSeconds(5f);
+		Assert.Equal(-150f, firstItemX(), 2);
 	}
 
 	[Fact]
@@ -233,6 +376,36 @@ public class SpriteFrameworkTests : IDisposable
 		text.Kerning = true;
 		Assert.Equal(18f * PX, secondGlyphLeft(), 4);
 		Assert.Equal(-4f * PX, text.GetComponent<MeshFilter>().mesh.vertices[0].y, 4);
+	}
+
+	[Fact]
+	public void TextLongerThanItsContainerShowsTheGlyphsThatFit()
+	{
+		BELVONIAText text = NewText("A");
+		text.containerSprite = NewSprite("box", null, 0f, 0f, 100, 40);
+		text.Text = "AAAAAAAA";
+
+		// Each 'A' spans 1 to 19 pixels past its pen position and the pen advances 20: the third one would
+		// end within the overflow offset of the container's right edge, 50 pixels from the origin.
+		Mesh mesh = text.GetComponent<MeshFilter>().mesh;
+		Assert.Equal(8 * 4, mesh.vertices.Length);
+		Assert.Equal(new[] { true, true, false, false, false, false, false, false },
+			Enumerable.Range(0, 8).Select(glyph => mesh.triangles[glyph * 6 + 1] != 0));
+	}
+
+	[Fact]
+	public void TextColouredBeforeItHasItsFontIsDrawnInThatColour()
+	{
+		GameObject go = new GameObject("text");
+		go.SetActive(false);
+		BELVONIAText text = go.AddComponent<BELVONIAText>();
+		text.fontTextAsset = (TextAsset)Resources.Load("Fonts/plain_font");
+		text.Color = Color.red;
+		text.UseBottonColorGradient = true;
+		text.BottomColor = Color.blue;
+		go.SetActive(true);
+
+		Assert.Equal(new[] { Color.red, Color.red, Color.blue, Color.blue }, text.GetComponent<MeshFilter>().mesh.colors.Take(4));
 	}
 
 	[Fact]
