@@ -332,13 +332,15 @@ public class FirstSceneBuilder
 
 		// Drag areas, a little below the slingshot camera so that the lower half of the screen
 		// reaches from in front of the bowler to far behind it: the pull area behind the start, the
-		// reset area in front of it, the pivot on the bear, and the dead areas around them.
+		// reset area in front of it, the pivot on the bear (on the layer that starts a drag), and the dead
+		// areas around them.
 		character.dragAreaParent = dragAreas;
 		character.activeDragArea = activeDragArea;
 		character.validDragArea = character.activeDragArea;
 		character.dragTransformation = character.activeDragArea;
 		character.resetArea = DragArea("reset_drag_area", dragAreas, new Vector3(0f, 2f, 5f), new Vector3(16f, 0.1f, 10f));
 		character.pivotDragArea = DragArea("pivot_drag_area", dragAreas, new Vector3(0f, 0.6f, 0f), new Vector3(1f, 0.1f, 1f));
+		character.pivotDragArea.gameObject.layer = LayerMask.NameToLayer(Definitions.ACTIVATE_DRAG_LAYER);
 		character.inactiveBottonDragArea = DragArea("inactive_bottom_drag_area", dragAreas, new Vector3(0f, 2f, -12f), new Vector3(16f, 0.1f, 4f));
 		character.inactiveLeftDragArea = DragArea("inactive_left_drag_area", dragAreas, new Vector3(-10f, 2f, 0f), new Vector3(4f, 0.1f, 20f));
 		character.inactiveRightDragArea = DragArea("inactive_right_drag_area", dragAreas, new Vector3(10f, 2f, 0f), new Vector3(4f, 0.1f, 20f));

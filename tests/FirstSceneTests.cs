@@ -339,8 +339,6 @@ public class FirstSceneTests : IDisposable
 		{
 			Character bowler = OtherBowler<Character>(StartGame());
 			bowler.SetReadyToPlay(true);
-			// The pivot on the layer of its own that starts a drag, as the arcade bowler has it, under the pull area.
-			bowler.pivotDragArea.gameObject.layer = LayerMask.NameToLayer(Definitions.ACTIVATE_DRAG_LAYER);
 			Press(bowler.mainCamera.WorldToScreenPoint(bowler.pivotDragArea.position), true);
 			Assert.True(bowler.IsDraggingPivot() || bowler.IsDragging());
 		}
