@@ -96,34 +96,22 @@ public class WebRequestTests
 	}
 
 	[Fact]
-	public void RetriesRepeatTheRequestBeforeTheSingleCallback()
+	public void RetriesRepeatOnlyAFailedRequestBeforeTheSingleCallback()
 	{
 		using (new EngineTestScope())
 		using (LoopbackServer server = new LoopbackServer())
 		{
-			int calls = 0;
-			BELVONIAWebRequest request = new GameObject("request").AddComponent<BELVONIAWebRequest>();
-			request.StartWebResquest(server.Url + "fail", sender => calls++, 2);
-			Engine.RunFrames(20);
-			Assert.Equal(1, calls);
-			Assert.Equal(3, server.Requests);
-			Assert.False(request.IsSuccessful);
-		}
-	}
-
-	[Fact]
-	public void ASuccessfulRequestIsNotRetried()
-	{
-		using (new EngineTestScope())
-		using (LoopbackServer server = new LoopbackServer())
-		{
-			int calls = 0;
-			BELVONIAWebRequest request = new GameObject("request").AddComponent<BELVONIAWebRequest>();
-			request.StartWebResquest(server.Url + "scores", sender => calls++, 2);
-			Engine.RunFrames(20);
-			Assert.Equal(1, calls);
-			Assert.Equal(1, server.Requests);
-			Assert.True(request.IsSuccessful);
+			foreach (string path in new[] { "fail", "scores" })
+			{
+				int calls = 0, before = server.Requests;
+				bool fails = path == "fail";
+				BELVONIAWebRequest request = new GameObject("request").AddComponent<BELVONIAWebRequest>();
+				request.StartWebResquest(server.Url + path, sender => calls++, 2);
+				Engine.RunFrames(20);
+				Assert.Equal(1, calls);
+				Assert.Equal(fails ? 3 : 1, server.Requests - before);
+				Assert.Equal(!fails, request.IsSuccessful);
+			}
 		}
 	}
 
