@@ -1068,15 +1068,15 @@ public class Character : MonoBehaviour
 		int collected = 0;
 		// The all-time crate count is kept in player prefs, starting at zero when no value is
 		// stored.
-		if(PlayerPrefs.HasKey("CollectedCrates"))
+		if(PlayerPrefs.HasKey(Definitions.COLLECTED_CRATES_KEY))
 		{
-			collected = PlayerPrefs.GetInt("CollectedCrates");
+			collected = PlayerPrefs.GetInt(Definitions.COLLECTED_CRATES_KEY);
 		}
 		collected++;
 		
 		Debug.Log("Collected crates (all time): " + collected);
 		
-		PlayerPrefs.SetInt("CollectedCrates", collected);
+		PlayerPrefs.SetInt(Definitions.COLLECTED_CRATES_KEY, collected);
 
         BELVONIASoundManager.Instance.PlaySFX(Definitions.SPECIAL_HITBOX);
 	}

@@ -599,14 +599,14 @@ public class RegularCharacter : Character
 
 		// The all-time count of popped balloons lives in PlayerPrefs under "PoppedBalloons" and
 		// starts at 0 when the key is absent.
-		if(PlayerPrefs.HasKey("PoppedBalloons"))
+		if(PlayerPrefs.HasKey(Definitions.POPPED_BALLONS_KEY))
 		{
-			numPoppedBalloons = PlayerPrefs.GetInt("PoppedBalloons");
+			numPoppedBalloons = PlayerPrefs.GetInt(Definitions.POPPED_BALLONS_KEY);
 		}
 		
 		++numPoppedBalloons;
 		Debug.Log("Balloons popped (all time): " + numPoppedBalloons);
-		PlayerPrefs.SetInt("PoppedBalloons", numPoppedBalloons);
+		PlayerPrefs.SetInt(Definitions.POPPED_BALLONS_KEY, numPoppedBalloons);
 
 	}
 	

@@ -380,12 +380,12 @@ public class RegularGameplayManager : MonoBehaviour {
 			// The completed-game count persists in PlayerPrefs and counts from 0 when the key is
 			// absent.
 			int completedGames = 0;
-			if(PlayerPrefs.HasKey("CompletedGames")) {
-				completedGames = PlayerPrefs.GetInt("CompletedGames");
+			if(PlayerPrefs.HasKey(Definitions.COMPLETED_GAMES_KEY)) {
+				completedGames = PlayerPrefs.GetInt(Definitions.COMPLETED_GAMES_KEY);
 			}
 			completedGames++;
 			PolarBowlerUtils.PrintMessage("Completed games: "+completedGames);
-			PlayerPrefs.SetInt("CompletedGames", completedGames);
+			PlayerPrefs.SetInt(Definitions.COMPLETED_GAMES_KEY, completedGames);
 			return;
 		}
         else if (TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.BOOST_STEP)
