@@ -91,9 +91,7 @@ public class BoostManager : MonoBehaviour
 		if(pIndex >= _boostSet.Length)
 			Debug.LogError("Received out of bounds index parameter in GetBoostByIndex in BoostManager");
 		
-		Boost result = _boostSet[pIndex];
-		
-		return result;
+		return _boostSet[pIndex];
 	}
 	
 	public int GetAmountOfBoosts()

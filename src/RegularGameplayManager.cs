@@ -216,7 +216,7 @@ public class RegularGameplayManager : MonoBehaviour {
 			{
 				Debug.LogError("Invalid index assigned to CurrentPlayerIndex! Current amount of players: " + GetAmountOfPlayers() + " Index received: " + _currentPlayerIndex);
 			}
-			_currentPlayer = (Player)ListOfPlayers[_currentPlayerIndex];
+			_currentPlayer = ListOfPlayers[_currentPlayerIndex];
 		}
 	}
 	
@@ -501,7 +501,7 @@ public class RegularGameplayManager : MonoBehaviour {
 		
 		if (GetAmountOfPlayers() > 0)
 		{
-			isGameFinished = ((Player)ListOfPlayers[GetAmountOfPlayers() - 1]).IsPlayerGameFinished;
+			isGameFinished = ListOfPlayers[GetAmountOfPlayers() - 1].IsPlayerGameFinished;
 		}
         
 		return isGameFinished;
