@@ -57,13 +57,13 @@ public class BoostManager : MonoBehaviour
 		// NONE always gives null without logging an error.
 		if(pBoostType != Boost.POWER_TYPE.NONE)
 		{
-			Boost[] _boostSet = RegularGameBoosts;	
+			Boost[] boostSet = RegularGameBoosts;	
 			
 			if(MenuManager.currentIngame == MenuManager.Ingames.ARCADE)
-				_boostSet = ArcadeGameBoosts;
+				boostSet = ArcadeGameBoosts;
 			
 			
-			foreach( Boost b	in _boostSet)
+			foreach( Boost b	in boostSet)
 			{
 				if(b.boostID == pBoostType)
 				{
@@ -82,16 +82,16 @@ public class BoostManager : MonoBehaviour
 	
 	public Boost GetBoostByIndex(int pIndex)
 	{
-		Boost[] _boostSet = RegularGameBoosts;
+		Boost[] boostSet = RegularGameBoosts;
 		
 		if(MenuManager.currentIngame == MenuManager.Ingames.ARCADE)
-			_boostSet = ArcadeGameBoosts;
+			boostSet = ArcadeGameBoosts;
 		
 		// An out-of-range index is logged, but the array access that follows still throws.
-		if(pIndex >= _boostSet.Length)
+		if(pIndex >= boostSet.Length)
 			Debug.LogError("Received out of bounds index parameter in GetBoostByIndex in BoostManager");
 		
-		return _boostSet[pIndex];
+		return boostSet[pIndex];
 	}
 	
 	public int GetAmountOfBoosts()

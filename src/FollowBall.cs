@@ -121,12 +121,12 @@ public class FollowBall : MonoBehaviour
 				_oldTargetPosition = target.position;
 				
 				if (_snowBallShoot) {
-					Vector3 _temp = (_shootObject.transform.position - this.transform.position).normalized;
+					Vector3 snowBallDirection = (_shootObject.transform.position - this.transform.position).normalized;
 					
 					// Turns toward the snowball a little each step. Once it faces within 10% of
 					// forward's length (about 0.1 for a unit vector), it spawns the projectile and
 					// goes back to normal follow.
-					if (!EqualVector (transform.forward, _temp, 0.1f)) 
+					if (!EqualVector (transform.forward, snowBallDirection, 0.1f)) 
 					{
 						this.transform.LookAt (Vector3.Lerp (transform.position + transform.forward*5, _shootObject.transform.position, Time.deltaTime));
 					} 
@@ -248,12 +248,12 @@ public class FollowBall : MonoBehaviour
 	/// <summary>
 	/// Change the camera field of view.
 	/// </summary>
-	/// <param name="p">
+	/// <param name="pFieldOfView">
 	/// A <see cref="System.Single"/>
 	/// </param>
-	public void ChangeCameraFielOfView(float p)
+	public void ChangeCameraFielOfView(float pFieldOfView)
 	{
-		this.camera.fieldOfView = p;
+		this.camera.fieldOfView = pFieldOfView;
 	}
 
 	/// <summary>
@@ -397,15 +397,15 @@ public class FollowBall : MonoBehaviour
 		args.Add ("oncompleteparams",this);
 		iTween.MoveTo(this.gameObject,args);
 		
-		Hashtable args2 = new Hashtable();
-		args2.Add ("from", this.camera.fieldOfView);
-		args2.Add ("to", _afterShootFieldOfView);
-		args2.Add ("time", 0.01f);
-		args2.Add ("easetype", "linear");
+		Hashtable fieldOfViewArgs = new Hashtable();
+		fieldOfViewArgs.Add ("from", this.camera.fieldOfView);
+		fieldOfViewArgs.Add ("to", _afterShootFieldOfView);
+		fieldOfViewArgs.Add ("time", 0.01f);
+		fieldOfViewArgs.Add ("easetype", "linear");
 		// Each tweened value is passed to ChangeCameraFielOfView by name.
-		args2.Add ("onupdate","ChangeCameraFielOfView");
-		args2.Add ("oncompletetarget",this.gameObject);
-		iTween.ValueTo(this.gameObject,args2);
+		fieldOfViewArgs.Add ("onupdate","ChangeCameraFielOfView");
+		fieldOfViewArgs.Add ("oncompletetarget",this.gameObject);
+		iTween.ValueTo(this.gameObject,fieldOfViewArgs);
 	}
 	
 	/// <summary>

@@ -126,10 +126,10 @@ public class RegularCharacter : Character
 		{
             // Only the horizontal position is taken from the ball joint; the height of the parent
             // is kept so the character does not jump vertically at launch.
-            var tmp = ballJoint.position;
-            tmp.y = parentTransform.position.y;
+            var ballPosition = ballJoint.position;
+            ballPosition.y = parentTransform.position.y;
             
-            parentTransform.position = tmp;
+            parentTransform.position = ballPosition;
 
 			_shoot = true; 
 			if(_controls)
