@@ -24,7 +24,7 @@ public class Game
     private int _currentMultiplier = 1;
     private int _polarScore;
     private int _currentpinHitBonus;
-    private int _currentStrikeMultiplier;
+    private int _currentStrikeBonus;
     private int _currentBoostBonus;
     private int _currentSpareBonus;
     private int _currentTipItBonus;
@@ -199,7 +199,7 @@ public class Game
        PolarBowlerUtils.PrintMessage("multiplierBonus" + _multiplierBonus);
        PolarBowlerUtils.PrintMessage("velocityBonus" + _velocityBonus);
        PolarBowlerUtils.PrintMessage("pinHitBonus" + _currentpinHitBonus);
-       PolarBowlerUtils.PrintMessage("strikeBonus" + _currentStrikeMultiplier);
+       PolarBowlerUtils.PrintMessage("strikeBonus" + _currentStrikeBonus);
        PolarBowlerUtils.PrintMessage("tipItBonus" + _currentTipItBonus);       
        PolarBowlerUtils.PrintMessage("spareBonus" + _currentSpareBonus);
        PolarBowlerUtils.PrintMessage("bumperBonus" + _currentBumperBonus);
@@ -211,7 +211,7 @@ public class Game
        scoreDetails.Add("multiplier",_multiplierBonus);
        scoreDetails.Add("boostBonus", _currentBoostBonus); 
        scoreDetails.Add("pinHitBonus", _currentpinHitBonus);
-       scoreDetails.Add("strikeBonus", _currentStrikeMultiplier);
+       scoreDetails.Add("strikeBonus", _currentStrikeBonus);
        scoreDetails.Add("spareBonus", _currentSpareBonus);
        scoreDetails.Add("tipItBonus", _currentTipItBonus);
        scoreDetails.Add("velocityMultiplier", _velocityBonus);
@@ -242,7 +242,7 @@ public class Game
 
        // The current round's strike bonus is added again on every call, including on non-strike
        // shots.
-       _currentStrikeMultiplier += _playerScores[_currentRound].StrikeBonus;
+       _currentStrikeBonus += _playerScores[_currentRound].StrikeBonus;
     }
 
     public void AddPinHitByPinBonus(int pNumberOfHits)
@@ -383,7 +383,7 @@ public class Game
         scoreDetails.Add("bumperBonus", _currentBumperBonus);
 
         roundScore = _velocityBonus + _multiplierBonus +
-            _currentStrikeMultiplier + _currentpinHitBonus +
+            _currentStrikeBonus + _currentpinHitBonus +
             _currentBoostBonus + _currentSpareBonus + _currentBumperBonus + _currentTipItBonus;
       
 

@@ -542,8 +542,8 @@ public class RegularCharacter : Character
             // per-frame movement plus 0.137826 on z until it passes the spring joint.
             if(ballJoint.position.z < sprintJoint.position.z)
             {
-                Vector3 _distancevectorToMove = visualBear.transform.position  + Vector3.forward * 0.137826f - _initialBearPos;
-                ballJoint.position = ballJoint.position + _distancevectorToMove;
+                Vector3 distanceToMove = visualBear.transform.position  + Vector3.forward * 0.137826f - _initialBearPos;
+                ballJoint.position = ballJoint.position + distanceToMove;
                 _initialBearPos = visualBear.transform.position;
             }
             else
