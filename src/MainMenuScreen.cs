@@ -197,7 +197,7 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 		if(_waitingForGameCenterAuthentication) {
 			// Sign-in waits 60 seconds of focused time. On timeout the menu is released through
 			// the same _loadIngame path and an error popup is shown.
-			if(CheckForTimeout(60.0f, _gameCenterStartTime)) {
+			if(CheckForTimeout(Definitions.GAME_CENTER_AUTHENTICATION_TIMEOUT, _gameCenterStartTime)) {
 				_waitingForGameCenterAuthentication = false;
 				_authenticatingFromButton = false;
 				
@@ -213,10 +213,10 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 		} else if( _waitingForMessageSystem ) {
 			// A message-system timeout continues exactly like a successful load, with a null
 			// listener, so the sign-in step still runs.
-			if( CheckForTimeout( 60.0f, _messageSystemStartTime ) ) {
+			if( CheckForTimeout( Definitions.MESSAGE_SYSTEM_TIMEOUT, _messageSystemStartTime ) ) {
 				_waitingForMessageSystem = false;
 				OnMessagesLoaded( null );
-				PolarBowlerUtils.PrintWarning("Message System timeout! Main Menu waited more than " + 60.0f + " seconds!");
+				PolarBowlerUtils.PrintWarning("Message System timeout! Main Menu waited more than " + Definitions.MESSAGE_SYSTEM_TIMEOUT + " seconds!");
 			}
 		}
 		
