@@ -443,8 +443,8 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 		if (_uiEnabled) {
 			// Starting two-player marks the tutorial as finished (state 6). A lower or missing
 			// state is raised, and a higher one is left alone.
-			if(!PlayerPrefs.HasKey(Definitions.TUTORIAL_STATE) || PlayerPrefs.GetInt(Definitions.TUTORIAL_STATE) < 6) {
-				PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, 6);
+			if(!PlayerPrefs.HasKey(Definitions.TUTORIAL_STATE) || PlayerPrefs.GetInt(Definitions.TUTORIAL_STATE) < (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP) {
+				PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP);
 				TutorialManager.Singleton.CurrentPhase = TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP;
 				TutorialManager.Singleton.GamePaused = true;
 			}
