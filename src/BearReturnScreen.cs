@@ -152,7 +152,7 @@ public class BearReturnScreen : PolarBowlerMenuScreen
     private void DetermineStringScoreForFrame(List<RoundScore> scores, int pCurrentRound, int pCurrentTurn, int pScore)
     {
         string tmpPinFallenToScore = string.Empty + pScore;
-        RoundScore roundScore = (RoundScore)scores[pCurrentRound];
+        RoundScore roundScore = scores[pCurrentRound];
 
         // A 10 or a pair of shots that sum to 10 gives a mark. Three-shot frames can show X for a
         // fresh rack, and otherwise a spare shows as "/".
