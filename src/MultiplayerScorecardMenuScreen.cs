@@ -149,8 +149,8 @@ public class MultiplayerScorecardMenuScreen : PolarBowlerMenuScreen
 
     private void ActivateIngameCamera(bool pActivate)
     {
-        FollowBall copyComponent = GameObject.FindGameObjectWithTag(Definitions.MAIN_CAMERA).GetComponent<FollowBall>();
-        copyComponent.IngameCamera.enabled = pActivate;
+        FollowBall followBall = GameObject.FindGameObjectWithTag(Definitions.MAIN_CAMERA).GetComponent<FollowBall>();
+        followBall.IngameCamera.enabled = pActivate;
     }
 
     public override void Initialize()

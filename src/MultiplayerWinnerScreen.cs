@@ -52,8 +52,8 @@ public class MultiplayerWinnerScreen : PolarBowlerMenuScreen
 
     private void ActivateIngameCamera(bool pActivate)
     {
-        FollowBall copyComponent = GameObject.FindGameObjectWithTag(Definitions.MAIN_CAMERA).GetComponent<FollowBall>();
-        copyComponent.IngameCamera.enabled = pActivate;
+        FollowBall followBall = GameObject.FindGameObjectWithTag(Definitions.MAIN_CAMERA).GetComponent<FollowBall>();
+        followBall.IngameCamera.enabled = pActivate;
     }
     
     private void SetScores()
