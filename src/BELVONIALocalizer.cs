@@ -59,8 +59,7 @@ public class BELVONIALocalizer
 	{
 		if(_texts.ContainsKey(textKey))
 		{
-			BELVONIATag tag = _texts[textKey];
-			return tag;
+			return _texts[textKey];
 		}
 		return null;
 	}
@@ -84,15 +83,15 @@ public class BELVONIALocalizer
 		if(Application.isPlaying && _texts.ContainsKey(belvoniaText.Text))
 		{
 			BELVONIATag tag = _texts[belvoniaText.Text];
-			string text			= (string) 	tag.GetStringAttribute	("text"				, belvoniaText.Text		);
+			string text			= tag.GetStringAttribute	("text"				, belvoniaText.Text		);
 			TextAnchor anchor	= (TextAnchor)tag.GetEnumAttribute	("anchor"			, belvoniaText.Anchor	);
-			bool kerning		= (bool) 	tag.GetBoolAttribute	("kerning"			, belvoniaText.Kerning	);
-			Vector3 position	= (Vector3) tag.GetVectorAttribute	("position"			, belvoniaText.transform.localPosition	);
-			Vector3 scale		= (Vector3) tag.GetVectorAttribute	("scale"			, belvoniaText.transform.localScale	);
-			Vector3 rotation	= (Vector3) tag.GetVectorAttribute	("rotation"			, belvoniaText.transform.localRotation.eulerAngles	);
-			Color color		    = (Color) 	tag.GetColorAttribute 	("color"			, belvoniaText.Color		);
-			bool useGradient	= (bool) 	tag.GetBoolAttribute	("useGradient"		, belvoniaText.UseBottonColorGradient	);
-			Color color2	    = (Color) 	tag.GetColorAttribute 	("color2"			, belvoniaText.BottomColor		);
+			bool kerning		= tag.GetBoolAttribute	("kerning"			, belvoniaText.Kerning	);
+			Vector3 position	= tag.GetVectorAttribute	("position"			, belvoniaText.transform.localPosition	);
+			Vector3 scale		= tag.GetVectorAttribute	("scale"			, belvoniaText.transform.localScale	);
+			Vector3 rotation	= tag.GetVectorAttribute	("rotation"			, belvoniaText.transform.localRotation.eulerAngles	);
+			Color color		    = tag.GetColorAttribute 	("color"			, belvoniaText.Color		);
+			bool useGradient	= tag.GetBoolAttribute	("useGradient"		, belvoniaText.UseBottonColorGradient	);
+			Color color2	    = tag.GetColorAttribute 	("color2"			, belvoniaText.BottomColor		);
 			belvoniaText.Init(text,anchor,kerning,position,scale,rotation,color,useGradient,color2);
 			return true;
 		}

@@ -13,8 +13,7 @@ public class BELVONIASerializer {
  
     private static byte[] StringToUTF8ByteArray(string pXmlString) {
         UTF8Encoding encoding = new UTF8Encoding ();
-    	byte[] byteArray = encoding.GetBytes(pXmlString);
-        return byteArray;
+        return encoding.GetBytes(pXmlString);
     }
  	
     /// <summary>
