@@ -190,7 +190,7 @@ public class FPLUISmoothScrollPanel : FPLUIScrollPanel
 		Activate();
 		
 		//Get the distance in X or Y moved since last FixedUpdate
-		Vector2 mouseOffset = pMousePosition - (Vector2)_lastMousePosition;
+		Vector2 mouseOffset = pMousePosition - _lastMousePosition;
 		//Add the distance with the current offset, (use the mouse object depending on the orientation (vertical or horizontal) for scrolling
 		float newOffset = _scrollingOffset + (orientation == Orientation.Vertical? mouseOffset.y:mouseOffset.x);
 		

@@ -168,7 +168,7 @@ public class FPLUIUtils : object
 
 		BELVONIAAnimatedSpriteReader.LoadAnimatedSprite(result, animationTextAsset);
 		
-		return (BELVONIAAnimatedSprite) result;
+		return result;
 	}
 	
 	//Load an animated sprite from a prefab instead of loading it from an asset
