@@ -204,11 +204,11 @@ public class FPLUIDraggable : FPLUIComponent
 					break;
 				
 				case DragTypes.DragFromInitialMousePosition:
-					Vector2 oMousePosition = FPLUIUtils.GetMousePosition();
-					Vector3 oMousePosition3D = new Vector3(oMousePosition.x, oMousePosition.y, transform.position.z);
+					Vector2 currentMousePosition = FPLUIUtils.GetMousePosition();
+					Vector3 currentMousePosition3D = new Vector3(currentMousePosition.x, currentMousePosition.y, transform.position.z);
 					// The offset keeps the grab point under the cursor; an object at (2,3) grabbed
 					// at (1,1) and dragged to (4,5) ends at (5,7).
-					Vector3 offset = oMousePosition3D - _initialDraggingMousePosition;
+					Vector3 offset = currentMousePosition3D - _initialDraggingMousePosition;
 					transform.position = _initialDraggingPosition + offset;
 					break;
 			}

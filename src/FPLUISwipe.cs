@@ -167,7 +167,7 @@ public class FPLUISwipe : FPLUIComponent
 	{
 		float lDistance = 0;
 		float counterDistance = 0;
-		bool incompleteSwipe = false;
+		bool completeSwipe = false;
 		
 		switch (swipeAxis)
 		{
@@ -179,7 +179,7 @@ public class FPLUISwipe : FPLUIComponent
 				// example, with swipeDistance 100, a move of 120 across and 70 down is rejected.
 				if(lDistance > swipeDistance && counterDistance < swipeDistance * 0.6f)
 				{
-					incompleteSwipe = true;
+					completeSwipe = true;
 				}
 				break;
 			case SwipeAxes.Vertical:
@@ -189,7 +189,7 @@ public class FPLUISwipe : FPLUIComponent
 				// used.
 				if(lDistance > swipeDistance)
 				{
-					incompleteSwipe = true;
+					completeSwipe = true;
 				}
 				break;
 				
@@ -199,11 +199,11 @@ public class FPLUISwipe : FPLUIComponent
 				// decides.
 				if(lDistance > swipeDistance && counterDistance < swipeDistance * 0.6f)
 				{
-					incompleteSwipe = true;
+					completeSwipe = true;
 				}
 				break;
 		}
-		return incompleteSwipe;
+		return completeSwipe;
 	}
 	
 	//Reset the swipe (called when you can't take more swipe motions in this iteration)

@@ -18,11 +18,11 @@ public class FPLUITabController : MonoBehaviour
 	 */
 	void Awake()
 	{
-		foreach(FPLUIComponent obj in tabableComponents)
+		foreach(FPLUIComponent component in tabableComponents)
 		{
 			// Inactive components get this controller too, so once active they are driven only by
 			// Update below.
-			obj.TabController = this;
+			component.TabController = this;
 		}
 	}
 	
@@ -33,12 +33,12 @@ public class FPLUITabController : MonoBehaviour
 	 */
 	void Update()
 	{
-		foreach(FPLUIComponent obj in tabableComponents)
+		foreach(FPLUIComponent component in tabableComponents)
 		{
-			if(obj.gameObject.active)
+			if(component.gameObject.active)
 			{
 				// The order of the list sets the order in which components update each frame.
-				obj.OnComponentUpdate();
+				component.OnComponentUpdate();
 			}
 		}
 	}
@@ -50,11 +50,11 @@ public class FPLUITabController : MonoBehaviour
 	 */
 	void FixedUpdate()
 	{
-		foreach(FPLUIComponent obj in tabableComponents)
+		foreach(FPLUIComponent component in tabableComponents)
 		{
-			if(obj.gameObject.active)
+			if(component.gameObject.active)
 			{
-				obj.OnComponentFixedUpdate();
+				component.OnComponentFixedUpdate();
 			}
 		}
 	}
@@ -66,11 +66,11 @@ public class FPLUITabController : MonoBehaviour
 	 */
 	void OnGUI()
 	{
-		foreach(FPLUIComponent obj in tabableComponents)
+		foreach(FPLUIComponent component in tabableComponents)
 		{
-			if(obj.gameObject.active)
+			if(component.gameObject.active)
 			{
-				obj.OnComponentGUI();
+				component.OnComponentGUI();
 			}
 		}
 	}
