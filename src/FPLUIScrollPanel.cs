@@ -230,7 +230,7 @@ public class FPLUIScrollPanel : FPLUIComponent, FPLIHorizontalScrollable, FPLIVe
 				//Set X an Y for the FPLUIScrollItem
 				item.transform.position = orientation == Orientation.Vertical?
 					new Vector3(_hitArea.gameObject.transform.position.x, childrenPosition, item.transform.position.z):
-				    new Vector3(childrenPosition, base.transform.position.y, item.transform.position.z);
+				    new Vector3(childrenPosition, transform.position.y, item.transform.position.z);
 				
 				//get the World Bounds of the scrollItem (including its children)
 				Bounds itemWorldBounds = item.GetWorldBounds();
@@ -245,8 +245,7 @@ public class FPLUIScrollPanel : FPLUIComponent, FPLIHorizontalScrollable, FPLIVe
 				item.IsVisible = visible;	
 				
 				//Substract the height/width of the item + the distance (itemsDistance) before processing the next item (the next item will be smaller y or x by this amount)
-				float substract = orientation == Orientation.Vertical? -(itemWorldBounds.size.y + itemsDistance): itemWorldBounds.size.x + itemsDistance;
-				childrenPosition += substract;			
+				childrenPosition += orientation == Orientation.Vertical? -(itemWorldBounds.size.y + itemsDistance): itemWorldBounds.size.x + itemsDistance;
 			}
 		}
 	}
