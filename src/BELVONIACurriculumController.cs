@@ -135,7 +135,7 @@ public class BELVONIACurriculumController : MonoBehaviour {
 	
 	protected virtual void PlaySoundScript(string soundScript) {
 		// The returned channel is kept so that StartExecuteAction can detach its callback.
-		_currentSoundAsset = BELVONIASoundManager.Instance.PlaySoundScript(soundScript, "DefaultSoundGroup", BELVONIASoundChannel.Priorities.Normal, new BELVONIASoundChannel.OnPlaybackCompleteDelegate(OnSoundPlaybackComplete));
+		_currentSoundAsset = BELVONIASoundManager.Instance.PlaySoundScript(soundScript, BELVONIASoundManager.DEFAULT_SOUND_GROUP, BELVONIASoundChannel.Priorities.Normal, new BELVONIASoundChannel.OnPlaybackCompleteDelegate(OnSoundPlaybackComplete));
 	}
 	
 	protected virtual void PlaySFX(string sfxName){

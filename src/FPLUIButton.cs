@@ -28,7 +28,7 @@ public class FPLUIButton : FPLUITap {
 	 * The name of the sound group we want to play the sound with
 	 * </summary>
 	 */
-	public string soundGroupName = "DefaultSoundGroup";
+	public string soundGroupName = BELVONIASoundManager.DEFAULT_SOUND_GROUP;
 	
 	/**
 	 * <summary>
