@@ -113,17 +113,17 @@ public class PBClickTargetArea
 
             Rect areaBounds = new Rect(areaPosition.x, areaPosition.y, areaSize.x, areaSize.y);
 
-            PBClickAreaAction strAct = GetActionFromString(strAction);
+            PBClickAreaAction action = GetActionFromString(strAction);
 
             string boundsString = xPos.ToString() + "," + yPos.ToString() + "," + theWidth.ToString() + "," + theHeight.ToString();
 
-			if (strAct == PBClickAreaAction.URL)
+			if (action == PBClickAreaAction.URL)
 			{
-				area = new PBClickTargetArea(areaBounds, boundsString, strAct, strAction);
+				area = new PBClickTargetArea(areaBounds, boundsString, action, strAction);
 			}
 			else
 			{
-            	area = new PBClickTargetArea(areaBounds, boundsString, strAct);
+            	area = new PBClickTargetArea(areaBounds, boundsString, action);
 			}
 
         }
