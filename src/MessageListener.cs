@@ -479,8 +479,8 @@ public class MessageListener : MonoBehaviour
             string name = storedMessage.Name;
             foreach(PBMessage newMessage in retrievedMessages)
             {
-                string temporalName = newMessage.Name;
-                if(name.Equals(temporalName))
+                string newName = newMessage.Name;
+                if(name.Equals(newName))
                 {
                     messagesToRemove.Add(storedMessage);
                     PolarBowlerUtils.PrintMessage("Removed repeated message with id: " + name);
@@ -524,15 +524,15 @@ public class MessageListener : MonoBehaviour
     //every message has a creation date, the list of messages is parsed, if a newer one is found the date will be overwritten
     private void SetNewestCreatedDate()
     {
-        long oldestDate = GetNewestCreatedDate();
+        long newestDate = GetNewestCreatedDate();
         foreach(PBMessage message in _activeMessages)
         {
-            if(message.Envelope != null && message.Envelope.CreatedDateTicks > oldestDate)
+            if(message.Envelope != null && message.Envelope.CreatedDateTicks > newestDate)
             {
-                oldestDate = message.Envelope.CreatedDateTicks;
+                newestDate = message.Envelope.CreatedDateTicks;
             }
         }
-        PlayerPrefs.SetString("NewestCreatedDate", oldestDate.ToString());
+        PlayerPrefs.SetString("NewestCreatedDate", newestDate.ToString());
     }
     
     //deletes the loaded messages that should be deleted and cleans up the memory used by their images 
