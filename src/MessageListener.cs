@@ -86,7 +86,7 @@ public class MessageListener : MonoBehaviour
 
     private static MessageListener GetInstanceFromScene()
     {
-        GameObject messageListenerGo = (GameObject)GameObject.FindGameObjectWithTag(Definitions.MESSAGE_LISTENER_TAG);
+        GameObject messageListenerGo = GameObject.FindGameObjectWithTag(Definitions.MESSAGE_LISTENER_TAG);
         MessageListener messageListener = null;
         if (messageListenerGo)
         {
@@ -395,8 +395,7 @@ public class MessageListener : MonoBehaviour
                     List<PBMessage> newMessages = new List<PBMessage>();
                     for(int i = 0; i < jsonMessages.Count; i++)
                     {
-                        object item = jsonMessages[i];
-                        Hashtable dictionary = item as Hashtable;
+                        Hashtable dictionary = jsonMessages[i] as Hashtable;
                         PBMessage message = PBMessageFactory.CreateMessageWithHashtable(dictionary);
                         if(message != null)
                         {
