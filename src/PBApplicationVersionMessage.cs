@@ -78,7 +78,7 @@ public class PBApplicationVersionMessage : PBMessage
             // No version is kept when the payload could not be read; such a message is not shown.
             if(currentEvent == PBMessage.PBMessageEvent.APP_START && _latestVersionNumber != null)
             {
-                System.Version thisVersion = new System.Version("1.2.1");
+                System.Version thisVersion = new System.Version(Definitions.APP_VERSION);
                 System.Version latestVersion = new System.Version(_latestVersionNumber);
                 if(latestVersion > thisVersion)
                 {
