@@ -86,7 +86,7 @@ public class MessageListener : MonoBehaviour
 
     private static MessageListener GetInstanceFromScene()
     {
-        GameObject messageListenerGo = (GameObject)GameObject.FindGameObjectWithTag(Definitions.MESSAGE_LISTENER_TAG);
+        GameObject messageListenerGo = GameObject.FindGameObjectWithTag(Definitions.MESSAGE_LISTENER_TAG);
         MessageListener messageListener = null;
         if (messageListenerGo)
         {
@@ -395,8 +395,7 @@ public class MessageListener : MonoBehaviour
                     List<PBMessage> newMessages = new List<PBMessage>();
                     for(int i = 0; i < jsonMessages.Count; i++)
                     {
-                        object item = jsonMessages[i];
-                        Hashtable dictionary = item as Hashtable;
+                        Hashtable dictionary = jsonMessages[i] as Hashtable;
                         PBMessage message = PBMessageFactory.CreateMessageWithHashtable(dictionary);
                         if(message != null)
                         {
@@ -479,8 +478,8 @@ public class MessageListener : MonoBehaviour
             string name = storedMessage.Name;
             foreach(PBMessage newMessage in retrievedMessages)
             {
-                string temporalName = newMessage.Name;
-                if(name.Equals(temporalName))
+                string newName = newMessage.Name;
+                if(name.Equals(newName))
                 {
                     messagesToRemove.Add(storedMessage);
                     PolarBowlerUtils.PrintMessage("Removed repeated message with id: " + name);
@@ -524,15 +523,15 @@ public class MessageListener : MonoBehaviour
     //every message has a creation date, the list of messages is parsed, if a newer one is found the date will be overwritten
     private void SetNewestCreatedDate()
     {
-        long oldestDate = GetNewestCreatedDate();
+        long newestDate = GetNewestCreatedDate();
         foreach(PBMessage message in _activeMessages)
         {
-            if(message.Envelope != null && message.Envelope.CreatedDateTicks > oldestDate)
+            if(message.Envelope != null && message.Envelope.CreatedDateTicks > newestDate)
             {
-                oldestDate = message.Envelope.CreatedDateTicks;
+                newestDate = message.Envelope.CreatedDateTicks;
             }
         }
-        PlayerPrefs.SetString("NewestCreatedDate", oldestDate.ToString());
+        PlayerPrefs.SetString("NewestCreatedDate", newestDate.ToString());
     }
     
     //deletes the loaded messages that should be deleted and cleans up the memory used by their images 
