@@ -144,8 +144,8 @@ public class MessageListener : MonoBehaviour
             bool convertionSuccessful = DateTime.TryParse(lastDateInString, out lastTimeRetrieved);
             if(convertionSuccessful)
             {
-                DateTime t2 = DateTime.Now;
-                TimeSpan difference = t2.Subtract(lastTimeRetrieved);
+                DateTime now = DateTime.Now;
+                TimeSpan difference = now.Subtract(lastTimeRetrieved);
                 
                 if(Debug.isDebugBuild)
                 {
@@ -154,7 +154,7 @@ public class MessageListener : MonoBehaviour
                 }
                 
                 float differenceInSecond = (float)difference.TotalSeconds;
-                if(differenceInSecond >= 86400f)
+                if(differenceInSecond >= Definitions.TIME_INTERVAL_FOR_CHECKING_MESSAGES)
                 {
                     result = true;
                     if(Debug.isDebugBuild)
