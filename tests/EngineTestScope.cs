@@ -13,6 +13,9 @@ public sealed class EngineTestScope : IDisposable
 		Directory.CreateDirectory(DataPath);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
 		Engine.Reset();
+		// The UI lock is static and outlives the engine's reset: a test that ended while the main menu
+		// waited for the message system would leave every control of the next test disabled.
+		FPLUIComponent.AreAllComponentsDisabled = false;
 	}
 
 	/// <summary>Restarts the stand-in with the same data folder (PlayerPrefs read again from their file).</summary>

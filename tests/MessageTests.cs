@@ -23,7 +23,6 @@ public class MessageTests : IDisposable
 		Console.SetOut(_output);
 		Environment.SetEnvironmentVariable("http_proxy", LoopbackChannel.Instance.Proxy);
 		MessageListener.DisplayingMessage = false;
-		FPLUIComponent.AreAllComponentsDisabled = false;
 		// Events fired while no listener was ready wait in a static queue, which outlives the engine's reset.
 		((Queue<PBMessage.PBMessageEvent>)typeof(MessageListener).GetField("_eventQueue", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		LoopbackChannel.Instance.Answers.Clear();

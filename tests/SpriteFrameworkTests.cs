@@ -17,7 +17,6 @@ public class SpriteFrameworkTests : IDisposable
 
 	public SpriteFrameworkTests()
 	{
-		FPLUIComponent.AreAllComponentsDisabled = false;
 		// An orthographic UI camera on which one screen pixel is one texture pixel, centred on the world origin.
 		GameObject cameraObject = new GameObject("UICamera", typeof(Camera));
 		cameraObject.tag = "MainCamera";
